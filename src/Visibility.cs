@@ -1,0 +1,73 @@
+using UnityEngine;
+
+
+public class Visibility : MonoBehaviour
+{
+
+    public bool visible, inFov, puppetGraphicsVisible, unitGraphicsVisible;
+    public static bool omniscience, stairscience;
+    private SpriteRenderer spriteRenderer;
+    private SpriteRenderer minimapSymbolSpriteRenderer;
+    private Actor actor;
+
+    /// <summary>
+    /// The player's own creature always counts as visible; the setter is ignored.
+    /// </summary>
+    public bool playerVisible
+    {
+        get
+        {
+            return (inFov && visible) || actor.brain.IsPlayer();
+        }
+        set { }
+    }
+
+    void Awake()
+    {
+        // inFov starts false, so nothing is drawn until the first FOV update.
+        visible = puppetGraphicsVisible = unitGraphicsVisible = true;
+        spriteRenderer = GetComponentInChildren<SpriteRenderer>();
+        actor = GetComponent<Actor>();
+    }
+
+    public void OnFovUpdate(bool inFov)
+    {
+        this.inFov = inFov;
+        spriteRenderer.enabled = puppetGraphicsVisible && inFov;
+        // When hidden, the marker stays on only under omniscience, or under stairscience for yokai
+        // index 5.
+        minimapSymbolSpriteRenderer.enabled = Visibility.omniscience || ((!puppetGraphicsVisible || !inFov) ? (Visibility.stairscience && actor.yokaiIndex == 5) : true);
+        SendMessage("OnVisibilityChanged", unitGraphicsVisible && inFov, SendMessageOptions.DontRequireReceiver);
+    }
+
+    public void SetVisibility(bool visible, bool puppetGraphicsVisible, bool unitGraphicsVisible)
+    {
+        this.visible = visible;
+        this.puppetGraphicsVisible = puppetGraphicsVisible;
+        this.unitGraphicsVisible = unitGraphicsVisible;
+
+        // Outside the FOV only the flags are stored; the next OnFovUpdate applies them.
+        if (inFov)
+        {
+            spriteRenderer.enabled = puppetGraphicsVisible && inFov;
+            minimapSymbolSpriteRenderer.enabled = Visibility.omniscience || (puppetGraphicsVisible && inFov);
+            SendMessage("OnVisibilityChanged", unitGraphicsVisible && inFov, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public void UpdateMinimapSymbol(SpriteRenderer minimapSymbolSpriteRenderer)
+    {
+        this.minimapSymbolSpriteRenderer = minimapSymbolSpriteRenderer;
+    }
+
+    /// <summary>
+    /// Team 0 is kept only for the player; any other team-0 creature uses colour slot 3.
+    /// </summary>
+    public void UpdateMinimapSymbolColor()
+    {
+        int teamId = actor.brain.GetTeam();
+        if (teamId == 0 && !actor.brain.IsPlayer())
+            teamId = 3;
+        minimapSymbolSpriteRenderer.color = Constants.FACTIONS_MINIMAP_COLOURS[teamId];
+    }
+}
