@@ -63,7 +63,7 @@ public class AnimationHelper : MonoBehaviour {
         }
     }
 
-    public IEnumerator DelayedAction(float time, Action action) {
+    public IEnumerator DelayedAction(float time, System.Action action) {
         yield return new WaitForSeconds(time);
         action.Invoke();
     }

@@ -952,7 +952,7 @@ public class Game : MonoBehaviour {
 				case "lock":
 					yokaiIndex = int.Parse(tokens[1]);
 					var lockValue = int.Parse(tokens[2]);
-					YokaiIndex.yokai[yokaiIndex].state = lockValue == 0 ? YokaiEntry.State.LOCKED : YokaiEntry.State.UNLOCKED;
+					YokaiIndex.yokai[yokaiIndex].state = lockValue == 0 ? YokaiEntry.State.Locked : YokaiEntry.State.Unlocked;
 					YokaiIndex.SaveYokaiInfo();
 					
 					EventManager.TriggerEvent("log", new Dictionary<string, object> {{"message", YokaiIndex.yokai[yokaiIndex].yokaiName + " " + (lockValue == 0 ? "locked" : "unlocked")}});					

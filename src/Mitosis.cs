@@ -52,7 +52,7 @@ public class Mitosis : Action {
 		// enumerated.
 		foreach (Actor remove in forRemoval) {
 			level.RemoveActor(remove);
-			Destroy(remove.gameObject);
+			Object.Destroy(remove.gameObject);
 		}
 
 		// remove the pile of bones
@@ -65,7 +65,7 @@ public class Mitosis : Action {
 		foreach (Item item in actorsFeet.GetItems()) {
 			if (item.itemIndex == pileOfBonesIndex) {
 				level.RemoveItem(item);
-				Destroy(item.gameObject);
+				Object.Destroy(item.gameObject);
 				// Only one pile of bones is used up per cast even if the tile holds several.
 				break;
 			}

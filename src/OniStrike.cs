@@ -104,7 +104,7 @@ public class OniStrike : Action {
 
 		// The level map is updated only after the animation ends, from the starting tile to the
 		// final tile.
-		actor.game.level.MoveActor(initialPosition, target.transform.position);
+		actor.game.level.MoveActor(initialPosition, target.transform.position, true);
 		// Paralysis is applied only when the target is pushed more than one tile.
 		if (path.Length > 1) {
 			Paralyzed smMove = (Paralyzed)StatusEffectIndex.MakeStatusEffect(paralyzedEffect);

@@ -91,7 +91,7 @@ public class PerYokaiRecords : MonoBehaviour
 			runtimeAnimator.runtimeAnimatorController = yokai.controller;
 			buttonAnimators.Add(runtimeAnimator);
 
-			if (yokai.state == YokaiEntry.State.Hidden)
+			if (yokai.state == YokaiEntry.State.Locked)
 			{
 				// invisible to the player
 				runtimeAnimator.enabled = false;
@@ -158,7 +158,7 @@ public class PerYokaiRecords : MonoBehaviour
 					// Appended to the all-time query, so the per-yokai list is all-time only.
 					StartCoroutine(GetRecords("&yid=" + yokai.yokaiIndex));
 				}
-				else if (yokai.state == YokaiEntry.State.Hidden)
+				else if (yokai.state == YokaiEntry.State.Locked)
 				{
 					// yokai info exists but hidden
 					buttonAnimators[i].enabled = true;

@@ -2,6 +2,21 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
+/// Base of the powders: every powder the player takes is counted in the lifetime stats before its
+/// own effect.
+/// </summary>
+public class Powder : MonoBehaviour
+{
+	public virtual void TakeEffect(Actor actor)
+	{
+		if (actor.brain.IsPlayer()) {
+			Stats stats = actor.game.stats;
+			stats.BumpUpCounter(stats.powdersConsumed, GetComponent<Item>().itemIndex);
+		}
+	}
+}
+
+/// <summary>
 /// Logs a message then adds bonusSp.
 /// </summary>
 public class BrainPowder : Powder

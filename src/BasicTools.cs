@@ -1,0 +1,2 @@
+// Imported by WebBeingEnchanted; it holds no types of its own.
+namespace BasicTools { }

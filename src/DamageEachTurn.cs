@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Deals a roll of damage on each of the bearer's turns (burning, for instance), credited to the
+/// one who caused it.
+/// </summary>
+public class DamageEachTurn : StatusEffect {
+	private const string DAMAGE_KEY = "damage";
+
+	private Dice damage;
+
+	public void Init(Actor source, Dice damage, int turns) {
+		Init(source, turns);
+		this.damage = damage;
+	}
+
+	public override void ProcessTurn() {
+		int points = damage.Roll();
+		if (points <= 0) {
+			return;
+		}
+		LogMessage("_subject _verb _damage damage.", "suffer|suffers", points);
+		actor.TakeDamage(null, Source, points, Attack.DamageType.Other);
+	}
+
+	public override void SaveToDictionary(Dictionary<string, object> dictionary) {
+		base.SaveToDictionary(dictionary);
+		dictionary.Add(DAMAGE_KEY, damage);
+	}
+
+	public override void LoadFromDictionary(Dictionary<string, object> dictionary) {
+		base.LoadFromDictionary(dictionary);
+		damage = (Dice)dictionary[DAMAGE_KEY];
+	}
+}
