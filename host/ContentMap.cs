@@ -17,6 +17,7 @@ public static partial class Content
 	}
 
 	public static GameObject Decor(string name) { return Find(decor, name); }
+	public static GameObject FloorTile { get { return floorTile; } }
 	public static GameObject Effect(string name) { return Find(effects, name); }
 
 	static TileMetaInfo Tile(string name, char glyph, bool open, bool wall)
@@ -27,6 +28,10 @@ public static partial class Content
 		tile.transparent = open;
 		tile.canShootThrough = open;
 		tile.wall = wall;
+		GameObject mark = Make.Part("Minimap", prefab);
+		mark.layer = Scenes.MINIMAP_LAYER;
+		tile.minimapSymbol = mark.AddComponent<SpriteRenderer>();
+		tile.minimapSymbol.sprite = Glyph(glyph);
 		return tile;
 	}
 

@@ -77,7 +77,8 @@ public static partial class Content
 		noAttackAction = Sprited("No Attack", ' ', 0);
 		noAttackAction.AddComponent<HitodamaAttackAction>();
 
-		minimapSymbol = Sprited("Minimap Symbol", ' ', 0);
+		minimapSymbol = Sprited("Minimap Symbol", 'o', 5);
+		minimapSymbol.layer = Scenes.MINIMAP_LAYER;
 		miniHealthBar = EngineHost.Prefab("Mini Health Bar");
 		var bar = miniHealthBar.AddComponent<MiniHealthBar>();
 		GameObject fill = Make.Part("Fill", miniHealthBar);

@@ -1,5 +1,6 @@
 // The scenes, built in code as the engine's scene files would hold them: each object named as the
 // scripts look it up, with the components and values the scripts read.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,11 +8,29 @@ public static partial class Scenes
 {
 	public const string SEND_MAIL_APP_ID = "contact";
 
+	/// <summary>True until the first scene of the program is built.</summary>
+	static bool firstScene;
+
 	public static void Register()
 	{
+		firstScene = true;
 		Content.Build();
 		EngineHost.RegisterScene("TitleMenu", TitleMenu);
 		EngineHost.RegisterScene("Loading", Loading);
+		EngineHost.RegisterScene("InGameScene", InGameScene);
+		if (blueprintButton == null) DevScenePrefabs();
+		RegisterDevScenes();
+		EngineHost.marks = PlayerMark;
+	}
+
+	/// <summary>The player's creature is drawn as '@', on the map and the minimap.</summary>
+	static IEnumerable<KeyValuePair<Vector3, char>> PlayerMark()
+	{
+		var game = Object.FindObjectOfType(typeof(Game)) as Game;
+		if (game != null && game.playerMonster != null && !game.playerMonster.status.isDead)
+		{
+			yield return new KeyValuePair<Vector3, char>(game.playerMonster.transform.position, '@');
+		}
 	}
 
 	/// <summary>
@@ -37,6 +56,7 @@ public static partial class Scenes
 	/// <summary>A scene's own basics: camera, events, and the loader of the device watcher.</summary>
 	static Camera Basics()
 	{
+		firstScene = false;
 		Camera camera = Make.SceneBasics();
 		Persistent();
 		var loader = Make.Object<Loader>("Loader", null);

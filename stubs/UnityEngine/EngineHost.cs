@@ -79,14 +79,43 @@ namespace UnityEngine
 		public static void Release(string button) { Input.Release(button); }
 		public static void SetAxis(string axis, float value) { Input.SetAxis(axis, value); }
 
-		/// <summary>The active object of that name that a tap can reach.</summary>
+		/// <summary>
+		/// The active object of that name that a tap can reach; "NAME#N" is the Nth of several with
+		/// the same name, in the order the screen lists them.
+		/// </summary>
 		public static GameObject Find(string name)
 		{
+			int nth = 1;
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+			else nth = 1;
 			foreach (GameObject go in Engine.AllSceneObjects())
 			{
-				if (go.m_Name == name && go.activeInHierarchy && Reachable(go)) return go;
+				if (go.m_Name == name && go.activeInHierarchy && Reachable(go) && --nth == 0) return go;
 			}
 			return null;
+		}
+
+		static bool HasWords(GameObject go)
+		{
+			foreach (Text text in go.GetComponentsInChildren<Text>())
+			{
+				if (text.enabled && text.text.Trim().Length > 0) return true;
+			}
+			return false;
+		}
+
+		/// <summary>The object's name, with #N when several active objects share it.</summary>
+		static string Label(GameObject target)
+		{
+			int count = 0, place = 0;
+			foreach (GameObject go in Engine.AllSceneObjects())
+			{
+				if (go.m_Name != target.m_Name || !go.activeInHierarchy || !Reachable(go)) continue;
+				count++;
+				if (go == target) place = count;
+			}
+			return count > 1 ? target.m_Name + "#" + place : target.m_Name;
 		}
 
 		static bool Reachable(GameObject go)
@@ -159,9 +188,21 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>Extra glyphs drawn over the map at world positions (such as '@' on the player).</summary>
+		public static Func<IEnumerable<KeyValuePair<Vector3, char>>> marks;
+
+		struct Glyph
+		{
+			public Vector3 position;
+			public int order;
+			public int layer;
+			public char glyph;
+		}
+
 		/// <summary>
-		/// The screen as text: the scene's name, the sprites around the main camera as their glyphs,
-		/// then the text of every visible Text (inside a button, shown as [button name] text).
+		/// The screen as text: the scene's name, what the main camera sees as glyphs (one per world
+		/// unit), each visible picture showing another camera's view (such as a minimap), then the
+		/// text of every visible Text (inside a button, shown as [button name] text) and slider.
 		/// </summary>
 		public static string Render() { return Render(true); }
 
@@ -172,9 +213,9 @@ namespace UnityEngine
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine("== " + Engine.activeScene + " ==");
-			Camera camera = Camera.main;
-			var cells = new Dictionary<long, KeyValuePair<int, char>>();
+			var glyphs = new List<Glyph>();
 			var texts = new List<string>();
+			var pictures = new List<RawImage>();
 			foreach (GameObject go in Engine.AllSceneObjects())
 			{
 				if (!Visible(go)) continue;
@@ -183,21 +224,28 @@ namespace UnityEngine
 					var sprite = c as SpriteRenderer;
 					if (sprite != null && sprite.enabled && sprite.sprite != null && sprite.sprite.m_Glyph != ' ' && !(go.transform is RectTransform))
 					{
-						Vector3 p = go.transform.position;
-						long key = ((long)Mathf.RoundToInt(p.x) << 32) ^ (uint)Mathf.RoundToInt(p.y);
-						KeyValuePair<int, char> old;
-						if (!cells.TryGetValue(key, out old) || old.Key <= sprite.sortingOrder)
-						{
-							cells[key] = new KeyValuePair<int, char>(sprite.sortingOrder, sprite.sprite.m_Glyph);
-						}
+						glyphs.Add(new Glyph { position = go.transform.position, order = sprite.sortingOrder, layer = go.layer, glyph = sprite.sprite.m_Glyph });
 					}
+					var picture = c as RawImage;
+					if (picture != null && picture.enabled && picture.texture is RenderTexture) pictures.Add(picture);
 					var text = c as Text;
 					if (text != null && text.enabled && text.text.Trim().Length > 0)
 					{
 						var button = text.GetComponentInParent<Button>();
 						string line = text.text.Trim().Replace("\n", "\n    ");
-						if (button != null) line = "[" + button.name + "] " + line + (button.IsInteractable() ? "" : " (greyed)");
+						if (button != null) line = "[" + Label(button.gameObject) + "] " + line + (button.IsInteractable() ? "" : " (greyed)");
 						texts.Add(line);
+					}
+					var iconButton = c as Button;
+					if (iconButton != null && iconButton.enabled && !HasWords(go))
+					{
+						// A button without words shows the names of its pictures.
+						var names = new List<string>();
+						foreach (Image image in go.GetComponentsInChildren<Image>())
+						{
+							if (image != iconButton.targetGraphic && image.enabled && image.sprite != null) names.Add(image.sprite.name);
+						}
+						texts.Add("[" + Label(go) + "] " + string.Join(", ", names) + (iconButton.IsInteractable() ? "" : " (greyed)"));
 					}
 					var slider = c as Slider;
 					if (slider != null && slider.enabled)
@@ -206,24 +254,73 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (withMap && camera != null && cells.Count > 0)
+			if (marks != null)
 			{
-				int halfHeight = Mathf.FloorToInt(camera.orthographicSize);
-				int halfWidth = Mathf.FloorToInt(camera.orthographicSize * Screen.width / Screen.height);
-				int cx = Mathf.RoundToInt(camera.transform.position.x), cy = Mathf.RoundToInt(camera.transform.position.y);
-				for (int y = cy + halfHeight; y >= cy - halfHeight; y--)
+				foreach (var mark in marks()) glyphs.Add(new Glyph { position = mark.Key, order = int.MaxValue, layer = -1, glyph = mark.Value });
+			}
+			if (withMap)
+			{
+				Camera camera = Camera.main;
+				if (camera != null)
 				{
-					var row = new StringBuilder();
-					for (int x = cx - halfWidth; x <= cx + halfWidth; x++)
+					int halfHeight = Mathf.FloorToInt(camera.orthographicSize);
+					int halfWidth = Mathf.FloorToInt(camera.orthographicSize * Screen.width / Screen.height);
+					Vector3 c = camera.transform.position;
+					View(sb, glyphs, camera, Mathf.RoundToInt(c.x) - halfWidth - 0.5f, Mathf.RoundToInt(c.y) - halfHeight - 0.5f, 1, 1, 2 * halfWidth + 1, 2 * halfHeight + 1);
+				}
+				foreach (RawImage picture in pictures)
+				{
+					Camera viewer = null;
+					foreach (GameObject go in Engine.AllSceneObjects())
 					{
-						KeyValuePair<int, char> cell;
-						row.Append(cells.TryGetValue(((long)x << 32) ^ (uint)y, out cell) ? cell.Value : ' ');
+						var cam = go.GetComponent<Camera>();
+						if (cam != null && cam.isActiveAndEnabled && cam.targetTexture == picture.texture) viewer = cam;
 					}
-					sb.AppendLine(row.ToString().TrimEnd());
+					if (viewer == null) continue;
+					var texture = (RenderTexture)picture.texture;
+					// A character stands for three units of the picture's size.
+					int cols = Math.Max(1, (int)(picture.rectTransform.sizeDelta.x / 3));
+					int rows = Math.Max(1, (int)(picture.rectTransform.sizeDelta.y / 3));
+					float worldHeight = 2 * viewer.orthographicSize;
+					float worldWidth = worldHeight * texture.width / texture.height;
+					Vector3 c = viewer.transform.position;
+					sb.AppendLine("[" + picture.name + "]");
+					View(sb, glyphs, viewer, c.x - worldWidth / 2, c.y - worldHeight / 2, worldWidth / cols, worldHeight / rows, cols, rows);
 				}
 			}
 			foreach (string line in texts) sb.AppendLine(line);
 			return sb.ToString();
+		}
+
+		/// <summary>Draws the glyphs a camera renders into a grid of cells of the world, top row first.</summary>
+		static void View(StringBuilder sb, List<Glyph> glyphs, Camera camera, float left, float bottom, float cellWidth, float cellHeight, int cols, int rows)
+		{
+			var grid = new char[rows, cols];
+			var order = new int[rows, cols];
+			for (int y = 0; y < rows; y++)
+			{
+				for (int x = 0; x < cols; x++)
+				{
+					grid[y, x] = ' ';
+					order[y, x] = int.MinValue;
+				}
+			}
+			foreach (Glyph g in glyphs)
+			{
+				if (g.layer >= 0 && (camera.cullingMask & (1 << g.layer)) == 0) continue;
+				if (g.layer < 0 && camera.targetTexture != null && camera.cullingMask == -1) continue;
+				int x = (int)Math.Floor((g.position.x - left) / cellWidth);
+				int y = rows - 1 - (int)Math.Floor((g.position.y - bottom) / cellHeight);
+				if (x < 0 || y < 0 || x >= cols || y >= rows || order[y, x] > g.order) continue;
+				grid[y, x] = g.glyph;
+				order[y, x] = g.order;
+			}
+			for (int y = 0; y < rows; y++)
+			{
+				var row = new StringBuilder();
+				for (int x = 0; x < cols; x++) row.Append(grid[y, x]);
+				sb.AppendLine(row.ToString().TrimEnd());
+			}
 		}
 	}
 }

@@ -38,7 +38,13 @@ namespace UnityEngine
 
 	public sealed class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { }
+		internal readonly int width, height;
+
+		public RenderTexture(int width, int height, int depth)
+		{
+			this.width = width;
+			this.height = height;
+		}
 	}
 
 	public sealed class Shader : Object { }
@@ -62,6 +68,8 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5;
 		public RenderTexture targetTexture;
+		/// <summary>The layers drawn: bit n set draws objects on layer n.</summary>
+		public int cullingMask = -1;
 
 		/// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
 		public static Camera main
