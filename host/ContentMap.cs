@@ -85,6 +85,7 @@ public static partial class Content
 		AddDecor("Barrel", 'b', false, true);
 		AddDecor("Torii", 'n', true, true);
 		AddDecor("Pillar", '|', false, false);
+		AddDecor("Umbrella", 'k', false, true);
 
 		// Ground effects, in registry order (the tutorial names 6, 8, 13 and 14).
 		AddEffect<BriefCloud>("Fire Breath", '*', EffectType.ATMOSPHERIC, false).lifespan = 0.3f;
@@ -103,11 +104,12 @@ public static partial class Content
 		var webBeingEnchanted = AddEffect<WebBeingEnchanted>("Web Being Enchanted", 'X', EffectType.ATMOSPHERIC, false);
 		webBeingEnchanted.duration = 1;
 		webBeingEnchanted.enchantedSpiderWeb = enchantedWeb.gameObject;
-		AddEffect<BriefCloud>("Smoke Cloud", '`', EffectType.ATMOSPHERIC, false).lifespan = 2f;
+		AddEffect<SmokeCloud>("Smoke Cloud", '`', EffectType.ATMOSPHERIC, false);
 		var web = AddEffect<SpiderWeb>("Spider Web", '%', EffectType.ATMOSPHERIC, true);
 		web.stuckFor = 2;
 		var hook = AddEffect<ScriptHook>("Script Hook", ' ', EffectType.SCRIPT_HOOK, false);
 		hook.spriteRenderer = null;
+		AddEffect<Ice>("Snow Patch", ';', EffectType.GROUND, false);
 
 		hole.filledHole = filledHole.gameObject;
 		links.Add(() => {

@@ -67,6 +67,14 @@ public static partial class Content
 		AddStatusEffect<Summoned>("Summoned", false);
 		AddStatusEffect<TofuDefense>("Tofu Defense", false);
 		AddStatusEffect<ShinigamiMaskEffect>("Shinigami Mask", false);
+		AddStatusEffect<Terrified>("Terrified", true);
+		AddStatusEffect<Cursed>("Cursed", true);
+		AddStatusEffect<TofuDefense>("Protected", false);
+		AddStatusEffect<Hasted>("Sprinting", false).speedBonus = 50;
+		AddStatusEffect<Meditation>("Meditation", false);
+		AddStatusEffect<Vaporized>("Vaporized", false);
+		AddStatusEffect<DemonFormEffect>("Demon Form", false);
+		AddStatusEffect<Objectified>("Umbrellized", false).newForm = Decor("Umbrella");
 		var objectified = AddStatusEffect<Objectified>("Objectified", false);
 		var passwall = AddStatusEffect<PasswallEffect>("Passwall", false);
 		passwall.movementCost = 100;

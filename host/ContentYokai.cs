@@ -21,6 +21,8 @@ public static partial class Content
 		public GameObject prefab;
 		/// <summary>Ability slots 1..4, filled by AbilityPrefabs.</summary>
 		public List<GameObject> abilities = new List<GameObject>();
+		/// <summary>Sets the brain's fields and adds the yokai's own parts.</summary>
+		public Action<GameObject> setup;
 	}
 
 	public static readonly List<Yokai> yokai = new List<Yokai>();
@@ -39,35 +41,42 @@ public static partial class Content
 
 	static void BuildYokai()
 	{
-		Add("Oni", 'O', typeof(MonsterBrain), 3, 30, 12, new Dice(2, 6), 12, 8, 3);
-		Add("Nekomata Demon", 'D', typeof(MonsterBrain), 4, 26, 14, new Dice(2, 5), 14, 12, 2).playable = false;
+		Add("Oni", 'O', typeof(OniBrain), 3, 30, 12, new Dice(2, 6), 12, 8, 3);
+		Add("Nekomata Demon", 'D', typeof(NekomataDemonBrain), 4, 26, 14, new Dice(2, 5), 14, 12, 2).playable = false;
 		Add("Chochin Obake", 'C', typeof(MonsterBrain), 0, 12, 8, new Dice(1, 4), 5, 6, 0);
-		Add("Aobouzu", 'A', typeof(MonsterBrain), 2, 22, 10, new Dice(2, 4), 10, 8, 1);
-		Add("Hanya", 'H', typeof(MonsterBrain), 3, 28, 14, new Dice(2, 5), 12, 12, 2);
+		Add("Aobouzu", 'A', typeof(AobouzuBrain), 2, 22, 10, new Dice(2, 4), 10, 8, 1);
+		Add("Hanya", 'H', typeof(HanyaBrain), 3, 28, 14, new Dice(2, 5), 12, 12, 2);
 		Yokai hitodama = Add("Hitodama", 'w', typeof(HitodamaBrain), 0, 1, 0, new Dice(1, 1), 0, 5, 0);
 		hitodama.countsAsKill = false;
 		hitodama.speed = 80;
 		Add("Ittan-momen", 'I', typeof(IttanMomenBrain), 1, 16, 10, new Dice(1, 6), 8, 12, 0);
-		Add("Jorougumo", 'J', typeof(MonsterBrain), 2, 22, 12, new Dice(2, 4), 10, 10, 1);
-		Add("Karakasa", 'K', typeof(MonsterBrain), 0, 14, 6, new Dice(1, 4), 6, 8, 0);
+		Add("Jorougumo", 'J', typeof(JorougumoBrain), 2, 22, 12, new Dice(2, 4), 10, 10, 1);
+		Add("Karakasa", 'K', typeof(KarakasaBrain), 0, 14, 6, new Dice(1, 4), 6, 8, 0);
 		Add("Tanuki", 'R', typeof(MonsterBrain), 1, 16, 8, new Dice(1, 6), 8, 8, 1);
 		Add("Baku", 'B', typeof(MonsterBrain), 0, 15, 8, new Dice(1, 4), 5, 5, 1);
-		Add("Kamaitachi", 'W', typeof(MonsterBrain), 1, 13, 8, new Dice(2, 3), 10, 14, 0).speed = 150;
-		Add("Kannushi", 'P', typeof(MonsterBrain), 3, 24, 16, new Dice(1, 8), 12, 10, 2);
-		Add("Karasu Tengu", 'T', typeof(MonsterBrain), 3, 26, 12, new Dice(2, 5), 14, 14, 2);
-		Add("Kitsune", 'F', typeof(MonsterBrain), 1, 15, 12, new Dice(1, 6), 9, 12, 0);
-		Add("Mouryou", 'M', typeof(MonsterBrain), 1, 18, 6, new Dice(1, 6), 8, 8, 1);
-		Add("Nekomata", 'N', typeof(MonsterBrain), 2, 20, 12, new Dice(2, 4), 10, 12, 1);
-		Yokai nurikabe = Add("Nurikabe", 'Z', typeof(MonsterBrain), 2, 30, 8, new Dice(2, 4), 8, 2, 5);
+		Add("Kamaitachi", 'W', typeof(KamaitachiBrain), 1, 13, 8, new Dice(2, 3), 10, 14, 0).speed = 150;
+		Add("Kannushi", 'P', typeof(KannushiBrain), 3, 24, 16, new Dice(1, 8), 12, 10, 2);
+		Add("Karasu Tengu", 'T', typeof(KarasuTenguBrain), 3, 26, 12, new Dice(2, 5), 14, 14, 2);
+		Add("Kitsune", 'F', typeof(KitsuneBrain), 1, 15, 12, new Dice(1, 6), 9, 12, 0);
+		Add("Mouryou", 'M', typeof(MouryouBrain), 1, 18, 6, new Dice(1, 6), 8, 8, 1);
+		Add("Nekomata", 'N', typeof(NekomataBrain), 2, 20, 12, new Dice(2, 4), 10, 12, 1);
+		Yokai nurikabe = Add("Nurikabe", 'Z', typeof(NurikabeBrain), 2, 30, 8, new Dice(2, 4), 8, 2, 5);
 		nurikabe.speed = 80;
-		Add("Yuki-onna", 'Y', typeof(MonsterBrain), 2, 20, 14, new Dice(2, 4), 10, 10, 1);
+		Add("Yuki-onna", 'Y', typeof(YukiOnnaBrain), 2, 20, 14, new Dice(2, 4), 10, 10, 1);
 		Yokai hibiki = Add("Hibiki", 'e', typeof(HibikiBrain), 0, 5, 0, new Dice(1, 2), 5, 5, 0);
 		hibiki.playable = false;
 		hibiki.countsAsKill = false;
-		Add("Nopperabou", 'Q', typeof(MonsterBrain), 0, 14, 6, new Dice(1, 5), 6, 6, 0);
-		Add("Kodama", 'G', typeof(MonsterBrain), 0, 12, 10, new Dice(1, 4), 5, 8, 0);
+		Add("Nopperabou", 'Q', typeof(NopperabouBrain), 0, 14, 6, new Dice(1, 5), 6, 6, 0);
+		Add("Kodama", 'G', typeof(KodamaBrain), 0, 12, 10, new Dice(1, 4), 5, 8, 0);
 
-		var clipNames = new[] { "Attack", "BindHands", "BindHead", "BindLegs", "Breath", "Burrow", "Charm", "CoinToss", "DevourNightmares", "ShadowTrap", "PoisonNets", "ShadowSpikes", "Disappear", "FreezingHug", "Nap", "Illuminate", "Impale", "IronMaiden", "Lanternize", "Lifesteal", "SummonFamily", "NightmareField", "Shutter", "Passwall", "Intimidate", "SummonTrees", "Teleport", "MassBinding", "WallPress" };
+		var clipNames = new[] {
+			"Attack", "BindHands", "BindHead", "BindLegs", "Breath", "Burrow", "Charm", "CoinToss", "DevourNightmares", "ShadowTrap", "PoisonNets",
+			"ShadowSpikes", "Disappear", "FreezingHug", "Nap", "Illuminate", "Impale", "IronMaiden", "Lanternize", "Lifesteal", "SummonFamily",
+			"NightmareField", "Shutter", "Passwall", "Intimidate", "SummonTrees", "Teleport", "MassBinding", "WallPress",
+			"Shake", "Guard", "Crush", "Slash", "Sprint", "Smile", "Scream", "SpiritShuriken", "SyphonSpirit", "ShinigamiMask", "KiArrow", "KiEcho",
+			"KiStance", "MassExorcism", "AuraBullet", "AuraBubble", "Recharge", "AuraRailgun", "SpinWeb", "PoisonKiss", "Hamstring", "Lingchi",
+			"Medicine", "Tatsumaki", "Taste", "Glide", "Kaiten", "Kazekiri", "Smokescreen", "BlindSpot", "SynchroStrike", "SoftGrass", "SpikyShrubs",
+			"ConjureFire", "Curse", "DeadPlaythings", "DemonForm", "Bakunyan", "ThrowIcicle", "Winter", "Vaporize" };
 		var clipLengths = new KeyValuePair<string, float>[clipNames.Length];
 		for (int i = 0; i < clipNames.Length; i++) clipLengths[i] = new KeyValuePair<string, float>(clipNames[i], 0.4f);
 		puppetController = EngineHost.Controller("Yokai", clipLengths);
@@ -128,7 +137,8 @@ public static partial class Content
 		prefab.AddComponent<FOV>();
 		prefab.AddComponent<Visibility>();
 		prefab.AddComponent<Energy>();
-		prefab.AddComponent<CharacterProgression>();
+		if (y.brain == typeof(NekomataDemonBrain)) prefab.AddComponent<NekomataDemonCharacterProgression>();
+		else prefab.AddComponent<CharacterProgression>();
 		prefab.AddComponent<TurnExecutor>();
 		var pool = prefab.AddComponent<ActionPool>();
 		var actions = new List<AnimatedAction> { (hitodama ? noAttackAction : attackAction).GetComponent<AnimatedAction>() };
@@ -149,6 +159,15 @@ public static partial class Content
 		var healthBar = prefab.AddComponent<MiniHealthBarComponent>();
 		healthBar.healthBarPrefab = miniHealthBar;
 		healthBar.healthBarPosition = new Vector3(0, 0.5f, 0);
+		GameObject markObject = Make.Part("State Mark", prefab);
+		markObject.transform.localPosition = new Vector3(0, 0.6f, 0);
+		var mark = markObject.AddComponent<SpriteRenderer>();
+		mark.sortingOrder = 40;
+		var indicator = prefab.AddComponent<StateIndicator>();
+		indicator.mark = mark;
+		indicator.noticed = Glyph('!');
+		indicator.lost = Glyph('?');
+		indicator.asleep = Glyph('z');
 		var sounds = prefab.AddComponent<SoundGenerator>();
 		sounds.clips = new[] { Clip("hit"), Clip("miss"), Clip("miss"), Clip("bump"), Clip("step"), Clip("door open"), Clip("door close") };
 		if (hitodama)
@@ -157,6 +176,7 @@ public static partial class Content
 			diet.cannotEat = true;
 			diet.explanation = "A hitodama cannot eat.";
 		}
+		if (y.setup != null) y.setup(prefab);
 		return prefab;
 	}
 

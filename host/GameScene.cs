@@ -97,9 +97,11 @@ public static partial class Scenes
 		Transform hud = Make.Object("HUD", canvas).AddComponent<RectTransform>();
 		var hp = Make.Object<StatReadout>("HP", hud);
 		hp.eventCode = "hp";
+		Make.Label("HP Label", hp.transform, "HP");
 		hp.text = Make.Label("HP Text", hp.transform, "");
 		var sp = Make.Object<StatReadout>("SP", hud);
 		sp.eventCode = "mp";
+		Make.Label("SP Label", sp.transform, "SP");
 		sp.text = Make.Label("SP Text", sp.transform, "");
 		var playerName = Make.Object<PlayerNameLabel>("Player Name", hud);
 		playerName.text = Make.Label("Name", playerName.transform, "");

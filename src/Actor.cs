@@ -204,18 +204,15 @@ public class Actor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A free tile the actor may stand on: walkable, or a wall or greenery its traversability
-	/// lets it into.
+	/// Ground the actor may stand on: walkable, or a wall or greenery its traversability lets it
+	/// into. Whether another actor stands there is left to the caller (walking into an ally swaps
+	/// places).
 	/// </summary>
 	public bool CanOccupy(Vector3 position) {
 		Level level = game.level;
 		int x = (int)position.x;
 		int y = (int)position.y;
 		if (x < 0 || y < 0 || x >= level.width || y >= level.height || level.mapLayer[y, x] == null) {
-			return false;
-		}
-		Actor other = level.ActorAt(position);
-		if (other != null && other != this) {
 			return false;
 		}
 		TileMetaInfo tile = level.mapLayer[y, x];

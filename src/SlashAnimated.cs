@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SlashAnimated : AbilityAction, TargetingAction {
+	private const string CLIP_NAME = "Slash";
+
+	public GameObject bleedingEffect;
+	public Dice[] damage;
+	public int[] bleedingTurns;
+
+	private TargetingPart targetingPart;
+
+	void Start() {
+		targetingPart = new TargetingPart(this, animationTrigger);
+	}
+
+	public override void Init(params object[] args) {
+		// Only the maximum ability level scales with character progression.
+		action = new Slash(bleedingEffect, damage[ability.level], bleedingTurns[ability.level], ability.level == Ability.MAX_LEVEL, FindActionDuration(CLIP_NAME));
+		if (args != null) {
+			targetingPart.SetAction(action, (int)args[0]);
+		} else {
+			targetingPart.SetAction(action);
+		}
+	}
+
+	public Dictionary<string, object> CreateTargetingEvent(List<IAction> actions, GameResult gameResult) {
+		Actor actor = action.actor;
+		Vector3 vPos = actor.transform.position;
+		int actorX = (int)vPos.x;
+		int actorY = (int)vPos.y;
+
+		// An adjacent tile in one of the four directions, the closest foe's by default.
+		return new Dictionary<string, object> {
+			{"shooter", new Vector2(actorX, actorY)},
+			{"dir", targetingPart.DirectionToClosestTarget(actor)},
+			{"range", 1},
+			{"mode", 1},
+			{"level", actor.game.level}
+		};
+	}
+
+	public bool OnTargetSelected(Dictionary<string, object> args) {
+		object trajectory = null;
+		if (args != null && args.TryGetValue("trajectory", out trajectory)) {
+			targetingPart.trajectory = (Vector2[])trajectory;
+			((Slash)action).placement = targetingPart.trajectory[0];
+			return true;
+		}
+
+		return false;
+	}
+
+	public void OnTargetConfirmed(List<IAction> actions, GameResult gameResult) {
+		action.actor.OnFacingDirectionChanged(targetingPart.trajectory[0].x - action.actor.transform.position.x);
+		gameResult.blockingTime = action.duration;
+	}
+
+	public override ActionResult Perform(List<IAction> actions, GameResult gameResult) {
+		return targetingPart.Perform(actions, gameResult);
+	}
+
+	public override string FillInTheBlanks(string description, int index) {
+		// Placeholders are {0} damage and {1} bleeding turns.
+		return string.Format(description, damage[index].AsString(), bleedingTurns[index]);
+	}
+}
