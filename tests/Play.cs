@@ -9,7 +9,10 @@ using Xunit;
 
 public static class Play
 {
-	/// <summary>Starts the program afresh at a scene, with an empty data folder unless one is given.</summary>
+	/// <summary>
+	/// Starts the program afresh at a scene, with an empty data folder unless one is given. The
+	/// first floor is made from a fixed seed, so a test plays the same game each time.
+	/// </summary>
 	public static string Start(string scene, string dataDir = null)
 	{
 		if (dataDir == null) dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -18,6 +21,8 @@ public static class Play
 		EngineHost.Reset();
 		Scenes.Register();
 		EngineHost.LoadScene(scene);
+		GameObject world = GameObject.Find("World");
+		if (world != null) world.GetComponent<World>().specifiedSeed = 20261213;
 		EngineHost.Settle(20);
 		return dataDir;
 	}
@@ -33,6 +38,42 @@ public static class Play
 	public static string Screen()
 	{
 		return EngineHost.Render();
+	}
+
+	public static Game Game()
+	{
+		return (Game)UnityEngine.Object.FindObjectOfType(typeof(Game));
+	}
+
+	public static Actor Player()
+	{
+		return Game().playerMonster;
+	}
+
+	/// <summary>A free floor tile beside the player, or the player's own tile when there is none.</summary>
+	public static Vector3 FreeTileBesidePlayer()
+	{
+		Level level = Game().level;
+		Vector3 p = Player().transform.position;
+		foreach (Vector3 step in new[] { new Vector3(1, 0), new Vector3(-1, 0), new Vector3(0, 1), new Vector3(0, -1) })
+		{
+			TileMetaInfo tile = level.mapLayer[(int)(p.y + step.y), (int)(p.x + step.x)];
+			if (tile != null && tile.traversable && level.ActorAt(p + step) == null && level.EffectsAt(p + step) == null && !level.doorsByTile.ContainsKey(p + step)) return p + step;
+		}
+		return p;
+	}
+
+	/// <summary>The command that walks the player by one step.</summary>
+	public static string KeyTowards(Vector3 step)
+	{
+		return step.x > 0 ? "key right" : step.x < 0 ? "key left" : step.y > 0 ? "key up" : "key down";
+	}
+
+	public static string Log()
+	{
+		var lines = new System.Text.StringBuilder();
+		foreach (Log.Message message in Game().messageLog.log.messages) lines.AppendLine(message.text);
+		return lines.ToString();
 	}
 
 	public static void NoErrors()

@@ -244,6 +244,7 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 		}
 
+		/// <summary>A scene load, a destruction or a coroutine waiting for time or for something to finish.</summary>
 		internal static bool HasPendingWork
 		{
 			get
@@ -252,6 +253,19 @@ namespace UnityEngine
 				foreach (Coroutine co in coroutines)
 				{
 					if (!co.done && !(co.waitingFor is WaitForEndOfFrame)) return true;
+				}
+				return false;
+			}
+		}
+
+		/// <summary>A coroutine going on frame by frame (an animation, or a wait that may never end).</summary>
+		internal static bool HasFrameLoops
+		{
+			get
+			{
+				foreach (Coroutine co in coroutines)
+				{
+					if (!co.done && co.waitingFor is WaitForEndOfFrame) return true;
 				}
 				return false;
 			}

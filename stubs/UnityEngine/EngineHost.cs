@@ -55,12 +55,14 @@ namespace UnityEngine
 			while (Engine.time < end - 0.0001f) Engine.RunFrame();
 		}
 
-		/// <summary>Runs frames until no scene load, destruction or coroutine (but one waiting for the end of each frame) is pending, or until the limit.</summary>
+		/// <summary>Runs frames until no scene load, destruction or coroutine is pending (one waiting frame by frame for at most a second), or until the limit.</summary>
 		public static void Settle(float maxSeconds)
 		{
 			float end = Engine.time + maxSeconds;
+			// Animations that run frame by frame get a little time; some such loops only wait.
+			float loopsEnd = Engine.time + Math.Min(maxSeconds, 1f);
 			Engine.RunFrame();
-			while (Engine.HasPendingWork && Engine.time < end && !Application.quitRequested) Engine.RunFrame();
+			while ((Engine.HasPendingWork && Engine.time < end || Engine.HasFrameLoops && Engine.time < loopsEnd) && !Application.quitRequested) Engine.RunFrame();
 		}
 
 		public static IList<Exception> Errors { get { return Engine.errors; } }

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class GameTests
+{
+	static Actor SpawnBeside(int yokai)
+	{
+		Game game = Play.Game();
+		Actor monster = GameObject.Find("World").GetComponent<World>().PlaceMonsterDebug(game, game.level, yokai, Play.FreeTileBesidePlayer());
+		EngineHost.RunFrame();
+		game.level.DirtyVisibility();
+		game.level.RefreshVisibility(game.playerMonster.fov);
+		return monster;
+	}
+
+	static int Discovered(Level level)
+	{
+		int count = 0;
+		foreach (TileMetaInfo tile in level.mapLayer) if (tile != null && tile.discovered) count++;
+		return count;
+	}
+
+	[Fact]
+	public void ThePlayerWalksRestsOpensDoorsAndSeesMore()
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Actor player = Play.Player();
+		Assert.Contains("@", Play.Screen());
+		Assert.Contains("Floor 1", Play.Screen());
+
+		Vector3 start = player.transform.position;
+		Vector3 free = Play.FreeTileBesidePlayer();
+		Play.Do(Play.KeyTowards(free - start));
+		Assert.Equal(free, player.transform.position);
+
+		string[] pad = { "East", "West", "North", "South" };
+		Vector3[] steps = { new Vector3(1, 0), new Vector3(-1, 0), new Vector3(0, 1), new Vector3(0, -1) };
+		Vector3 here = player.transform.position;
+		Vector3 next = Play.FreeTileBesidePlayer();
+		Play.Do("tap " + pad[System.Array.IndexOf(steps, next - here)]);
+		Assert.Equal(next, player.transform.position);
+
+		var turns = player.gameObject.AddComponent<TurnCounter>();
+		player.turnExecutor.ScanComponentsImmediately();
+		Play.Do("key Rest");
+		Assert.Equal(1, turns.turns);
+		Assert.Equal(next, player.transform.position);
+
+		// A closed door: walking into it opens it, without stepping in.
+		Vector3 door = new List<Vector3>(game.level.doorsByTile.Keys)[0];
+		Vector3 before = Vector3.zero;
+		foreach (Vector3 step in steps)
+		{
+			TileMetaInfo tile = game.level.mapLayer[(int)(door.y + step.y), (int)(door.x + step.x)];
+			if (tile != null && tile.traversable && !tile.wall && game.level.ActorAt(door + step) == null) before = door + step;
+		}
+		int seen = Discovered(game.level);
+		player.SetPosition(before);
+		game.level.RefreshVisibility(player.fov);
+		Play.Do(Play.KeyTowards(door - before));
+		Assert.True(game.level.doorsByTile[door].isOpened);
+		Assert.Equal(before, player.transform.position);
+		Assert.Contains("You open the door.", Play.Log());
+		Assert.True(Discovered(game.level) > seen);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheMinimapGrowsOnATapAndTheLogOpensOnADoubleTap()
+	{
+		Play.Start("InGameScene");
+		string screen = Play.Screen();
+		Assert.Contains("[Minimap Right]", screen);
+		Play.Do("tap Minimap Right");
+		Assert.NotNull(GameObject.Find("Big Minimap"));
+		Assert.Null(GameObject.Find("Minimap Right"));
+		Play.Do("tap Big Minimap");
+		Assert.Null(GameObject.Find("Big Minimap"));
+
+		Assert.Null(GameObject.Find("Log Scrollbar"));
+		Play.Do("tap Message Log");
+		Play.Do("tap Message Log");
+		Assert.NotNull(GameObject.Find("Log Scrollbar"));
+		Play.Do("wait 1");
+		Play.Do("tap Message Log");
+		Play.Do("tap Message Log");
+		Assert.Null(GameObject.Find("Log Scrollbar"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void MonstersAttackAndDieAndTheExperienceCreatureLevelsThePlayerUp()
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Actor player = Play.Player();
+		player.status.canDie = false;
+
+		Actor monster = SpawnBeside(2);
+		for (int i = 0; i < 4; i++) Play.Do("key Rest");
+		Assert.Matches("Chochin Obake (hits|misses) you", Play.Log());
+
+		monster.stats.hp.Set(1);
+		player.stats.bonusToHit = 1000;
+		Play.Do(Play.KeyTowards(monster.transform.position - player.transform.position));
+		Assert.True(monster.status.isDead);
+		Assert.Contains("Chochin Obake dies.", Play.Log());
+
+		Actor hitodama = SpawnBeside(5);
+		Play.Do(Play.KeyTowards(hitodama.transform.position - player.transform.position));
+		Assert.Equal(1, player.characterProgression.level);
+		Assert.Contains("You have reached level 2!", Play.Log());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void StairsLeadToANewFloorAndBackToTheFloorAsItWasLeft()
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Actor player = Play.Player();
+		player.status.canDie = false;
+		Level first = game.level;
+		string layout = first.TakeSnapshot().discoveredTiles.Length + " " + first.levelSeed;
+		Vector3 mark = Play.FreeTileBesidePlayer();
+		Item left = ItemIndex.MakeItem(102, mark);
+		first.AddItem(left);
+
+		Stairs down = first.stairsList.Find(stairs => stairs.direction == 1);
+		player.SetPosition(down.transform.position);
+		Play.Do("key Descend");
+		Assert.Equal(1, game.currentLevelIndex);
+		Assert.NotSame(first, game.level);
+		Assert.Contains("You descend to floor 2.", Play.Log());
+		Stairs up;
+		Assert.True(game.level.stairsByTile.TryGetValue(player.transform.position, out up));
+		Assert.Equal(-1, up.direction);
+
+		Play.Do("key Ascend");
+		Assert.Equal(0, game.currentLevelIndex);
+		Assert.Contains("You ascend to floor 1.", Play.Log());
+		Assert.Equal(layout, game.level.TakeSnapshot().discoveredTiles.Length + " " + game.level.levelSeed);
+		Assert.Equal(down.transform.position, player.transform.position);
+		Assert.Contains(game.level.ItemsAt(mark).GetItems(), item => item.itemIndex == 102);
+		Play.NoErrors();
+	}
+}
