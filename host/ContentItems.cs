@@ -27,6 +27,8 @@ public static partial class Content
 	static GameObject NewItem(Category category, string name, float weight, string description)
 	{
 		GameObject prefab = Sprited(name, '!', 5);
+		// Each item has its own picture (drawers show it), printed on the map as '!'.
+		prefab.GetComponent<SpriteRenderer>().sprite = EngineHost.Sprite(name, '!');
 		var item = prefab.AddComponent<Item>();
 		item.itemName = name;
 		item.title = name;

@@ -18,6 +18,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("TitleMenu", TitleMenu);
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("InGameScene", InGameScene);
+		EngineHost.RegisterScene("Mortuary", Mortuary);
 		if (blueprintButton == null) DevScenePrefabs();
 		RegisterDevScenes();
 		EngineHost.marks = PlayerMark;
@@ -100,8 +101,8 @@ public static partial class Scenes
 		options.sfxSlider = Make.Slider("Sound Volume", panel.transform, 0, 10, options.SfxSliderChanged);
 
 		var group = Make.Object<ToggleButtonGroup>("Pad Side", panel.transform);
-		options.dpadLeft = PadSide("Pad Left", group, "PAD LEFT", () => options.DpadChanged(Persistence.DPAD_LEFT));
-		options.dpadRight = PadSide("Pad Right", group, "PAD RIGHT", () => options.DpadChanged(Persistence.DPAD_RIGHT));
+		options.dpadLeft = ToggleChoice("Pad Left", group, "PAD LEFT", () => options.DpadChanged(Persistence.DPAD_LEFT));
+		options.dpadRight = ToggleChoice("Pad Right", group, "PAD RIGHT", () => options.DpadChanged(Persistence.DPAD_RIGHT));
 
 		options.resetButton = Make.Button("Reset Data", panel.transform, "RESET DATA", options.ResetData);
 		options.sendMailGroup = Make.Object("Contact", panel.transform);
@@ -114,7 +115,8 @@ public static partial class Scenes
 		return options;
 	}
 
-	static ToggleButton PadSide(string name, ToggleButtonGroup group, string label, UnityEngine.Events.UnityAction onToggled)
+	/// <summary>One of a group of buttons of which one is on.</summary>
+	static ToggleButton ToggleChoice(string name, ToggleButtonGroup group, string label, UnityEngine.Events.UnityAction onToggled)
 	{
 		Button button = Make.Button(name, group.transform, label, null);
 		var toggle = button.gameObject.AddComponent<ToggleButton>();

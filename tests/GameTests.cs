@@ -146,4 +146,25 @@ public class GameTests
 		Assert.Contains(game.level.ItemsAt(mark).GetItems(), item => item.itemIndex == 102);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void DeathEndsTheRunAndTheMortuaryListsIt()
+	{
+		Play.Start("InGameScene");
+		Actor player = Play.Player();
+		Actor oni = SpawnBeside(0);
+		oni.stats.bonusToHit = 1000;
+		player.stats.hp.Set(1);
+		for (int i = 0; i < 5 && !player.status.isDead; i++) Play.Do("key Rest");
+		Assert.True(player.status.isDead);
+		Assert.Contains("GAME OVER", Play.Screen());
+		Assert.False(Persistence.IsCurrentGamePresent());
+
+		Play.Do("tap Continue");
+		Assert.Equal("Mortuary", EngineHost.SceneName);
+		string screen = Play.Screen();
+		Assert.Contains("killed on level 1", screen);
+		Assert.Contains("Karakasa", screen);
+		Play.NoErrors();
+	}
 }

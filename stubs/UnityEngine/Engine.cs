@@ -244,12 +244,16 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 		}
 
-		/// <summary>A scene load, a destruction or a coroutine waiting for time or for something to finish.</summary>
+		/// <summary>A scene load, a destruction, a script not started yet, or a coroutine waiting for time or for something to finish.</summary>
 		internal static bool HasPendingWork
 		{
 			get
 			{
 				if (pendingLoads.Count > 0 || toDestroy.Count > 0) return true;
+				foreach (MonoBehaviour mb in behaviours)
+				{
+					if (!mb.m_Started && mb.m_OnEnabled && !mb.m_Destroyed) return true;
+				}
 				foreach (Coroutine co in coroutines)
 				{
 					if (!co.done && !(co.waitingFor is WaitForEndOfFrame)) return true;

@@ -87,11 +87,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			transform.SendMessage(methodName, value, options);
-		}
-
 		/// <summary>Active objects only.</summary>
 		public static GameObject Find(string name)
 		{
