@@ -130,7 +130,7 @@ public static partial class Content
 		});
 
 		var shuriken = Ability<SpiritShurikenAnimated>("Hanya", "Spirit Shuriken", "Throws a blade of spirit at a foe in sight.", Levels(2, 2, 3, 3), Free);
-		shuriken.shuriken = Projectile("Shuriken", '*');
+		shuriken.missile = Projectile("Shuriken", '*');
 		shuriken.damage = Dices(1, 6);
 		var maiden = Ability<IronMaidenAnimated>("Hanya", "Iron Maiden", "Spikes that hurt whoever strikes her.", Levels(3, 3, 4, 4), Levels(8, 7, 6, 5));
 		maiden.ironMaiden = StatusEffect("Iron Maiden");
@@ -248,7 +248,7 @@ public static partial class Content
 		Brain<KamaitachiBrain>("Kamaitachi", brain => brain.hastedEffect = StatusEffect("Hasted"));
 
 		var arrow = Ability<KiArrowAnimated>("Kannushi", "Ki Arrow", "Shoots an arrow of ki at a foe in sight.", Levels(2, 2, 3, 3), Free);
-		arrow.arrow = Projectile("Ki Arrow", '-');
+		arrow.missile = Projectile("Ki Arrow", '-');
 		arrow.damage = Dices(1, 6);
 		var echo = Ability<KiEchoAnimated>("Kannushi", "Ki Echo", "Calls up an echo that hurts whoever breaks it.", Levels(3, 3, 4, 4), Levels(5, 5, 4, 4));
 		echo.damage = Levels(3, 4, 5, 6);
@@ -283,7 +283,7 @@ public static partial class Content
 		});
 
 		var bullet = Ability<AuraBulletAnimated>("Kitsune", "Aura Bullet", "Shoots foxfire at a foe in sight.", Levels(2, 2, 3, 3), Free);
-		bullet.bullet = Projectile("Foxfire", 'o');
+		bullet.missile = Projectile("Foxfire", 'o');
 		bullet.damage = Dices(1, 6);
 		var bubble = Ability<AuraBubbleAnimated>("Kitsune", "Aura Bubble", "A bubble that takes the next blow.", Levels(3, 3, 3, 3), Free);
 		bubble.bubbled = StatusEffect("Bubbled Up");
@@ -358,7 +358,7 @@ public static partial class Content
 		});
 
 		var icicle = Ability<ThrowIcicleAnimated>("Yuki-onna", "Throw Icicle", "Throws an icicle at a foe in sight.", Levels(2, 2, 3, 3), Free);
-		icicle.icicle = Projectile("Icicle", '|');
+		icicle.missile = Projectile("Icicle", '|');
 		icicle.damage = Dices(1, 5);
 		var hug = Ability<FreezingHugAnimated>("Yuki-onna", "Freezing Hug", "An embrace that freezes and slows.", Levels(3, 3, 4, 4), Free);
 		hug.freezingEffect = StatusEffect("Freezing");

@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// An icicle flies along the trajectory and strikes the first actor it hits; a miss flies on.
+/// A missile (a shuriken, an arrow of ki, foxfire, an icicle) flies along the trajectory and
+/// strikes the first actor it hits; a miss flies on.
 /// </summary>
-public class ThrowIcicle : Action {
+public class Shot : Action {
 	/// <summary>
 	/// Seconds of flight per trajectory tile.
 	/// </summary>
@@ -11,12 +12,12 @@ public class ThrowIcicle : Action {
 
 	public Vector2[] trajectory;
 
-	private GameObject icicle;
+	private GameObject missile;
 	private Dice damage;
 	private bool scales;
 
-	public ThrowIcicle(GameObject icicle, Dice damage, bool scales, float duration) {
-		this.icicle = icicle;
+	public Shot(GameObject missile, Dice damage, bool scales, float duration) {
+		this.missile = missile;
 		this.damage = damage;
 		this.scales = scales;
 		this.duration = duration;
@@ -32,8 +33,8 @@ public class ThrowIcicle : Action {
 		// The flight is shown only when the player can see the path; otherwise the hits are
 		// worked out at once.
 		if (game.SeenByThePlayer(trajectory)) {
-			GameObject goIcicle = Object.Instantiate(icicle, Vector3.zero, Quaternion.identity);
-			FollowContinousTrajectory follow = goIcicle.GetComponent<FollowContinousTrajectory>();
+			GameObject goMissile = Object.Instantiate(missile, Vector3.zero, Quaternion.identity);
+			FollowContinousTrajectory follow = goMissile.GetComponent<FollowContinousTrajectory>();
 			follow.Init(trajectory, trajectory.Length * FLYING_TIME, (Actor obstacle, int trajectoryIndex) => {
 				return OnHit(obstacle);
 			}, false, game.level);
@@ -51,7 +52,7 @@ public class ThrowIcicle : Action {
 	}
 
 	/// <summary>
-	/// True when the icicle hit and stops there.
+	/// True when the missile hit and stops there.
 	/// </summary>
 	private bool OnHit(Actor obstacle) {
 		Attack attack = new Attack(damage.Roll(), actor.stats.ToHit(), true);
