@@ -317,12 +317,15 @@ namespace UnityEngine
 				grid[y, x] = g.glyph;
 				order[y, x] = g.order;
 			}
+			var lines = new List<string>();
 			for (int y = 0; y < rows; y++)
 			{
 				var row = new StringBuilder();
 				for (int x = 0; x < cols; x++) row.Append(grid[y, x]);
-				sb.AppendLine(row.ToString().TrimEnd());
+				lines.Add(row.ToString().TrimEnd());
 			}
+			// A view with nothing in it is not printed.
+			if (lines.Exists(line => line.Length > 0)) foreach (string line in lines) sb.AppendLine(line);
 		}
 	}
 }
