@@ -167,4 +167,29 @@ public class GameTests
 		Assert.Contains("Karakasa", screen);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void ARunSavedAndQuitGoesOnFromTheTitle()
+	{
+		string data = Play.Start("InGameScene");
+		Actor player = Play.Player();
+		Vector3 free = Play.FreeTileBesidePlayer();
+		Play.Do(Play.KeyTowards(free - player.transform.position));
+		player.stats.hp.Change(-3);
+		int hp = player.stats.hp.currentValue;
+		player.GetComponent<Inventory>().AddItem(ItemIndex.MakeItem(103, Vector3.zero));
+
+		Play.Do("tap Menu Button");
+		Play.Do("tap Save and Quit");
+		Assert.Equal("TitleMenu", EngineHost.SceneName);
+		Assert.True(Persistence.IsCurrentGamePresent());
+
+		Play.Do("tap New Game");
+		Assert.Equal("InGameScene", EngineHost.SceneName);
+		Actor restored = Play.Player();
+		Assert.Equal(free, restored.transform.position);
+		Assert.Equal(hp, restored.stats.hp.currentValue);
+		Assert.Contains(restored.GetComponent<Inventory>().GetItems(), item => item.itemIndex == 103);
+		Play.NoErrors();
+	}
 }

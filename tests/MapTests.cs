@@ -203,4 +203,24 @@ public class MapTests
 		// Behind the room's wall nothing is seen.
 		Assert.False(eye.InFov(new Vector3(room.left - 2, room.centerY)));
 	}
+
+	[Fact]
+	public void TheDeveloperScenesDrawFloorsAndBlueprints()
+	{
+		Play.Start("LevelGeneration");
+		Play.Do("tap Step");
+		Play.Do("tap Step");
+		Assert.Contains("....", Play.Screen());
+		Play.Do("tap Generate");
+		string floor = Play.Screen();
+		Assert.Contains("#####", floor);
+		Assert.Contains("....", floor);
+
+		Play.Start("BlueprintViewer");
+		Assert.Contains("[Blueprint(Clone)#2] shrine", Play.Screen());
+		Play.Do("tap Blueprint(Clone)#2");
+		// The shrine: two rocks in its second row and its powder below them.
+		Assert.Matches("\\.\\.\\*\\.\\*\\.\\.\\s+\\.\\.\\.!\\.\\.\\.", Play.Screen());
+		Play.NoErrors();
+	}
 }
