@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// It bursts on the first creature it meets (or where the line ends) and hurts everyone within
 /// radius of the burst, the thrower too, so the demon throws it only from two tiles away or more.
 /// </summary>
-public class BakunyanAnimated : AbilityAction, TargetingAction {
+public class BakunyanAnimated : LineTargetingAnimated {
 	private const string CLIP_NAME = "Bakunyan";
 
 	public GameObject bakunyan;
@@ -17,70 +16,20 @@ public class BakunyanAnimated : AbilityAction, TargetingAction {
 	public Dice[] damage;
 	public int[] radius;
 
-	private TargetingPart targetingPart;
+	protected override float FlyingTime { get { return Bakunyan.FLYING_TIME; } }
 
-	public override void Init(params object[] args) {
-		// Made here rather than in Start: a body made during a turn (a summon, a changed form) can
-		// act before its Start has run.
-		if (targetingPart == null) {
-			targetingPart = new TargetingPart(this, animationTrigger);
-		}
-		action = new Bakunyan(
+	protected override Action CreateAction() {
+		return new Bakunyan(
 			bakunyan,
 			explosion,
 			damage[ability.level],
 			radius[ability.level],
 			ability.level == Ability.MAX_LEVEL,
 			FindActionDuration(CLIP_NAME));
-		if (args != null) {
-			targetingPart.SetAction(action, (int)args[0]);
-		} else {
-			targetingPart.SetAction(action);
-		}
 	}
 
-	public Dictionary<string, object> CreateTargetingEvent(List<IAction> actions, GameResult gameResult) {
-		Actor actor = action.actor;
-		Vector3 vPos = actor.transform.position;
-		Vector2 shooter = new Vector2((int)vPos.x, (int)vPos.y);
-
-		// The cursor starts on the closest foe in sight, or on the thrower when none is seen.
-		List<Actor> hostiles = actor.VisibleHostiles();
-		Vector2 cursor = hostiles.Count == 0 ? shooter : (Vector2)hostiles[0].transform.position;
-
-		return new Dictionary<string, object> {
-			{"shooter", shooter},
-			{"los", actor.fov},
-			// The cat flies as far as the thrower sees, the reach the brain checks.
-			{"range", actor.fov.size},
-			{"mode", 0},
-			{"cursor", cursor},
-			{"level", actor.game.level},
-			{"shooting", true} // the line stops at what cannot be shot through
-		};
-	}
-
-	public bool OnTargetSelected(Dictionary<string, object> args) {
-		object trajectory = null;
-		if (args != null && args.TryGetValue("trajectory", out trajectory)) {
-			targetingPart.trajectory = (Vector2[])trajectory;
-			// An empty line (aiming at oneself) throws nothing.
-			if (targetingPart.trajectory.Length > 0) {
-				((Bakunyan)action).trajectory = targetingPart.trajectory;
-				return true;
-			}
-		}
-		return false;
-	}
-
-	public void OnTargetConfirmed(List<IAction> actions, GameResult gameResult) {
-		action.actor.OnFacingDirectionChanged(targetingPart.trajectory[0].x - action.actor.transform.position.x);
-		// The turn waits for the clip and the whole flight.
-		gameResult.blockingTime = action.duration + Bakunyan.FLYING_TIME * targetingPart.trajectory.Length;
-	}
-
-	public override ActionResult Perform(List<IAction> actions, GameResult gameResult) {
-		return targetingPart.Perform(actions, gameResult);
+	protected override void Aim(Vector2[] trajectory) {
+		((Bakunyan)action).trajectory = trajectory;
 	}
 
 	public override string FillInTheBlanks(string description, int index) {

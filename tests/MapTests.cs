@@ -55,7 +55,6 @@ public class MapTests
 		foreach (int seed in new[] { 7, 1234, -99, 555555 })
 		{
 			world.specifiedSeed = 0;
-			Level.Snapshot snapshot = null;
 			Random.InitState(seed);
 			var rooms = new List<int>();
 			Level level = world.levelGenerator.MakeLevel(3, world.biomes[0], new List<RoomBlueprint>(), rooms);
