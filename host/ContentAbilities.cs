@@ -341,6 +341,8 @@ public static partial class Content
 			brain.onFire = StatusEffect("Burning");
 			brain.cursed = StatusEffect("Cursed");
 			brain.pileOfBones = Item("Pile of Bones");
+			// A nekomata player who dies comes back as the demon it hides.
+			brain.gameObject.AddComponent<HitodamaDeath>().hitodamaIndex = yokai.IndexOf(Of("Nekomata Demon"));
 		});
 
 		var guard = Ability<GuardAnimated>("Nurikabe", "Guard", "Stands on guard: harder to hurt.", Levels(2, 2, 3, 3), Levels(6, 5, 5, 4));

@@ -16,6 +16,8 @@ public static partial class Scenes
 		firstScene = true;
 		Content.Build();
 		EngineHost.RegisterScene("TitleMenu", TitleMenu);
+		EngineHost.RegisterScene("Intro", Intro);
+		EngineHost.RegisterScene("CharacterCreation", CharacterCreation);
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("InGameScene", InGameScene);
 		EngineHost.RegisterScene("Mortuary", Mortuary);

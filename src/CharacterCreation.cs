@@ -58,7 +58,7 @@ public class CharacterCreation : MonoBehaviour
             case "ok":
 			{
 				YokaiEntry entry = YokaiIndex.yokai[gameManager.playerIndex];
-				string name = Filter(nameField.text);
+				string name = Validate(Filter(nameField.text));
 				if (name == string.Empty)
 				{
 					name = entry.yokaiName;

@@ -10,7 +10,8 @@ public class HitodamaDeath : MonoBehaviour {
 	/// state.
 	/// </summary>
 	public void Died() {
-		if (isDisabled)
+		// A monster of this yokai dies for good: only the player is revived.
+		if (isDisabled || !GetComponent<Actor>().brain.IsPlayer())
 			return;
 
 		// HooDeath runs the revival instead when it is present.

@@ -23,6 +23,7 @@ public class Intro : MonoBehaviour {
     public EyeballThing eyeballThing;
 
     GameManager gameManager;
+    List<int> startingYokaiIndices;
 
     void Awake() {
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
@@ -34,11 +35,22 @@ public class Intro : MonoBehaviour {
         if (Persistence.IsYokaiInfoPresent() && gameManager.capturedYokai < 0) {
             gameObject.SetActive(false);
         } else if (gameManager.capturedYokai >= 0) {
+            CaptureYokai();
             operationPanel.gameObject.SetActive(false);
             StartCoroutine(eyeballThing.Perform(1.5f));
         } else {
+            CaptureYokai();
             initOperation.Commence(1.0f);
         }
+    }
+
+    /// <summary>
+    /// The captured yokai are unlocked before the yokai list is made, so that the list opens on
+    /// one of them; the list stays out of sight until ChangeInterface reveals them.
+    /// </summary>
+    void CaptureYokai() {
+        startingYokaiIndices = gameManager.CapturedYokai();
+        yokaiPanel.GetComponent<CanvasGroup>().alpha = 0;
     }
 
     public void ShowEyeballs(float delay) {
@@ -63,8 +75,6 @@ public class Intro : MonoBehaviour {
         CanvasGroup yokaiGroup = yokaiPanel.GetComponent<CanvasGroup>();
         yokaiGroup.alpha = 0;
 
-        // This should always be before fade in because the GameManager destroys itself when it has been here before!
-        List<int> startingYokaiIndices = GameObject.Find("GameManager").GetComponent<GameManager>().CapturedYokai();
         RevealCapturedYokai(startingYokaiIndices);
 
         // Alpha fade in.

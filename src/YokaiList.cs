@@ -178,6 +178,7 @@ public class YokaiList : MonoBehaviour {
                     }
                     yokaiName.text = entry.givenName;
                     description.text = entry.description;
+                    ShowAbilities(entry.prefab.GetComponent<ActionPool>().actions);
                     powersButton.interactable = true;
                     renameButton.interactable = true;
                     selectButton.interactable = true;
@@ -186,6 +187,7 @@ public class YokaiList : MonoBehaviour {
                     yokaiName.text = lockedText;
                     yokaiSpecies.text = string.Empty;
                     description.text = lockedText;
+                    ShowAbilities(new AnimatedAction[0]);
                     powersButton.interactable = false;
                     renameButton.interactable = false;
                     selectButton.interactable = false;

@@ -241,11 +241,12 @@ namespace UnityEngine
 					var iconButton = c as Button;
 					if (iconButton != null && iconButton.enabled && !HasWords(go))
 					{
-						// A button without words shows the names of its pictures.
+						// A button without words shows the names of its pictures, and the material
+						// of one drawn with its own (such as "locked").
 						var names = new List<string>();
 						foreach (Image image in go.GetComponentsInChildren<Image>())
 						{
-							if (image != iconButton.targetGraphic && image.enabled && image.sprite != null) names.Add(image.sprite.name);
+							if (image != iconButton.targetGraphic && image.enabled && image.sprite != null) names.Add(image.sprite.name + (image.material != null ? " (" + image.material.name + ")" : ""));
 						}
 						texts.Add("[" + Label(go) + "] " + string.Join(", ", names) + (iconButton.IsInteractable() ? "" : " (greyed)"));
 					}
