@@ -31,6 +31,16 @@ public abstract class AbilityAction : AnimatedAction, TurnExecutor.ITurnListener
             return false;
         }
 
+        // Silenced, asleep or paralyzed: no power at all.
+        if (!actor.status.canSpecial)
+        {
+            if (isPlayer)
+            {
+                EventManager.TriggerEvent("log", new Dictionary<string, object> { { "message", "You can't use abilities now." } });
+            }
+            return false;
+        }
+
         // Unlike OnDelayedPerform, this indexes cost without a length check, so cost must hold an
         // entry for each level.
         if(actor.stats.sp.currentValue < ability.cost[ability.level])
