@@ -26,12 +26,14 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 		public string comment;
 		public string givenName;
 		public int team;
+		public int points;
 
 		public Snapshot(PlayerBrain brain) {
 			score = brain.score;
 			comment = brain.comment;
 			givenName = brain.givenName;
 			team = brain.team;
+			points = brain.points;
 		}
 	}
 
@@ -39,6 +41,10 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 	[HideInInspector] public int score;
 	[HideInInspector] public string comment = "";
 	[HideInInspector] public string givenName = "";
+	/// <summary>
+	/// Ability points not spent yet: one comes with each level, the powers panel spends them.
+	/// </summary>
+	[HideInInspector] public int points;
 	/// <summary>
 	/// Set while an ability chosen by the player is being performed; the game clears it when the
 	/// step ends.
@@ -62,6 +68,8 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 		EventManager.StartListeningNoArgs("inventory update", InventoryUpdateListener);
 		EventManager.StartListeningNoArgs("interactions update", InteractionsUpdateListener);
 		EventManager.StartListeningNoArgs("trigger ability update", AbilityUpdateListener);
+		EventManager.StartListeningOneArg("ability upgrade", AbilityUpgradeListener);
+		EventManager.StartListeningNoArgs("show powers", ShowPowersListener);
 		EventManager.StartListening("last comment", LastCommentListener);
 		EventManager.StartListening("player name", PlayerNameListener);
 	}
@@ -71,6 +79,8 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 		EventManager.StopListeningNoArgs("inventory update", InventoryUpdateListener);
 		EventManager.StopListeningNoArgs("interactions update", InteractionsUpdateListener);
 		EventManager.StopListeningNoArgs("trigger ability update", AbilityUpdateListener);
+		EventManager.StopListeningOneArg("ability upgrade", AbilityUpgradeListener);
+		EventManager.StopListeningNoArgs("show powers", ShowPowersListener);
 		EventManager.StopListening("last comment", LastCommentListener);
 		EventManager.StopListening("player name", PlayerNameListener);
 	}
@@ -175,6 +185,7 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 		comment = other.comment;
 		givenName = other.givenName;
 		team = other.team;
+		points = other.points;
 		stats = other.stats;
 		killsThisTurn = other.killsThisTurn;
 		damageThisTurn = other.damageThisTurn;
@@ -189,6 +200,8 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 		comment = snapshot.comment;
 		givenName = snapshot.givenName;
 		team = snapshot.team;
+		points = snapshot.points;
+		EventManager.TriggerEventOneArg("ability points", points);
 	}
 
 	/// <summary>
@@ -220,10 +233,15 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 		}
 	}
 
+	/// <summary>
+	/// Each level brings an ability point, spent in the powers panel.
+	/// </summary>
 	void OnNextRank(string rank) {
 		EventManager.TriggerEvent("log", new Dictionary<string, object> {
 			{"message", "You have reached level " + (actor.characterProgression.level + 1) + "!"}
 		});
+		points++;
+		EventManager.TriggerEventOneArg("ability points", points);
 	}
 
 	/// <summary>
@@ -267,6 +285,35 @@ public class PlayerBrain : MonoBehaviour, IBrain, TurnExecutor.ITurnListener
 
 	private void AbilityUpdateListener() {
 		EventManager.TriggerEventOneArg("ability update", actionPool.GetAbilities());
+	}
+
+	/// <summary>
+	/// Spends a point on the next level of the power at that index, if the creature's level has
+	/// reached it (as CharacterProgression.SelectAbilities allows); -1 only refreshes the drawers.
+	/// </summary>
+	private void AbilityUpgradeListener(object indexObject) {
+		int index = (int)indexObject;
+		Ability[] abilities = actionPool.GetAbilities();
+		if (index >= 0 && points > 0) {
+			Ability ability = abilities[index];
+			if (ability.upgradable && ability.level < Ability.MAX_LEVEL
+				&& actor.characterProgression.level >= ability.actorMinLevel[ability.level + 1]) {
+				ability.level++;
+				points--;
+			}
+		}
+		EventManager.TriggerEventOneArg("ability update", abilities);
+		EventManager.TriggerEventOneArg("ability points", points);
+	}
+
+	/// <summary>
+	/// The powers panel is shown the player's creature and the points it has to spend.
+	/// </summary>
+	private void ShowPowersListener() {
+		EventManager.TriggerEvent("show powers", new Dictionary<string, object> {
+			{"actor", actor},
+			{"points", points}
+		});
 	}
 
 	/// <summary>
