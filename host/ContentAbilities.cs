@@ -9,7 +9,7 @@ using UnityEngine;
 public static partial class Content
 {
 	static readonly int[][] minLevels = {
-		new[] { 0, 3, 6, 9 },
+		new[] { 0, 1, 4, 7 },
 		new[] { 2, 5, 8, 11 },
 		new[] { 4, 7, 10, 12 },
 		new[] { 6, 9, 11, 13 },

@@ -139,6 +139,7 @@ public static partial class Scenes
 
 		ExplanationPanel(canvas);
 		Button menuButton = Menu(canvas, ui);
+		PowersPanel(canvas);
 		game.gameOverMessage = GameOverPanel(canvas);
 		GameWonPanel(canvas);
 		DebugConsole(canvas, game, abilitiesLeft, abilitiesRight, padLeft, padRight);
@@ -195,7 +196,7 @@ public static partial class Scenes
 		GameObject panel = Make.Object("Actions " + side, canvas);
 		panel.AddComponent<RectTransform>();
 
-		pad = Make.Object<DirectionalPad>("Pad " + padSide, panel.transform);
+		pad = Make.Object<DirectionalPad>("Directional Pad " + padSide, panel.transform);
 
 		abilities = Make.Object<AbilityDrawer>("Abilities " + side, panel.transform);
 		abilities.abilityButton = abilityButton;
@@ -322,14 +323,58 @@ public static partial class Scenes
 		panel.icon = Make.Object<Image>("Explanation Icon", go.transform);
 		panel.title = Make.Label("Explanation Title", go.transform, "");
 		panel.description = Make.Label("Explanation Text", go.transform, "");
-		var costs = Make.Object<CostPanel>("Costs", go.transform);
-		costs.hpCost = Make.Object("HP Cost", costs.transform);
-		Make.Label("Text", costs.hpCost.transform, "");
-		costs.spCost = Make.Object("SP Cost", costs.transform);
-		Make.Label("Text", costs.spCost.transform, "");
-		costs.cooldown = Make.Object("Cooldown", costs.transform);
-		Make.Label("Text", costs.cooldown.transform, "");
-		panel.costPanel = costs;
+		panel.costPanel = Costs(go.transform);
+	}
+
+	/// <summary>Each cost holds its number itself, where the CostPanel finds it even while hidden, and a unit after it.</summary>
+	static CostPanel Costs(Transform parent)
+	{
+		var costs = Make.Object<CostPanel>("Costs", parent);
+		costs.hpCost = Make.Label("HP Cost", costs.transform, "").gameObject;
+		Make.Label("Unit", costs.hpCost.transform, "HP");
+		costs.spCost = Make.Label("SP Cost", costs.transform, "").gameObject;
+		Make.Label("Unit", costs.spCost.transform, "SP");
+		costs.cooldown = Make.Label("Cooldown", costs.transform, "").gameObject;
+		Make.Label("Unit", costs.cooldown.transform, "TURNS TO COOL DOWN");
+		return costs;
+	}
+
+	/// <summary>
+	/// The powers panel ("show powers"), hidden until shown: the points to spend, and an entry per
+	/// power (up to the five slots): name, level, the level pips "Pip 1".."Pip 4", costs and
+	/// explanation. Close hides it. The character creation scene can use it as it is.
+	/// </summary>
+	public static PowersPanel PowersPanel(Transform canvas)
+	{
+		GameObject go = Make.Object("Powers Panel", canvas);
+		go.AddComponent<CanvasGroup>();
+		var hat = go.AddComponent<InvisibleTopHat>();
+		hat.isOn = true;
+		var panel = go.AddComponent<PowersPanel>();
+		panel.pointsText = Make.Label("Points To Spend", go.transform, "");
+		panel.entries = new GameObject[5];
+		for (int i = 0; i < panel.entries.Length; i++)
+		{
+			GameObject entry = Make.Object("Power " + (i + 1), go.transform);
+			Make.Label("Name", entry.transform, "");
+			Make.Label("Level", entry.transform, "");
+			for (int level = 0; level <= Ability.MAX_LEVEL; level++)
+			{
+				Button button = Make.Button("Pip " + (level + 1), entry.transform, "" + (level + 1), null);
+				var pip = button.gameObject.AddComponent<AbilityLevelButton>();
+				pip.level = level;
+				pip.selectedColor = Color.white;
+				pip.filledColor = new Color(1, 0.5f, 0, 1);
+				pip.emptyColor = new Color(0.3f, 0.3f, 0.3f, 1);
+				button.gameObject.AddComponent<AudioFeedback>().staticSfx = Content.clickSfx;
+				button.onClick.AddListener(pip.ProcessClick);
+			}
+			Costs(entry.transform);
+			Make.Label("Explanation", entry.transform, "");
+			panel.entries[i] = entry;
+		}
+		Make.Button("Close Powers", go.transform, "CLOSE", () => hat.PutOn(true));
+		return panel;
 	}
 
 	/// <summary>The in-game menu: save and quit, give up, powers, options and help.</summary>
@@ -345,6 +390,7 @@ public static partial class Scenes
 		});
 		ui.saveAndExitButton = Make.Button("Save and Quit", menu.transform, "SAVE & QUIT", () => ui.HandleInput("save&quit"));
 		ui.quitButton = Make.Button("Give Up", menu.transform, "GIVE UP", () => ui.HandleInput("give up"));
+		Make.Button("Powers", menu.transform, "POWERS", () => ui.HandleInput("showPowers"));
 		ui.finishTutorialButton = Make.Button("Finish Tutorial", menu.transform, "FINISH TUTORIAL", () => ui.HandleInput("finishTutorial"));
 		ui.finishTutorialButton.gameObject.SetActive(false);
 		Options options = OptionsPanel(canvas, false);

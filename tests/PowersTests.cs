@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PowersTests
+{
+	static Ability Power(int index)
+	{
+		return Play.Player().actionPool.GetAbilities()[index];
+	}
+
+	static PlayerBrain Brain()
+	{
+		return (PlayerBrain)Play.Player().brain;
+	}
+
+	static void LevelUp(int level)
+	{
+		Play.Do("type Console mon 5 -1 0");
+		Play.Do("key left");
+		Assert.Equal(level, Play.Player().characterProgression.level);
+	}
+
+	[Fact]
+	public void ALevelUpGivesAPointThePowersPanelSpendsAndASavedRunKeeps()
+	{
+		string data = Play.Start("InGameScene");
+		LevelUp(1);
+		Assert.Contains("New ability points!", Play.Screen());
+
+		Play.Do("tap Menu Button");
+		Play.Do("tap Powers");
+		Assert.Contains("Ability points to spend: 1", Play.Screen());
+		// Glide's first level waits for level 3: the point stays.
+		Play.Do("tap Pip 1#2");
+		Assert.Equal(-1, Power(1).level);
+		Play.Do("tap Pip 2#1");
+		Assert.Equal(1, Power(0).level);
+		Assert.Equal(0, Brain().points);
+		Assert.DoesNotContain("New ability points!", Play.Screen());
+		Assert.Contains("LEVEL 2 OF 4", Play.Screen());
+
+		LevelUp(2);
+		Play.Do("tap Close Powers");
+		Play.Do("tap Save and Quit");
+		Play.Do("tap New Game");
+		Assert.Equal(1, Power(0).level);
+		Assert.Equal(1, Brain().points);
+		Assert.Contains("New ability points!", Play.Screen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void CreationsPowersOnlyShow()
+	{
+		Play.Start("InGameScene");
+		Brain().points = 1;
+		Play.Player().characterProgression.level = 1;
+		Actor actor = Object.Instantiate(YokaiIndex.yokai[0].prefab).GetComponent<Actor>();
+		actor.gameObject.SetActive(false);
+		EventManager.TriggerEvent("show powers", new Dictionary<string, object> { { "actor", actor }, { "points", 0 } });
+		Assert.Contains("Breathe Fire", Play.Screen());
+		Play.Do("tap Pip 2#1");
+		Assert.Equal(0, Power(0).level);
+		Assert.Equal(1, Brain().points);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void APowerStillStartsAfterThePadChangesSides()
+	{
+		Play.Start("InGameScene");
+		Play.Do("tap Menu Button");
+		Play.Do("tap Options");
+		Play.Do("tap Pad Left");
+		Play.Do("tap Options OK");
+		Play.Do("tap Close Menu");
+		Play.Do("key Ability1");
+		Assert.Contains("[Confirm Target]", Play.Screen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ASilencedPlayersPowerIsRefusedAndTakesNoTurn()
+	{
+		Play.Start("InGameScene");
+		Actor player = Play.Player();
+		Play.Do("type Console sef 0 0 3 5");
+		var turns = player.gameObject.AddComponent<TurnCounter>();
+		player.turnExecutor.ScanComponentsImmediately();
+		Play.Do("key Ability1");
+		Assert.Contains("You can't use abilities now.", Play.Log());
+		Assert.Equal(0, turns.turns);
+		Assert.Equal(0, Power(0).activeCooldown);
+		Play.NoErrors();
+	}
+}
