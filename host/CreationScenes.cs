@@ -133,6 +133,7 @@ public static partial class Scenes
 		});
 		LorePanel(box.transform);
 		GameModes(box.transform);
+		PowersPanel(box.transform);
 	}
 
 	/// <summary>The lore of the chosen yokai: its art, or the transcript of its legends.</summary>

@@ -35,6 +35,8 @@ public class HitodamaDeath : MonoBehaviour {
 		PlayerBrain lhs = (PlayerBrain) npc.brain;
 		lhs.OnPositionChanged (Vector3.zero);
         lhs.Sync((PlayerBrain) actor.brain);
+        // The new body starts at its first level, with no points to spend.
+        lhs.points = 0;
         EventManager.TriggerEventOneArg("ability points", 0);
 	}
 }
