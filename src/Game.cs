@@ -738,6 +738,10 @@ public class Game : MonoBehaviour {
 				}
 			}
 			while (currentAction == null) {
+				// A death with nothing to wait for (hunger in the player's own turn) stops here too.
+				if (isGameFinished) {
+					yield return gameResult;
+				}
 				currentActor = level.GetCurrentActor();
 
 				// An actor with enough energy that needs input pauses here until StepGame supplies

@@ -169,6 +169,25 @@ public class GameTests
 	}
 
 	[Fact]
+	public void StarvingToDeathEndsTheRun()
+	{
+		Play.Start("InGameScene");
+		Actor player = Play.Player();
+		// Alone on the floor: no creature's blow to wait for after the death.
+		Level level = Play.Game().level;
+		foreach (Actor other in new List<Actor>(level.GetActors())) if (other != player) level.RemoveActor(other);
+		player.GetComponent<Hunger>().calories = 0;
+		player.stats.hp.Set(2);
+		for (int i = 0; i < 3 && !player.status.isDead; i++) Play.Do("key Rest");
+		Assert.True(player.status.isDead);
+		Assert.Contains("GAME OVER", Play.Screen());
+
+		Play.Do("tap Continue");
+		Assert.Contains("starved on level 1", Play.Screen());
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void ARunSavedAndQuitGoesOnFromTheTitle()
 	{
 		string data = Play.Start("InGameScene");
