@@ -343,11 +343,11 @@ public static partial class Content
 			brain.pileOfBones = Item("Pile of Bones");
 		});
 
-		var guard = Ability<GuardAnimated>("Nurikabe", "Guard", "Stands on guard: harder to hurt.", Levels(2, 2, 3, 3), Levels(6, 5, 5, 4));
+		var guard = Ability<GuardAnimated>("Nurikabe", "Guard", "Stands on guard: harder to hurt.", Levels(2, 2, 3, 3), Free);
 		guard.protectedEffect = StatusEffect("Protected");
 		guard.armour = Levels(3, 4, 5, 6);
 		guard.turns = Levels(3, 3, 4, 5);
-		Ability<CrushAnimated>("Nurikabe", "Crush", "Falls on a foe beside it.", Levels(3, 3, 4, 4), Levels(3, 3, 2, 2)).damage = Dices(2, 5);
+		Ability<CrushAnimated>("Nurikabe", "Crush", "Falls on a foe beside it.", Levels(3, 3, 4, 4), Free).damage = Dices(2, 5);
 		var passwall = Ability<PasswallAnimated>("Nurikabe", "Passwall", "Steps into a wall and moves inside the walls.", Levels(3, 3, 3, 3), Levels(6, 5, 4, 3));
 		passwall.passwallEffect = StatusEffect("Passwall");
 		passwall.turns = Levels(5, 6, 7, 8);

@@ -188,6 +188,24 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ANurikabeGuardsAndCrushesWithoutTheLoopGuard()
+	{
+		Play.Start("InGameScene");
+		Play.Player().status.canDie = false;
+		Actor nurikabe = SpawnBeside(17);
+		nurikabe.characterProgression.SetLevel(12);
+		nurikabe.stats.hp.Set(1);
+		var debug = new System.IO.StringWriter();
+		System.IO.TextWriter stderr = System.Console.Error;
+		System.Console.SetError(debug);
+		for (int i = 0; i < 8; i++) Play.Do("key Rest");
+		System.Console.SetError(stderr);
+		Assert.Contains("Nurikabe stands on guard.", Play.Log());
+		Assert.DoesNotContain("infinite loop", debug.ToString());
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void ARunSavedAndQuitGoesOnFromTheTitle()
 	{
 		string data = Play.Start("InGameScene");
