@@ -87,11 +87,19 @@ public class LevelGenerator : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// The map file of the fixed floor made when no blueprint list is given (the tutorial's).
+	/// </summary>
+	public const string FIXED_FLOOR = "TutorialFloor";
+
+	/// <summary>
 	/// A new floor of the given index with the biome's tiles. Each blueprint gets a room of its
 	/// size, and room2blueprint receives the Cell.id of each blueprint's room, in blueprint order.
-	/// blueprints may be null.
+	/// With blueprints null the floor is the fixed one of the map file FIXED_FLOOR.
 	/// </summary>
 	public Level MakeLevel(int index, Biome biome, List<RoomBlueprint> blueprints, List<int> room2blueprint) {
+		if (blueprints == null) {
+			return ReadLevel(index, biome, ((TextAsset)Resources.Load(FIXED_FLOOR)).text);
+		}
 		Level[] built = new Level[1];
 		IEnumerator build = Build(index, biome, blueprints, room2blueprint, false, built);
 		while (build.MoveNext()) {
@@ -125,11 +133,73 @@ public class LevelGenerator : MonoBehaviour {
 		}
 	}
 
-	private IEnumerator Build(int index, Biome biome, List<RoomBlueprint> blueprints, List<int> room2blueprint, bool reveal, Level[] built) {
-		if (blueprints == null) {
-			blueprints = new List<RoomBlueprint>();
+	/// <summary>
+	/// A floor drawn in a map file, top row first, one character per tile: '#' wall, '+' a closed
+	/// door, a digit a tile of the room of that index (the rectangle around its digits), anything
+	/// else hallway. A room's portals are its tiles next to open tiles outside it. As on a built
+	/// floor, the outermost ring is rock.
+	/// </summary>
+	private Level ReadLevel(int index, Biome biome, string text) {
+		string[] lines = text.TrimEnd().Replace("\r", "").Split('\n');
+		int rows = lines.Length;
+		int cols = lines[0].Length;
+		TileMetaInfo[,] map = new TileMetaInfo[rows, cols];
+		Transform boardHolder = new GameObject("Board").transform;
+		Func<int, int, char> at = (x, y) => lines[rows - 1 - y][x];
+
+		List<TileCell> rooms = new List<TileCell>();
+		for (int id = 0; id < 10; id++) {
+			int left = cols, bottom = rows, right = -1, top = -1;
+			for (int y = 0; y < rows; y++) {
+				for (int x = 0; x < cols; x++) {
+					if (at(x, y) == (char)('0' + id)) {
+						left = Mathf.Min(left, x);
+						bottom = Mathf.Min(bottom, y);
+						right = Mathf.Max(right, x);
+						top = Mathf.Max(top, y);
+					}
+				}
+			}
+			if (right < 0) {
+				break;
+			}
+			Cell cell = new Cell(left, bottom, right - left + 1, top - bottom + 1);
+			cell.id = id;
+			rooms.Add(new TileCell(cell, biome.floorTiles, boardHolder, map));
 		}
 
+		List<Vector3> doors = new List<Vector3>();
+		for (int y = 0; y < rows; y++) {
+			for (int x = 0; x < cols; x++) {
+				char c = at(x, y);
+				if (char.IsDigit(c)) {
+					continue;
+				}
+				TileMetaInfo tile = LayTile(c == RoomBlueprint.WALL ? biome.wallTiles : biome.floorTiles, x, y, boardHolder, map);
+				if (c == RoomBlueprint.WALL) {
+					tile.wall = x > 0 && y > 0 && x < cols - 1 && y < rows - 1;
+					continue;
+				}
+				if (c == RoomBlueprint.DOOR) {
+					doors.Add(new Vector3(x, y, 0));
+				}
+				foreach (Vector3 step in new[] { new Vector3(-1, 0, 0), new Vector3(1, 0, 0), new Vector3(0, -1, 0), new Vector3(0, 1, 0) }) {
+					char room = at(x + (int)step.x, y + (int)step.y);
+					if (char.IsDigit(room)) {
+						AddPortal(rooms[room - '0'], new Vector3(x + step.x, y + step.y, 0));
+					}
+				}
+			}
+		}
+
+		Level level = new Level(index, boardHolder, map, rooms, new List<TileCell>());
+		foreach (Vector3 door in doors) {
+			PlaceDoor(biome.door, level, door, false);
+		}
+		return level;
+	}
+
+	private IEnumerator Build(int index, Biome biome, List<RoomBlueprint> blueprints, List<int> room2blueprint, bool reveal, Level[] built) {
 		TileMetaInfo[,] map = new TileMetaInfo[height, width];
 		Transform boardHolder = new GameObject("Board").transform;
 		if (reveal) {
@@ -518,16 +588,19 @@ public class LevelGenerator : MonoBehaviour {
 					continue;
 				}
 
-				Vector3 position = new Vector3(sector.cell.left + x, sector.cell.bottom + y, 0);
-				TileMetaInfo tileMetaInfo = Instantiate(doorPrefab, position, Quaternion.identity).GetComponent<TileMetaInfo>();
-				Door door = tileMetaInfo.GetComponent<Door>();
-				door.tileMetaInfo = tileMetaInfo;
-				level.AddDoor(door, position);
-
-				if (reveal) {
-					tileMetaInfo.SetVisible(true);
-				}
+				PlaceDoor(doorPrefab, level, new Vector3(sector.cell.left + x, sector.cell.bottom + y, 0), reveal);
 			}
+		}
+	}
+
+	private void PlaceDoor(GameObject doorPrefab, Level level, Vector3 position, bool reveal) {
+		TileMetaInfo tileMetaInfo = Instantiate(doorPrefab, position, Quaternion.identity).GetComponent<TileMetaInfo>();
+		Door door = tileMetaInfo.GetComponent<Door>();
+		door.tileMetaInfo = tileMetaInfo;
+		level.AddDoor(door, position);
+
+		if (reveal) {
+			tileMetaInfo.SetVisible(true);
 		}
 	}
 
