@@ -51,7 +51,9 @@ public static partial class Scenes
 		touchIcon = EngineHost.Prefab("Touch Icon");
 		touchIcon.AddComponent<RectTransform>();
 		touchIcon.AddComponent<Image>();
-		touchIcon.AddComponent<TouchIcon>();
+		var finger = touchIcon.AddComponent<TouchIcon>();
+		finger.pressedSprite = Content.Icon("finger pressed");
+		finger.releasedSprite = Content.Icon("finger lifted");
 	}
 
 	/// <summary>
@@ -295,10 +297,14 @@ public static partial class Scenes
 		return cancelling;
 	}
 
-	/// <summary>The pad's arrows and wait key: a tap steps, a long press walks until released; while aiming they move the aim.</summary>
+	/// <summary>
+	/// The pad's arrows and wait key, row by row as they sit in the cross (the tutorial unlocks
+	/// them in that order): a tap steps, a long press walks until released; while aiming they
+	/// move the aim.
+	/// </summary>
 	static void PadArrows(DirectionalPad pad, Targeting left, Targeting right)
 	{
-		foreach (string[] arrow in new[] { new[] { "North", "n" }, new[] { "East", "e" }, new[] { "South", "s" }, new[] { "West", "w" }, new[] { "Wait", "wait" } })
+		foreach (string[] arrow in new[] { new[] { "North", "n" }, new[] { "West", "w" }, new[] { "Wait", "wait" }, new[] { "East", "e" }, new[] { "South", "s" } })
 		{
 			string dir = arrow[1];
 			Button button = Make.Button(arrow[0], pad.transform, arrow[0].ToUpper(), null);

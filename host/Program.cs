@@ -13,6 +13,7 @@ public static class Program
 	const string HELP = @"commands:
   tap NAME              tap the object named NAME (a button, a pad key, ...)
   hold NAME SECONDS     press NAME for that long
+  flick NAME DIRECTION  flick NAME up, down, left or right (a drawer's item: the drawer)
   type NAME TEXT        type TEXT into the field NAME and submit it (a number sets a slider);
                         quote a NAME with spaces: type ""Name Field"" Hiro
   press BUTTON          hold a button down: up, down, left, right, Rest, Get, Drop, Descend,
@@ -82,6 +83,14 @@ public static class Program
 				string name = rest.Substring(0, last).Trim();
 				return EngineHost.Hold(name, seconds) ? null : "nothing to hold named " + name;
 			}
+			case "flick":
+			{
+				int last = rest.LastIndexOf(' ');
+				Vector2 travel;
+				if (last < 0 || !flicks.TryGetValue(rest.Substring(last + 1), out travel)) return "flick NAME up|down|left|right";
+				string name = rest.Substring(0, last).Trim();
+				return EngineHost.Flick(name, travel) ? null : "nothing to flick named " + name;
+			}
 			case "type":
 			{
 				string name, text;
@@ -120,6 +129,15 @@ public static class Program
 				return HELP;
 		}
 	}
+
+	/// <summary>A flick's travel on the screen, well past what a flick needs.</summary>
+	static readonly Dictionary<string, Vector2> flicks = new Dictionary<string, Vector2>
+	{
+		{ "up", new Vector2(0, 100) },
+		{ "down", new Vector2(0, -100) },
+		{ "right", new Vector2(100, 0) },
+		{ "left", new Vector2(-100, 0) },
+	};
 
 	static readonly Dictionary<string, KeyValuePair<string, float>> axes = new Dictionary<string, KeyValuePair<string, float>>
 	{

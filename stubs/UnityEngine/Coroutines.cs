@@ -26,6 +26,8 @@ namespace UnityEngine
 		internal object waitingFor;
 		internal float resumeAt;
 		internal bool done;
+		/// <summary>Went on past a settle's limit (a demonstration that repeats forever), or was started by such a one.</summary>
+		internal bool looping;
 		internal int lastFrame = -1;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)

@@ -165,12 +165,25 @@ namespace UnityEngine
 			c.m_Destroyed = true;
 		}
 
+		/// <summary>The coroutine being run, whose loop mark the coroutines it starts take on.</summary>
+		static Coroutine advancing;
+
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			var co = new Coroutine(owner, routine);
+			co.looping = advancing != null && advancing.looping;
 			coroutines.Add(co);
 			Advance(co);
 			return co;
+		}
+
+		/// <summary>Marks the coroutines still waiting when a settle ran out as loops: they no longer hold a settle up.</summary>
+		internal static void MarkLoops()
+		{
+			foreach (Coroutine co in coroutines)
+			{
+				if (!co.done && !(co.waitingFor is WaitForEndOfFrame)) co.looping = true;
+			}
 		}
 
 		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
@@ -182,6 +195,20 @@ namespace UnityEngine
 		}
 
 		static void Advance(Coroutine co)
+		{
+			Coroutine outer = advancing;
+			advancing = co;
+			try
+			{
+				Step(co);
+			}
+			finally
+			{
+				advancing = outer;
+			}
+		}
+
+		static void Step(Coroutine co)
 		{
 			co.lastFrame = frame;
 			co.waitingFor = null;
@@ -244,7 +271,7 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 		}
 
-		/// <summary>A scene load, a destruction, a script not started yet, or a coroutine waiting for time or for something to finish.</summary>
+		/// <summary>A scene load, a destruction, a script not started yet, or a coroutine (not a loop) waiting for time or for something to finish.</summary>
 		internal static bool HasPendingWork
 		{
 			get
@@ -256,7 +283,7 @@ namespace UnityEngine
 				}
 				foreach (Coroutine co in coroutines)
 				{
-					if (!co.done && !(co.waitingFor is WaitForEndOfFrame)) return true;
+					if (!co.done && !co.looping && !(co.waitingFor is WaitForEndOfFrame)) return true;
 				}
 				return false;
 			}
@@ -269,7 +296,7 @@ namespace UnityEngine
 			{
 				foreach (Coroutine co in coroutines)
 				{
-					if (!co.done && co.waitingFor is WaitForEndOfFrame) return true;
+					if (!co.done && !co.looping && co.waitingFor is WaitForEndOfFrame) return true;
 				}
 				return false;
 			}

@@ -55,7 +55,11 @@ namespace UnityEngine
 			while (Engine.time < end - 0.0001f) Engine.RunFrame();
 		}
 
-		/// <summary>Runs frames until no scene load, destruction or coroutine is pending (one waiting frame by frame for at most a second), or until the limit.</summary>
+		/// <summary>
+		/// Runs frames until no scene load, destruction or coroutine is pending (one waiting frame by
+		/// frame for at most a second), or until the limit. Coroutines still waiting at the limit
+		/// repeat forever: later settles don't wait for them.
+		/// </summary>
 		public static void Settle(float maxSeconds)
 		{
 			float end = Engine.time + maxSeconds;
@@ -63,6 +67,7 @@ namespace UnityEngine
 			float loopsEnd = Engine.time + Math.Min(maxSeconds, 1f);
 			Engine.RunFrame();
 			while ((Engine.HasPendingWork && Engine.time < end || Engine.HasFrameLoops && Engine.time < loopsEnd) && !Application.quitRequested) Engine.RunFrame();
+			if (Engine.HasPendingWork) Engine.MarkLoops();
 		}
 
 		public static IList<Exception> Errors { get { return Engine.errors; } }
@@ -153,6 +158,21 @@ namespace UnityEngine
 			else Engine.RunFrame();
 			handled |= Bubble(go, data, ExecuteEvents.pointerUpHandler);
 			handled |= Bubble(go, data, ExecuteEvents.pointerClickHandler);
+			return handled;
+		}
+
+		/// <summary>A flick: a press on the object that leaves it by travel (screen units) and is lifted a frame later, so no click.</summary>
+		public static bool Flick(string name, Vector2 travel)
+		{
+			GameObject go = Find(name);
+			if (go == null) return false;
+			var data = new PointerEventData(EventSystem.current) { position = new Vector2(go.transform.position.x, go.transform.position.y), clickTime = Engine.time };
+			bool handled = Bubble(go, data, ExecuteEvents.pointerEnterHandler);
+			handled |= Bubble(go, data, ExecuteEvents.pointerDownHandler);
+			Engine.RunFrame();
+			data.position += travel;
+			handled |= Bubble(go, data, ExecuteEvents.pointerExitHandler);
+			handled |= Bubble(go, data, ExecuteEvents.pointerUpHandler);
 			return handled;
 		}
 
