@@ -1,6 +1,6 @@
 // The 22 yokai in their fixed order (the code names some by index: 5 the experience creature,
 // 7 immune to webs, 8/2/10/15/21 the starters, 9 starts with an amulet, 20 the tutorial's
-// ambusher), each a prefab with the parts the scripts fetch, and the yokai registry.
+// ambusher, a skeleton that resting does not heal), each a prefab with the parts the scripts fetch, and the yokai registry.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,8 @@ public static partial class Content
 		public int tier;
 		public bool playable = true;
 		public bool countsAsKill = true;
+		/// <summary>False for a skeleton: its hp comes back with no rest.</summary>
+		public bool restHeals = true;
 		public int hp, sp;
 		public Dice damage;
 		public int toHit, evasion, armour, speed = 100;
@@ -66,7 +68,7 @@ public static partial class Content
 		Yokai hibiki = Add("Hibiki", 'e', typeof(HibikiBrain), 0, 5, 0, new Dice(1, 2), 5, 5, 0);
 		hibiki.playable = false;
 		hibiki.countsAsKill = false;
-		Add("Nopperabou", 'Q', typeof(NopperabouBrain), 0, 14, 6, new Dice(1, 5), 6, 6, 0);
+		Add("Nopperabou", 'Q', typeof(NopperabouBrain), 0, 14, 6, new Dice(1, 5), 6, 6, 0).restHeals = false;
 		Add("Kodama", 'G', typeof(KodamaBrain), 0, 12, 10, new Dice(1, 4), 5, 8, 0);
 
 		var clipNames = new[] {
@@ -146,7 +148,8 @@ public static partial class Content
 		pool.actions = actions.ToArray();
 		prefab.AddComponent<Traversability>();
 		prefab.AddComponent(y.brain);
-		prefab.AddComponent<HpRegen>();
+		var regen = prefab.AddComponent<HpRegen>();
+		if (!y.restHeals) regen.basicRate = regen.statRelatedRate = 0;
 		prefab.AddComponent<MpRegen>();
 		prefab.AddComponent<Hunger>().hungerFactor = 1;
 		prefab.AddComponent<Inventory>();
