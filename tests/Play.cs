@@ -13,7 +13,7 @@ public static class Play
 	/// Starts the program afresh at a scene, with an empty data folder unless one is given. The
 	/// first floor is made from a fixed seed, so a test plays the same game each time.
 	/// </summary>
-	public static string Start(string scene, string dataDir = null)
+	public static string Start(string scene, string dataDir = null, GameMode mode = null)
 	{
 		if (dataDir == null) dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataDir);
@@ -23,6 +23,7 @@ public static class Play
 		EngineHost.LoadScene(scene);
 		GameObject world = GameObject.Find("World");
 		if (world != null) world.GetComponent<World>().specifiedSeed = 20261213;
+		if (mode != null) GameObject.Find("GameManager").GetComponent<GameManager>().gameMode = mode;
 		EngineHost.Settle(20);
 		return dataDir;
 	}
