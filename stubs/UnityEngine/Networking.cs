@@ -1,6 +1,7 @@
 // Stand-in for the engine's API: web requests, made for real over HTTP. The setting GAME_HOSTS
 // (name=http://host:port, comma separated) sends a named host to another address, such as a
-// server on this machine.
+// server on this machine; a host it does not name is not called, and the request fails. While a
+// request is under way, a frame waits for it as long as a frame lasts.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -24,15 +25,17 @@ namespace UnityEngine
 					return entry.Substring(eq + 1).Trim().TrimEnd('/') + uri.PathAndQuery;
 				}
 			}
-			return url;
+			return null;
 		}
 
 		/// <summary>The body on success; the error text otherwise.</summary>
 		internal static async Task<KeyValuePair<string, string>> Send(string url, HttpContent form)
 		{
+			string target = Route(url);
+			if (target == null) return new KeyValuePair<string, string>("", "no address for " + new Uri(url).Host + " in GAME_HOSTS");
 			try
 			{
-				HttpResponseMessage response = form == null ? await client.GetAsync(Route(url)) : await client.PostAsync(Route(url), form);
+				HttpResponseMessage response = form == null ? await client.GetAsync(target) : await client.PostAsync(target, form);
 				string body = await response.Content.ReadAsStringAsync();
 				if (!response.IsSuccessStatusCode) return new KeyValuePair<string, string>(body, (int)response.StatusCode + " " + response.ReasonPhrase);
 				return new KeyValuePair<string, string>(body, null);
@@ -60,7 +63,7 @@ namespace UnityEngine
 			request = Web.Send(url, new FormUrlEncodedContent(form.fields));
 		}
 
-		internal override bool KeepWaiting { get { return !request.IsCompleted; } }
+		internal override bool KeepWaiting { get { return !request.Wait(TimeSpan.FromSeconds(Engine.deltaTime)); } }
 
 		public string error { get { return request.IsCompleted ? request.Result.Value : null; } }
 		public string text { get { return request.IsCompleted ? request.Result.Key : ""; } }
@@ -92,7 +95,7 @@ namespace UnityEngine.Networking
 			{
 				get
 				{
-					if (!owner.request.IsCompleted) return true;
+					if (!owner.request.Wait(TimeSpan.FromSeconds(Engine.deltaTime))) return true;
 					owner.handler.m_Text = owner.request.Result.Key;
 					m_Done = true;
 					return false;
