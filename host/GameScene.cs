@@ -64,6 +64,8 @@ public static partial class Scenes
 		manager.playerIndex = STARTER;
 		manager.gameMode = new GameMode(GameMode.ENDLESS, STARTER);
 		manager.playerName = Content.yokai[STARTER].name;
+		// As the character creation leaves it, the yokai played is unlocked.
+		GameObject.Find("YokaiIndex").GetComponentsInChildren<YokaiEntry>()[STARTER].state = YokaiEntry.State.Unlocked;
 	}
 
 	static void InGameScene()
