@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	static GameObject endingRow, gridItem, recordRow, yokaiButton;
+	static GameObject endingRow, gridItem, recordRow;
 
 	static void MortuaryPrefabs()
 	{
@@ -37,17 +37,12 @@ public static partial class Scenes
 		record.number = Make.Part("Number", recordRow).AddComponent<Text>();
 		record.icon = Make.Part("Icon", recordRow).AddComponent<Image>();
 		record.comment = Make.Part("Comment", recordRow).AddComponent<Text>();
-
-		yokaiButton = EngineHost.Prefab("Yokai");
-		yokaiButton.AddComponent<RectTransform>();
-		yokaiButton.AddComponent<Image>();
-		yokaiButton.AddComponent<Button>();
-		yokaiButton.AddComponent<Animator>();
 	}
 
 	static void Mortuary()
 	{
 		MortuaryPrefabs();
+		CreationPrefabs();
 		Basics();
 		Content.MakeItemIndex();
 		Transform canvas = Make.Canvas("Canvas");
@@ -128,12 +123,12 @@ public static partial class Scenes
 	static void Records(PerYokaiRecords records)
 	{
 		Transform pane = records.transform.parent;
-		records.listItem = yokaiButton;
+		records.listItem = yokaiListItem;
 		records.entriesPerRaw = 6;
 		records.margin = 4;
 		records.inactiveColour = new Color(0.6f, 0.6f, 0.6f, 1);
 		records.activeColour = Color.white;
-		records.lockedMaterial = new Material(null);
+		records.lockedMaterial = new Material(null) { name = "locked" };
 		records.lockedColor = new Color(0.2f, 0.2f, 0.2f, 1);
 		records.lockedText = "???";
 		records.yokaiName = Make.Label("Yokai Name", pane, "");
