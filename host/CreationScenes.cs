@@ -190,7 +190,22 @@ public static partial class Scenes
 		scan.onComplete.AddListener(() => capture.Commence(0.5f));
 		capture.onComplete.AddListener(() => intro.ShowEyeballs(1f));
 
-		GameObject eyes = Make.Object("Eyeballs", intro.transform);
+		intro.eyeballThing = Eyeballs(intro.transform);
+		intro.eyeballThing.onComplete.AddListener(() => intro.ChangeInterface(0.5f));
+
+		GameObject flash = Make.Object("Flash", canvas);
+		flash.AddComponent<Image>().color = new Color(1, 1, 1, 0);
+		var screenFlash = flash.AddComponent<ScreenFlash>();
+		screenFlash.curve = AnimationCurve.Linear(0, 1, 1, 0);
+		screenFlash.time = 0.5f;
+		screenFlash.steps = 10;
+	}
+
+	/// <summary>The eyeballs that capture yokai, here and at the end of a hunt: they open, stare, gather and flash.</summary>
+	static EyeballThing Eyeballs(Transform parent)
+	{
+		CreationPrefabs();
+		GameObject eyes = Make.Object("Eyeballs", parent);
 		eyes.AddComponent<RectTransform>().sizeDelta = new Vector2(500, 300);
 		eyes.AddComponent<Image>().color = new Color(1, 1, 1, 0);
 		var thing = eyes.AddComponent<EyeballThing>();
@@ -202,15 +217,7 @@ public static partial class Scenes
 		thing.eyeballPull = AnimationCurve.Linear(0, 0, 1, 1);
 		thing.eyeballPullSteps = 10;
 		thing.flash = AnimationCurve.Linear(0, 1, 2, 0);
-		thing.onComplete.AddListener(() => intro.ChangeInterface(0.5f));
-		intro.eyeballThing = thing;
-
-		GameObject flash = Make.Object("Flash", canvas);
-		flash.AddComponent<Image>().color = new Color(1, 1, 1, 0);
-		var screenFlash = flash.AddComponent<ScreenFlash>();
-		screenFlash.curve = AnimationCurve.Linear(0, 1, 1, 0);
-		screenFlash.time = 0.5f;
-		screenFlash.steps = 10;
+		return thing;
 	}
 
 	static IntroOperation Operation(string name, Transform panel, string label)

@@ -140,7 +140,7 @@ public static partial class Scenes
 		ExplanationPanel(canvas);
 		Button menuButton = Menu(canvas, ui);
 		game.gameOverMessage = GameOverPanel(canvas);
-		GameWonPanel(canvas);
+		SummoningScreen();
 		DebugConsole(canvas, game, abilitiesLeft, abilitiesRight, padLeft, padRight);
 		game.tutorial = Tutorial(canvas, ui, menuButton, game.messageLog, padLeft, padRight, inventoryLeft, groundLeft, infoLeft, inventoryRight, groundRight, infoRight);
 	}
@@ -370,6 +370,26 @@ public static partial class Scenes
 		Make.Button("Continue", over.transform, "CONTINUE", over.Continue);
 		over.gameObject.SetActive(false);
 		return over.gameObject;
+	}
+
+	/// <summary>
+	/// The end of a hunt, on a canvas of its own since the UI canvas fades out before it: the
+	/// eyeballs capture the hunted yokai, then the game won panel shows its legend.
+	/// </summary>
+	static void SummoningScreen()
+	{
+		Transform canvas = Make.Canvas("Summoning");
+		canvas.gameObject.AddComponent<CanvasGroup>();
+		canvas.gameObject.AddComponent<InvisibleTopHat>().isOn = true;
+		var screen = canvas.gameObject.AddComponent<SummoningScreen>();
+		screen.eyeballDelay = 1;
+		screen.legendDelay = 2;
+		screen.eyeballThing = Eyeballs(canvas);
+		screen.eyeballThing.onComplete.AddListener(screen.Captured);
+		screen.yokaiIcon = Make.Object<Image>("Summoned Yokai", canvas);
+		screen.yokaiIcon.gameObject.AddComponent<Animator>();
+		screen.yokaiName = Make.Label("Summoned Name", canvas, "");
+		GameWonPanel(canvas);
 	}
 
 	static void GameWonPanel(Transform canvas)

@@ -43,7 +43,8 @@ public class Game : MonoBehaviour {
 	public AudioClip dungeonBgm;
 	public AudioClip lastLevelBgm;
 
-	private GameMode gameMode;
+	[HideInInspector]
+	public GameMode gameMode;
 
 	public Tutorial tutorial;
 
@@ -347,6 +348,8 @@ public class Game : MonoBehaviour {
 			startingTheGame = true;
 			currentLevelIndex = startingLevelIndex;
 			bossActorIndex = -1;
+			// The mortuary's retry plays the last run's mode again: its circle starts empty.
+			gameMode.slottedScrolls = 0;
 
 			// Indices of floors below the starting floor get null snapshots, so a list index
 			// always equals a floor index.

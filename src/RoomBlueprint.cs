@@ -241,6 +241,9 @@ public class RoomBlueprint {
 	/// <summary>
 	/// The circle is made again on every build rather than saved, since its listener cannot be
 	/// saved; once a boss has been called (Game.bossActorIndex is set) it does nothing more.
+	/// Stepped on, it takes the scrolls the player carries, counting them in the run's
+	/// GameMode.slottedScrolls, and once all the placed scrolls are in it calls the boss forth on a
+	/// free tile beside it, the player standing on the circle itself.
 	/// </summary>
 	private void PlaceSummoningCircle(int effectIndex, Game game, Level level, Vector3 position) {
 		ScriptHook circle = (ScriptHook)EffectIndex.MakeEffect(effectIndex, position);
@@ -248,8 +251,29 @@ public class RoomBlueprint {
 		circle.generated = true;
 		level.AddEffect(circle);
 		circle.hook.AddListener(() => {
-			if (game.bossActorIndex < 0) {
-				EventManager.TriggerEventOneArg("boss", position);
+			if (game.bossActorIndex >= 0) {
+				return;
+			}
+			GameMode gameMode = game.gameMode;
+			Inventory inventory = game.playerMonster.GetComponent<Inventory>();
+			foreach (Item item in new List<Item>(inventory.GetItems())) {
+				if (item.GetComponent<Scroll>() != null) {
+					inventory.RemoveItem(item);
+					UnityEngine.Object.Destroy(item.gameObject);
+					gameMode.slottedScrolls++;
+				}
+			}
+			EventManager.TriggerEventNoArgs("inventory update");
+			int needed = gameMode.placedScrolls.Length;
+			EventManager.TriggerEvent("log", new Dictionary<string, object> {{"message", "The circle holds " + gameMode.slottedScrolls + " of " + needed + " scrolls."}});
+			if (gameMode.slottedScrolls < needed) {
+				return;
+			}
+			foreach (Vector3 tile in level.ValidPositions(FOV.SquareBorder((int)position.x, (int)position.y, 1))) {
+				if (level.mapLayer[(int)tile.y, (int)tile.x].traversable && level.ActorAt(tile) == null) {
+					EventManager.TriggerEventOneArg("boss", tile);
+					return;
+				}
 			}
 		});
 	}
