@@ -241,31 +241,32 @@ public class RoomBlueprint {
 	/// <summary>
 	/// The circle is made again on every build rather than saved, since its listener cannot be
 	/// saved; once a boss has been called (Game.bossActorIndex is set) it does nothing more.
-	/// Stepped on, it takes the scrolls the player carries, counting them in the run's
-	/// GameMode.slottedScrolls, and once all the placed scrolls are in it calls the boss forth on a
-	/// free tile beside it, the player standing on the circle itself.
+	/// While the player stands on it, it takes the scrolls the player carries, counting them in the
+	/// run's GameMode.slottedScrolls, and once all the placed scrolls are in it calls the boss forth
+	/// on a free tile beside it, the player standing on the circle itself.
 	/// </summary>
 	private void PlaceSummoningCircle(int effectIndex, Game game, Level level, Vector3 position) {
 		ScriptHook circle = (ScriptHook)EffectIndex.MakeEffect(effectIndex, position);
 		circle.Init(null, level);
 		circle.generated = true;
+		circle.lasting = true;
 		level.AddEffect(circle);
 		circle.hook.AddListener(() => {
 			if (game.bossActorIndex >= 0) {
 				return;
 			}
 			GameMode gameMode = game.gameMode;
+			int needed = gameMode.placedScrolls.Length;
 			Inventory inventory = game.playerMonster.GetComponent<Inventory>();
 			foreach (Item item in new List<Item>(inventory.GetItems())) {
 				if (item.GetComponent<Scroll>() != null) {
 					inventory.RemoveItem(item);
 					UnityEngine.Object.Destroy(item.gameObject);
 					gameMode.slottedScrolls++;
+					EventManager.TriggerEventNoArgs("inventory update");
+					EventManager.TriggerEvent("log", new Dictionary<string, object> {{"message", "The circle holds " + gameMode.slottedScrolls + " of " + needed + " scrolls."}});
 				}
 			}
-			EventManager.TriggerEventNoArgs("inventory update");
-			int needed = gameMode.placedScrolls.Length;
-			EventManager.TriggerEvent("log", new Dictionary<string, object> {{"message", "The circle holds " + gameMode.slottedScrolls + " of " + needed + " scrolls."}});
 			if (gameMode.slottedScrolls < needed) {
 				return;
 			}

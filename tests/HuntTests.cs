@@ -58,8 +58,6 @@ public class HuntTests
 	[Fact]
 	public void TheBosssDeathPlaysTheSummoningShowsTheLegendAndTheNextCreationOffersTheHuntedYokai()
 	{
-		// The won run's score goes to the scores host: here, to a closed port of this machine.
-		System.Environment.SetEnvironmentVariable("GAME_HOSTS", "scores.example=http://127.0.0.1:9");
 		Game game = HuntToTheLastFloor();
 		int hunted = game.gameMode.yokaiIndex;
 		StepOnTheCircle(game, 3);
