@@ -1,10 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Karakasa's long tongue: a lick at an adjacent actor that may paralyze it.
 /// </summary>
-public class TasteAnimated : AbilityAction, TargetingAction {
+public class TasteAnimated : AdjacentTargetingAnimated {
 	private const string CLIP_NAME = "Taste";
 	/// <summary>
 	/// Status effect prefab with Paralyzed; the same one KarakasaBrain.paralyzed names.
@@ -19,54 +18,12 @@ public class TasteAnimated : AbilityAction, TargetingAction {
 	/// </summary>
 	public int[] count;
 
-	private TargetingPart targetingPart;
-
-	void Start() {
-		targetingPart = new TargetingPart(this, animationTrigger);
+	protected override Action CreateAction() {
+		return new Taste(paralyzedEffect, chance[ability.level], count[ability.level], FindActionDuration(CLIP_NAME));
 	}
 
-	public override void Init(params object[] args) {
-		action = new Taste(paralyzedEffect, chance[ability.level], count[ability.level], FindActionDuration(CLIP_NAME));
-		if (args != null) {
-			targetingPart.SetAction(action, (int)args[0]);
-		} else {
-			targetingPart.SetAction(action);
-		}
-	}
-
-	// ********** TARGETING ********** //
-	public Dictionary<string, object> CreateTargetingEvent(List<IAction> actions, GameResult gameResult) {
-		Actor actor = action.actor;
-		Vector3 position = actor.transform.position;
-		return new Dictionary<string, object> {
-			{"shooter", new Vector2((int)position.x, (int)position.y)},
-			{"dir", targetingPart.DirectionToClosestTarget(actor)},
-			{"range", 1},
-			{"mode", 1},
-			{"level", actor.game.level}
-		};
-	}
-
-	public bool OnTargetSelected(Dictionary<string, object> args) {
-		object trajectory = null;
-		if (args != null && args.TryGetValue("trajectory", out trajectory)) {
-			targetingPart.trajectory = (Vector2[])trajectory;
-			// Refused on an empty tile, so the lick is not wasted.
-			if (targetingPart.trajectory.Length > 0 && action.actor.game.level.ActorAt(targetingPart.trajectory[0]) != null) {
-				((Taste)action).placement = targetingPart.trajectory[0];
-				return true;
-			}
-		}
-		return false;
-	}
-
-	public void OnTargetConfirmed(List<IAction> actions, GameResult gameResult) {
-		action.actor.OnFacingDirectionChanged(targetingPart.trajectory[0].x - action.actor.transform.position.x);
-		gameResult.blockingTime = action.duration;
-	}
-
-	public override ActionResult Perform(List<IAction> actions, GameResult gameResult) {
-		return targetingPart.Perform(actions, gameResult);
+	protected override void Aim(Vector2 placement) {
+		((Taste)action).placement = placement;
 	}
 
 	// ********** INFO ********** //
