@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of the powers used on an actor beside the user (Hamstring, Lingchi, Poison Kiss, Taste):
+/// Base of the powers used on an actor beside the user (Hamstring, Lingchi, Poison Kiss, Syphon Spirit, Taste):
 /// the aim starts towards the closest foe, reaches one tile, and is refused on an empty tile so
 /// that the power is not wasted.
 /// </summary>
