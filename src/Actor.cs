@@ -100,7 +100,14 @@ public class Actor : MonoBehaviour
 		return brain.GetName();
 	}
 
+	/// <summary>
+	/// Hands the body to another mind. The brain it had is removed, so that it no longer acts on
+	/// the body (a monster brain would pick new power levels at each level-up).
+	/// </summary>
 	public void SwitchBrains(IBrain newBrain) {
+		if (brain != newBrain && brain is MonoBehaviour) {
+			Destroy((MonoBehaviour)brain);
+		}
 		brain = newBrain;
 	}
 

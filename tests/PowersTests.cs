@@ -21,31 +21,38 @@ public class PowersTests
 		Assert.Equal(level, Play.Player().characterProgression.level);
 	}
 
-	[Fact]
-	public void ALevelUpGivesAPointThePowersPanelSpendsAndASavedRunKeeps()
+	static int[] Levels()
 	{
-		string data = Play.Start("InGameScene");
-		LevelUp(1);
+		return System.Array.ConvertAll(Play.Player().actionPool.GetAbilities(), power => power.level);
+	}
+
+	[Fact]
+	public void LevelUpsGivePointsAndChangeNoPowerTillThePanelSpendsOneAndASavedRunKeepsThem()
+	{
+		Play.Start("InGameScene");
+		int[] levels = Levels();
+		// By level 3 a monster's mind would have raised a power by itself.
+		for (int level = 1; level <= 3; level++) LevelUp(level);
 		Assert.Contains("New ability points!", Play.Screen());
+		Assert.Equal(levels, Levels());
+		Assert.Equal(3, Brain().points);
 
 		Play.Do("tap Menu Button");
 		Play.Do("tap Powers");
-		Assert.Contains("Ability points to spend: 1", Play.Screen());
-		// Glide's first level waits for level 3: the point stays.
-		Play.Do("tap Pip 1#2");
-		Assert.Equal(-1, Power(1).level);
+		Assert.Contains("Ability points to spend: 3", Play.Screen());
+		// Umbrella Shape's first level waits for level 5: the point stays.
+		Play.Do("tap Pip 1#3");
 		Play.Do("tap Pip 2#1");
-		Assert.Equal(1, Power(0).level);
-		Assert.Equal(0, Brain().points);
-		Assert.DoesNotContain("New ability points!", Play.Screen());
+		levels[0]++;
+		Assert.Equal(levels, Levels());
+		Assert.Equal(2, Brain().points);
 		Assert.Contains("LEVEL 2 OF 4", Play.Screen());
 
-		LevelUp(2);
 		Play.Do("tap Close Powers");
 		Play.Do("tap Save and Quit");
 		Play.Do("tap New Game");
-		Assert.Equal(1, Power(0).level);
-		Assert.Equal(1, Brain().points);
+		Assert.Equal(levels, Levels());
+		Assert.Equal(2, Brain().points);
 		Assert.Contains("New ability points!", Play.Screen());
 		Play.NoErrors();
 	}
