@@ -58,12 +58,13 @@ public class Dormant : IStateHandler, IPersistent {
     }
 
     /// <summary>
-    /// Walking into an adjacent target attacks it; a farther one is approached.
+    /// Walking into an adjacent target attacks it, or rests when the actor can't fight (paralysed,
+    /// asleep, pacified); a farther one is approached.
     /// </summary>
     protected static IAction Engage(Actor actor, Actor target) {
         Vector3 offset = target.transform.position - actor.transform.position;
         if (Distance(actor.transform.position, target.transform.position) == 1) {
-            return new WalkAction(offset);
+            return actor.status.canMelee ? new WalkAction(offset) : new RestAction();
         }
         return StepTowards(actor, target.transform.position);
     }

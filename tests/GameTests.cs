@@ -206,6 +206,30 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AParalysedMonsterBesideThePlayerRestsThenAttacksAgain()
+	{
+		Play.Start("InGameScene");
+		Actor player = Play.Player();
+		player.status.canDie = false;
+		Actor monster = SpawnBeside(2);
+		monster.stats.bonusToHit = 1000;
+		var paralysis = StatusEffectIndex.MakeStatusEffect(Content.StatusEffect("Paralyzed"));
+		paralysis.Init(player, 3);
+		monster.GetComponent<ActiveEffects>().AddStatusEffect(paralysis);
+		int hp = player.stats.hp.currentValue;
+		var debug = new System.IO.StringWriter();
+		System.IO.TextWriter stderr = System.Console.Error;
+		System.Console.SetError(debug);
+		for (int i = 0; i < 3; i++) Play.Do("key Rest");
+		Assert.Equal(hp, player.stats.hp.currentValue);
+		for (int i = 0; i < 3; i++) Play.Do("key Rest");
+		System.Console.SetError(stderr);
+		Assert.True(player.stats.hp.currentValue < hp);
+		Assert.DoesNotContain("infinite loop", debug.ToString());
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void ARunSavedAndQuitGoesOnFromTheTitle()
 	{
 		string data = Play.Start("InGameScene");
