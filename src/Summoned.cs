@@ -15,10 +15,17 @@ public class Summoned : StatusEffect {
 	public int summonerIndex = -1;
 
 	/// <summary>
-	/// The summoner, looked up again after loading; null once it has left the level.
+	/// The summoner, looked up again after loading. A summon whose summoner is gone (dead, on
+	/// another floor, not found after loading) is set free and answers for itself from then on.
 	/// </summary>
 	public Actor creator {
-		get { return Source; }
+		get {
+			if (Source == null) {
+				CancelledListener();
+				return actor;
+			}
+			return Source;
+		}
 	}
 
 	public void Init(Actor creator, int summonerIndex, int turns) {

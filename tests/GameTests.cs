@@ -229,6 +229,53 @@ public class GameTests
 		Play.NoErrors();
 	}
 
+	/// <summary>A Nopperabou beside the player smiles on a corpse and is then killed; its summon is left.</summary>
+	static Actor SummonWithoutSummoner()
+	{
+		Play.Start("InGameScene");
+		Level level = Play.Game().level;
+		Actor player = Play.Player();
+		player.status.canDie = false;
+		level.AddItem(ItemIndex.MakeItem(ItemIndex.CORPSES_CATEGORY, Play.FreeTileBesidePlayer()));
+		Actor nopperabou = SpawnBeside(20);
+		for (int i = 0; i < 5 && !level.GetActors().Exists(actor => actor.status.isSummoned); i++) Play.Do("key Rest");
+		Assert.Contains("Nopperabou smiles, and the corpse rises without a face.", Play.Log());
+		nopperabou.TakeDamage(null, player, 100);
+		EngineHost.RunFrame();
+		player.status.canDie = true;
+		return level.GetActors().Find(actor => actor.status.isSummoned);
+	}
+
+	[Fact]
+	public void ASummonWhoseSummonerDiedKillsAMonsterAfterAContinue()
+	{
+		SummonWithoutSummoner();
+		Play.Do("tap Menu Button");
+		Play.Do("tap Save and Quit");
+		Play.Do("tap New Game");
+		Level level = Play.Game().level;
+		Actor summon = level.GetActors().Find(actor => actor.status.isSummoned);
+		Actor monster = SpawnBeside(2);
+		Vector3 at = monster.transform.position;
+		var died = new List<int>();
+		EventManager.StartListeningOneArg("died", index => died.Add((int)index));
+		monster.TakeDamage(null, summon, 100);
+		Assert.Equal(new List<int> { monster.actorIndex }, died);
+		Assert.Contains("Chochin Obake dies.", Play.Log());
+		Assert.Contains(level.ItemsAt(at).GetItems(), item => item.itemIndex == ItemIndex.CORPSES_CATEGORY);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ASummonWhoseSummonerDiedKillsThePlayerAndTheGameIsOver()
+	{
+		Actor summon = SummonWithoutSummoner();
+		Play.Player().TakeDamage(null, summon, 100);
+		Play.Do("wait 1");
+		Assert.Contains("GAME OVER", Play.Screen());
+		Play.NoErrors();
+	}
+
 	[Fact]
 	public void ARunSavedAndQuitGoesOnFromTheTitle()
 	{
