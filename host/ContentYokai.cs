@@ -141,8 +141,10 @@ public static partial class Content
 		prefab.AddComponent<Energy>();
 		if (y.brain == typeof(NekomataDemonBrain)) prefab.AddComponent<NekomataDemonCharacterProgression>();
 		else prefab.AddComponent<CharacterProgression>();
-		prefab.AddComponent<TurnExecutor>();
+		// Before the executor: ActionPool.Awake makes the powers, whose cooldowns are turn listeners
+		// that TurnExecutor.Awake collects.
 		var pool = prefab.AddComponent<ActionPool>();
+		prefab.AddComponent<TurnExecutor>();
 		var actions = new List<AnimatedAction> { (hitodama ? noAttackAction : attackAction).GetComponent<AnimatedAction>() };
 		foreach (GameObject ability in y.abilities) actions.Add(ability.GetComponent<AnimatedAction>());
 		pool.actions = actions.ToArray();

@@ -229,6 +229,26 @@ public class GameTests
 		Play.NoErrors();
 	}
 
+	[Fact]
+	public void AMonstersPowerComesOffCooldownTurnByTurn()
+	{
+		Play.Start("InGameScene");
+		Play.Player().status.canDie = false;
+		Actor aobouzu = SpawnBeside(3);
+		aobouzu.characterProgression.SetLevel(3);
+		Ability screech = aobouzu.actionPool.GetAbilities()[1];
+		for (int i = 0; i < 5 && screech.activeCooldown == 0; i++) Play.Do("key Rest");
+		Assert.Contains("Aobouzu lets a terrifying screech.", Play.Log());
+		int cooldown = screech.activeCooldown;
+		Assert.True(cooldown > 1);
+		for (int left = cooldown - 1; left >= 0; left--)
+		{
+			Play.Do("key Rest");
+			Assert.Equal(left, screech.activeCooldown);
+		}
+		Play.NoErrors();
+	}
+
 	/// <summary>A Nopperabou beside the player smiles on a corpse and is then killed; its summon is left.</summary>
 	static Actor SummonWithoutSummoner()
 	{
