@@ -352,6 +352,13 @@ public class Actor : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The "Die" message: a creature whose time is over (a Hibiki's lifetime) dies with no killer.
+	/// </summary>
+	private void Die() {
+		Die(null, null, Attack.DamageSource.EnemyDamage);
+	}
+
 	public Snapshot TakeSnapshot() {
 		return new Snapshot(this);
 	}

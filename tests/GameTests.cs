@@ -195,13 +195,9 @@ public class GameTests
 		Actor nurikabe = SpawnBeside(17);
 		nurikabe.characterProgression.SetLevel(12);
 		nurikabe.stats.hp.Set(1);
-		var debug = new System.IO.StringWriter();
-		System.IO.TextWriter stderr = System.Console.Error;
-		System.Console.SetError(debug);
-		for (int i = 0; i < 8; i++) Play.Do("key Rest");
-		System.Console.SetError(stderr);
+		string debug = Play.DebugLog(() => { for (int i = 0; i < 8; i++) Play.Do("key Rest"); });
 		Assert.Contains("Nurikabe stands on guard.", Play.Log());
-		Assert.DoesNotContain("infinite loop", debug.ToString());
+		Assert.DoesNotContain("infinite loop", debug);
 		Play.NoErrors();
 	}
 
@@ -217,15 +213,14 @@ public class GameTests
 		paralysis.Init(player, 3);
 		monster.GetComponent<ActiveEffects>().AddStatusEffect(paralysis);
 		int hp = player.stats.hp.currentValue;
-		var debug = new System.IO.StringWriter();
-		System.IO.TextWriter stderr = System.Console.Error;
-		System.Console.SetError(debug);
-		for (int i = 0; i < 3; i++) Play.Do("key Rest");
-		Assert.Equal(hp, player.stats.hp.currentValue);
-		for (int i = 0; i < 3; i++) Play.Do("key Rest");
-		System.Console.SetError(stderr);
+		string debug = Play.DebugLog(() =>
+		{
+			for (int i = 0; i < 3; i++) Play.Do("key Rest");
+			Assert.Equal(hp, player.stats.hp.currentValue);
+			for (int i = 0; i < 3; i++) Play.Do("key Rest");
+		});
 		Assert.True(player.stats.hp.currentValue < hp);
-		Assert.DoesNotContain("infinite loop", debug.ToString());
+		Assert.DoesNotContain("infinite loop", debug);
 		Play.NoErrors();
 	}
 
@@ -246,6 +241,31 @@ public class GameTests
 			Play.Do("key Rest");
 			Assert.Equal(left, screech.activeCooldown);
 		}
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AKiEchoDiesWhenItsLifetimeIsOver()
+	{
+		Play.Start("InGameScene");
+		Level level = Play.Game().level;
+		Actor player = Play.Player();
+		player.status.canDie = false;
+		// Two steps from its foe, a Kannushi calls up an echo between them.
+		Vector3 step = Play.FreeTileBesidePlayer() - player.transform.position;
+		Play.Do("type Console mon 12 " + 2 * step.x + " " + 2 * step.y + " 4");
+		Actor echo = null;
+		for (int i = 0; i < 3 && echo == null; i++)
+		{
+			Play.Do("key Rest");
+			echo = level.GetActors().Find(actor => actor.brain is HibikiBrain);
+		}
+		Assert.NotNull(echo);
+		string debug = Play.DebugLog(() => { for (int i = 0; i < 8; i++) Play.Do("key Rest"); });
+		Assert.True(echo == null);
+		Assert.DoesNotContain(echo, level.GetActors());
+		Assert.Contains("Hibiki dies.", Play.Log());
+		Assert.DoesNotContain("error", debug);
 		Play.NoErrors();
 	}
 

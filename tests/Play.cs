@@ -77,6 +77,17 @@ public static class Play
 		return lines.ToString();
 	}
 
+	/// <summary>What the game writes to the debug log (stderr) while the commands are played.</summary>
+	public static string DebugLog(System.Action play)
+	{
+		var debug = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(debug);
+		try { play(); }
+		finally { Console.SetError(stderr); }
+		return debug.ToString();
+	}
+
 	public static void NoErrors()
 	{
 		Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
