@@ -50,10 +50,11 @@ public static partial class Content
 		AddStatusEffect<Bleeding>("Bleeding", true);
 		AddStatusEffect<Blinded>("Blinded", true);
 		AddStatusEffect<Charmed>("Charmed", true);
-		AddStatusEffect<DamageEachTurn>("Burning", true);
-		AddStatusEffect<DamageEachTurn>("Poisoned", true);
+		// The rolls of the powers that cause them: Breathe Fire's burn, Poison Kiss, Nightmare Field.
+		AddStatusEffect<DamageEachTurn>("Burning", true).damage = new Dice(1, 1);
+		AddStatusEffect<DamageEachTurn>("Poisoned", true).damage = new Dice(1, 3);
 		AddStatusEffect<Freezing>("Freezing", true);
-		AddStatusEffect<Nightmares>("Nightmares", true);
+		AddStatusEffect<Nightmares>("Nightmares", true).damage = new Dice(1, 3);
 
 		AddStatusEffect<BubbledUpEffect>("Bubbled Up", false);
 		AddStatusEffect<Buffed>("Buffed", false);

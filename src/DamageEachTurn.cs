@@ -8,7 +8,11 @@ using UnityEngine;
 public class DamageEachTurn : StatusEffect {
 	private const string DAMAGE_KEY = "damage";
 
-	private Dice damage;
+	/// <summary>
+	/// Set on the prefab for an effect made with no roll of its own (the debug console's); Init
+	/// sets the power's.
+	/// </summary>
+	public Dice damage;
 
 	public void Init(Actor source, Dice damage, int turns) {
 		Init(source, turns);

@@ -166,6 +166,28 @@ public class ActorTests
 	}
 
 	[Fact]
+	public void BurningFromTheConsoleHurtsOnEachTurnAndEnds()
+	{
+		Play.Start("InGameScene");
+		Actor player = Play.Player();
+		player.status.canDie = false;
+		Actor monster = Spawn(2, Play.FreeTileBesidePlayer());
+		int hp = monster.stats.hp.currentValue;
+		Vector3 offset = monster.transform.position - player.transform.position;
+		Play.Do("type Console sef " + offset.x + " " + offset.y + " 8 3");
+		var effects = monster.GetComponent<ActiveEffects>();
+		int burning = StatusEffectIndex.GetIndex(Content.StatusEffect("Burning"));
+		Assert.True(effects.UnderEffect(burning));
+
+		string debug = Play.DebugLog(() => { for (int i = 0; i < 4; i++) Play.Do("key Rest"); });
+		Assert.Equal(hp - 3, monster.stats.hp.currentValue);
+		Assert.Contains("Chochin Obake suffers 1 damage.", Play.Log());
+		Assert.False(effects.UnderEffect(burning));
+		Assert.DoesNotContain("whha", debug);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void LogMessagesFillTheirBlanksAndCountRepeats()
 	{
 		var log = new Log();
