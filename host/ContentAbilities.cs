@@ -221,7 +221,7 @@ public static partial class Content
 		dream.sleeping = StatusEffect("Sleep");
 		dream.calories = Levels(200, 300, 400, 500);
 		dream.tastes = new[] { "sweet", "sour", "bitter", "spicy" };
-		dream.baseTastes = new[] { "bland" };
+		dream.baseTastes = new[] { "bland", "mellow", "rich", "heavenly" };
 		dream.sleepExtension = Levels(1, 2, 2, 3);
 		var nightmare = Ability<NightmareFieldAnimated>("Baku", "Nightmare Field", "Sleepers around have nightmares that hurt.", Levels(4, 4, 5, 5), Levels(6, 5, 5, 4));
 		nightmare.nightmareEffect = StatusEffect("Nightmares");

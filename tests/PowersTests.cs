@@ -58,6 +58,33 @@ public class PowersTests
 	}
 
 	[Fact]
+	public void ABakusDreamFuelAboveItsFirstLevelFeedsOnASleeperAndProlongsItsSleep()
+	{
+		Play.Start("TitleMenu");
+		var manager = GameObject.Find("GameManager").GetComponent<GameManager>();
+		manager.playerIndex = 10;
+		manager.gameMode = new GameMode(GameMode.ENDLESS, 0);
+		LoadingScreen.LoadLevel("InGameScene");
+		EngineHost.Settle(20);
+		Actor baku = Play.Player();
+		Play.Do("type Console abi 0 1");
+		Vector3 beside = Play.FreeTileBesidePlayer() - baku.transform.position;
+		string offset = beside.x + " " + beside.y;
+		Play.Do("type Console mon 2 " + offset);
+		Play.Do("type Console sef " + offset + " 4 9");
+		Actor sleeper = Play.Game().level.ActorAt(baku.transform.position + beside);
+		var sleep = sleeper.GetComponent<ActiveEffects>().GetStatusEffect(StatusEffectIndex.GetIndex(Content.StatusEffect("Sleep")));
+		int turns = sleep.duration;
+		int calories = baku.GetComponent<Hunger>().calories;
+
+		Play.Do("key Ability1");
+		Assert.Contains("You feast on dreams that taste like mellow and ", Play.Log());
+		Assert.True(baku.GetComponent<Hunger>().calories > calories);
+		Assert.True(sleep.duration > turns);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void CreationsPowersOnlyShow()
 	{
 		Play.Start("InGameScene");
