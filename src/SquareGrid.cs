@@ -5,7 +5,8 @@ using UnityEngine;
 /// The map around a point as a graph for AStar: a tile links to its four neighbours that can be
 /// walked on. With an actor, "walked on" follows what that actor may enter (its Traversability,
 /// and doors, which it opens by walking into them); without one, the tile must be traversable.
-/// Other actors do not block: walking into them is handled when the step is taken.
+/// With an actor, a tile that holds a creature blocks: paths go round it, and a goal that holds one
+/// (a foe, a master) is come as close to as the way allows.
 /// </summary>
 public class SquareGrid : WeightedGraph
 {
@@ -64,6 +65,9 @@ public class SquareGrid : WeightedGraph
 
 		if (actor == null)
 			return tile.traversable;
+
+		if (level.ActorAt(id) != null)
+			return false;
 
 		if (level.doorsByTile.ContainsKey(id))
 			return true;

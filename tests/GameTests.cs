@@ -269,6 +269,57 @@ public class GameTests
 		Play.NoErrors();
 	}
 
+	static bool Floor(Level level, Vector3 at)
+	{
+		if (at.x < 0 || at.y < 0 || at.x >= level.width || at.y >= level.height) return false;
+		TileMetaInfo tile = level.mapLayer[(int)at.y, (int)at.x];
+		return tile != null && tile.traversable && level.ActorAt(at) == null && !level.doorsByTile.ContainsKey(at) && !level.IsHarmful(at);
+	}
+
+	/// <summary>Three free floor tiles in a row, in a hallway one tile wide or with floor on both sides.</summary>
+	static Vector3[] Row(Level level, bool hallway)
+	{
+		for (int y = 0; y < level.height; y++)
+		{
+			for (int x = 0; x < level.width; x++)
+			{
+				foreach (Vector3 step in new[] { new Vector3(1, 0), new Vector3(0, 1) })
+				{
+					var side = new Vector3(step.y, step.x);
+					Vector3[] row = { new Vector3(x, y), new Vector3(x, y) + step, new Vector3(x, y) + step * 2 };
+					if (System.Array.TrueForAll(row, at => Floor(level, at) && Floor(level, at + side) != hallway && Floor(level, at - side) != hallway)) return row;
+				}
+			}
+		}
+		return null;
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TwoMonstersInARowBesideThePlayerAttackItEachTurn(bool hallway)
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Actor player = Play.Player();
+		Vector3[] row = Row(game.level, hallway);
+		player.SetPosition(row[0]);
+		player.stats.hp.SetMax(1000);
+		player.stats.hp.Set(1000);
+		for (int i = 1; i <= 2; i++) GameObject.Find("World").GetComponent<World>().PlaceMonsterDebug(game, game.level, 2, row[i]).stats.bonusToHit = 1000;
+		EngineHost.RunFrame();
+		game.level.DirtyVisibility();
+		game.level.RefreshVisibility(player.fov);
+		Play.Do("key Rest");
+		for (int i = 0; i < 6; i++)
+		{
+			int hp = player.stats.hp.currentValue;
+			Play.Do("key Rest");
+			Assert.True(player.stats.hp.currentValue < hp, "no blow on turn " + i);
+		}
+		Play.NoErrors();
+	}
+
 	/// <summary>A Nopperabou beside the player smiles on a corpse and is then killed; its summon is left.</summary>
 	static Actor SummonWithoutSummoner()
 	{
