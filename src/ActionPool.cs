@@ -43,8 +43,9 @@ public class ActionPool : MonoBehaviour, IPersistent {
             }
         }
 
-        // Created after the loop and again here, so listeners added in the inspector are lost.
-        this.onActionsUpdated = new UnityEvent();
+        // Made here only when none was serialized, so listeners added in the inspector are kept.
+        if (this.onActionsUpdated == null)
+            this.onActionsUpdated = new UnityEvent();
     }
 
     public void AddAction(AnimatedAction newAction)
@@ -88,9 +89,8 @@ public class ActionPool : MonoBehaviour, IPersistent {
 
     public Ability[] GetAbilities()
     {
-        // Sized from the prefab list, so powers added later by AddAction are not returned or
-        // saved.
-        Ability[] abilities = new Ability[actions.Length-1]; //The -1 is for not including ATTACK as an ability
+        // Sized from the pool, so powers added later by AddAction are returned and saved too.
+        Ability[] abilities = new Ability[pool.Length-1]; //The -1 is for not including ATTACK as an ability
         for(int i = 0; i < abilities.Length;i++)
         {
             abilities[i] = this.pool[i+1].GetComponent<Ability>();

@@ -70,11 +70,12 @@ public class Impale : Action {
 			Actor victim = null;
 			int trajectoryIndex = 0;
 			bool hit = false;
-			// Off screen, every actor on the line is struck, each with its own index bonus.
+			// Off screen, every actor on the line is struck, each with its own index bonus. As on
+			// screen, the index given is the last tile reached before the victim.
 			foreach (Vector2 point in trajectory) {
 				victim = game.level.ActorAt(point);
 				if (victim != null) {
-					AfterTravel(victim, trajectoryIndex);
+					AfterTravel(victim, trajectoryIndex - 1);
 					hit = true;
 				}
 				trajectoryIndex++;

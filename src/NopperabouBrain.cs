@@ -15,9 +15,8 @@ public class NopperabouBrain : MonsterBrain
     public override IAction GetInFightAction(Actor target) {
         Ability create = actionPool.GetAbilities()[0];
         SmileAnimated a_smile = (SmileAnimated) actionPool.GetAction(1);
-        // The level is not checked here, so an unlearned ability (level -1) would make this index
-        // throw.
-        if (create.cost[create.level] <= actor.stats.sp.currentValue) {
+        // An unlearned ability (level -1) is never used.
+        if (create.level >= 0 && create.cost[create.level] <= actor.stats.sp.currentValue) {
             Pile pile = actor.game.level.ItemsAt(actor.transform.position);
             if (pile != null && pile.Contains(corpseIndex)) {
                 a_smile.Init();
@@ -30,7 +29,7 @@ public class NopperabouBrain : MonsterBrain
     public override IAction GetWanderingAction() {
         Ability create = actionPool.GetAbilities()[0];
         SmileAnimated a_smile = (SmileAnimated) actionPool.GetAction(1);
-        if (create.cost[create.level] <= actor.stats.sp.currentValue) {
+        if (create.level >= 0 && create.cost[create.level] <= actor.stats.sp.currentValue) {
             Pile pile = actor.game.level.ItemsAt(actor.transform.position);
             if (pile != null && pile.Contains(corpseIndex)) {
                 a_smile.Init();

@@ -81,10 +81,10 @@ public class PasswallEffect : StatusEffect
 
 			Vector3 position = actor.transform.position;
 			Level level = actor.game.level;
-			// An actor still inside a wall is moved to the first free traversable space found,
-			// then effects and paths at that spot are refreshed.
+			// An actor still inside a wall is moved to the nearest free traversable space on the
+			// level, then effects and paths at that spot are refreshed.
 			if (level.mapLayer[(int)position.y, (int)position.x].wall) {
-				List<Vector3> moveableSpaces = PathFinder.FindSpace(level, position, delegate(Vector3 location) { return level.ActorAt(location) == null && level.mapLayer[(int)location.y, (int)location.x].traversable;}, true, true);
+				List<Vector3> moveableSpaces = new BreadthFirst(new VisibleGrid(level, actor, false), position, delegate(Vector3 location) { return level.ActorAt(location) == null && level.mapLayer[(int)location.y, (int)location.x].traversable;}, true, true).result;
 
 				// Abusing the instant invisibility to make this look way cooler.
 				actor.game.level.DirtyUnitVisibility();

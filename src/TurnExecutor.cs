@@ -38,23 +38,23 @@ using UnityEngine;
 
     public void ExecuteTurn(Actor actor)
     {
-        try
-        {
-            // Stops at the first listener after which the actor is dead; later listeners skip that
-            // turn.
-            foreach (ITurnListener listener in listeners) {
-                if (listener != null)
+        // Stops at the first listener after which the actor is dead; later listeners skip that
+        // turn. A listener that throws is reported, and the others still take their turn.
+        foreach (ITurnListener listener in listeners) {
+            if (listener != null)
+            {
+                try
                 {
                     listener.TurnAction();
-                    if (actor.status.isDead) // if the brain is dead, don't execute further
-                                             // necessary b/c otherwise a dead body can regen and insta-revive, creating problems for revive animation
-                        break;
                 }
+                catch (System.Exception e)
+                {
+                    Debug.LogError("turn of " + actor.name + " failed in " + listener + ": " + e);
+                }
+                if (actor.status.isDead) // if the brain is dead, don't execute further
+                                         // necessary b/c otherwise a dead body can regen and insta-revive, creating problems for revive animation
+                    break;
             }
-        }
-        catch
-        {
-            Debug.Log("whha");
         }
     }
 

@@ -91,7 +91,8 @@ public class Wandering : Dormant {
             }
         }
 
-        if (path.Length == 0) {
+        // A finished path is also left when no new destination was found.
+        if (path.Length == 0 || indexInPath >= path.Length) {
             ChooseDestination(actor);
             offset = Vector3.zero;
         } else if(indexInPath > 0 && path[indexInPath - 1] != actor.transform.position) {

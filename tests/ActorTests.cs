@@ -12,6 +12,13 @@ public class TurnCounter : MonoBehaviour, TurnExecutor.ITurnListener
 	public void TurnAction() { turns++; }
 }
 
+/// <summary>Fails on each turn of the creature it is put on, before its other parts act.</summary>
+public class FailingPart : MonoBehaviour, TurnExecutor.ITurnListener
+{
+	public int Priority { get { return -1000; } }
+	public void TurnAction() { throw new System.InvalidOperationException("a broken part"); }
+}
+
 public class ActorTests
 {
 	static World World() { return GameObject.Find("World").GetComponent<World>(); }
@@ -183,7 +190,7 @@ public class ActorTests
 		Assert.Equal(hp - 3, monster.stats.hp.currentValue);
 		Assert.Contains("Chochin Obake suffers 1 damage.", Play.Log());
 		Assert.False(effects.UnderEffect(burning));
-		Assert.DoesNotContain("whha", debug);
+		Assert.DoesNotContain("failed in", debug);
 		Play.NoErrors();
 	}
 
@@ -236,6 +243,49 @@ public class ActorTests
 		Assert.Equal(3, restored.characterProgression.level);
 		Assert.True(restored.GetComponent<ActiveEffects>().UnderEffect(StatusEffectIndex.GetIndex(Content.StatusEffect("Bleeding"))));
 		Assert.Equal(AIStates.attacking, restored.TakeSnapshot().parts["brain_state_code"]);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void APartThatFailsOnItsTurnIsReportedAndTheOtherPartsStillAct()
+	{
+		Play.Start("InGameScene");
+		Actor player = Play.Player();
+		player.gameObject.AddComponent<FailingPart>();
+		TurnCounter turns = Count(player);
+		string debug = Play.DebugLog(() => Play.Do("key Rest"));
+		Assert.Equal(1, turns.turns);
+		Assert.Contains("a broken part", debug);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void APowerAddedLaterIsListedAnnouncedToThePoolsListenersAndSaved()
+	{
+		Play.Start("InGameScene");
+		AnimatedAction[] onisPowers = YokaiIndex.yokai[0].prefab.GetComponent<ActionPool>().actions;
+		Actor monster = Spawn(2, Play.FreeTileBesidePlayer());
+		int count = monster.actionPool.GetAbilities().Length;
+		monster.actionPool.AddAction(onisPowers[1]);
+		Ability[] abilities = monster.actionPool.GetAbilities();
+		Assert.Equal(count + 1, abilities.Length);
+		abilities[count].level = 2;
+		var saved = new Dictionary<string, object>();
+		monster.actionPool.SaveToDictionary(saved);
+		abilities[count].level = 0;
+		monster.actionPool.LoadFromDictionary(saved);
+		Assert.Equal(2, abilities[count].level);
+
+		// A pool whose listener was set before it woke, as the editor leaves a scene's object.
+		var holder = new GameObject("Pool");
+		holder.SetActive(false);
+		ActionPool configured = holder.AddComponent<ActionPool>();
+		configured.actions = new[] { onisPowers[0] };
+		int heard = 0;
+		configured.onActionsUpdated.AddListener(() => heard++);
+		holder.SetActive(true);
+		configured.AddAction(onisPowers[1]);
+		Assert.Equal(1, heard);
 		Play.NoErrors();
 	}
 }

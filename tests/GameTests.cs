@@ -391,4 +391,106 @@ public class GameTests
 		Assert.Contains(restored.GetComponent<Inventory>().GetItems(), item => item.itemIndex == 103);
 		Play.NoErrors();
 	}
+
+	/// <summary>A free floor tile the player does not see.</summary>
+	static Vector3 Unseen(Level level, Actor player)
+	{
+		for (int y = 0; y < level.height; y++)
+		{
+			for (int x = 0; x < level.width; x++)
+			{
+				var at = new Vector3(x, y);
+				if (Floor(level, at) && !player.fov.InFov(at)) return at;
+			}
+		}
+		throw new System.InvalidOperationException("the player sees the whole floor");
+	}
+
+	[Fact]
+	public void ANopperabouThatHasNotLearntItsSmileFightsAndWandersWithoutIt()
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Actor player = Play.Player();
+		player.status.canDie = false;
+		Actor fighter = SpawnBeside(20);
+		fighter.stats.bonusToHit = 1000;
+		Actor wanderer = GameObject.Find("World").GetComponent<World>().PlaceMonsterDebug(game, game.level, 20, Unseen(game.level, player));
+		EngineHost.RunFrame();
+		var wandering = new Wandering();
+		wandering.Init(wanderer, null);
+		((MonsterBrain)wanderer.brain).SetFsmState(wandering, "wandering");
+		foreach (Actor nopperabou in new[] { fighter, wanderer }) nopperabou.actionPool.GetAbilities()[0].level = -1;
+		int hp = player.stats.hp.currentValue;
+		for (int i = 0; i < 4; i++) Play.Do("key Rest");
+		Assert.True(player.stats.hp.currentValue < hp);
+		Play.NoErrors();
+	}
+
+	/// <summary>A wall tile with no floor within four tiles of it.</summary>
+	static Vector3 DeepRock(Level level)
+	{
+		for (int y = 0; y < level.height; y++)
+		{
+			for (int x = 0; x < level.width; x++)
+			{
+				if (level.mapLayer[y, x] == null || !level.mapLayer[y, x].wall) continue;
+				bool deep = true;
+				for (int ny = Mathf.Max(0, y - 4); ny <= Mathf.Min(level.height - 1, y + 4); ny++)
+				{
+					for (int nx = Mathf.Max(0, x - 4); nx <= Mathf.Min(level.width - 1, x + 4); nx++)
+					{
+						if (level.mapLayer[ny, nx] != null && level.mapLayer[ny, nx].traversable) deep = false;
+					}
+				}
+				if (deep) return new Vector3(x, y);
+			}
+		}
+		throw new System.InvalidOperationException("no wall is that thick");
+	}
+
+	[Fact]
+	public void ACreatureWhosePasswallEndsDeepInRockComesOutOnFloor()
+	{
+		Play.Start("InGameScene");
+		Level level = Play.Game().level;
+		Actor monster = SpawnBeside(2);
+		var passwall = StatusEffectIndex.MakeStatusEffect(Content.StatusEffect("Passwall"));
+		passwall.Init(monster, 2);
+		monster.GetComponent<ActiveEffects>().AddStatusEffect(passwall);
+		monster.SetPosition(DeepRock(level));
+		string debug = Play.DebugLog(() => { for (int i = 0; i < 4; i++) Play.Do("key Rest"); });
+		Vector3 at = monster.transform.position;
+		Assert.True(level.mapLayer[(int)at.y, (int)at.x].traversable);
+		Assert.DoesNotContain("failed in", debug);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AnImpaleThePlayerDoesNotSeeStopsBeforeItsVictimAsOneInSight()
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Level level = game.level;
+		Actor player = Play.Player();
+		Vector3[] row = null;
+		for (int y = 0; y < level.height && row == null; y++)
+		{
+			for (int x = 0; x < level.width && row == null; x++)
+			{
+				Vector3[] line = { new Vector3(x, y), new Vector3(x + 1, y), new Vector3(x + 2, y) };
+				if (System.Array.TrueForAll(line, at => Floor(level, at) && !player.fov.InFov(at))) row = line;
+			}
+		}
+		World world = GameObject.Find("World").GetComponent<World>();
+		Actor oni = world.PlaceMonsterDebug(game, level, 0, row[0]);
+		world.PlaceMonsterDebug(game, level, 2, row[2]);
+		EngineHost.RunFrame();
+		var impale = new Impale(null, null, new Dice(1, 1), 0, null, false, 0f);
+		impale.trajectory = new Vector2[] { row[1], row[2] };
+		impale.Bind(oni);
+		impale.Perform(new List<IAction>(), new GameResult());
+		Assert.Equal(row[1], oni.transform.position);
+		Play.NoErrors();
+	}
 }
