@@ -49,7 +49,8 @@ public class Brezenham {
     /// end is passed first.
     /// </summary>
     public static Vector2[] MakeLine(Vector3 a, Vector3 b, bool discardFirst) {
-        int maxPoints = (int)Mathf.Ceil(Vector3.Distance(a,b));
+        // One more than the distance, so a line from a cell to itself still has room for that cell.
+        int maxPoints = (int)Mathf.Ceil(Vector3.Distance(a,b)) + 1;
         int[,] points = new int[maxPoints*2, 2];
         int l = MakeLineAlt((int)a.x, (int)a.y, (int)b.x,(int)b.y, points);
 

@@ -23,8 +23,10 @@ public class KodamaTree : Effect {
             tileMetaInfoUnderTree.transparent = false;
         }
 
-        // Paths are rebuilt so pathfinding routes around the new obstacle.
+        // Paths are rebuilt so pathfinding routes around the new obstacle, and sight is worked
+        // out again.
         level.RegeneratePathsAroundPoint(position);
+        level.DirtyVisibility();
     }
 
     /// <summary>

@@ -308,7 +308,7 @@ public class Level {
 
   /// <summary>
   /// Decor on a tile is stacked into one DecorPile. Blocking decor marks the tile as untraversable
-  /// or unshootable; RemoveDecor sets those flags back to true.
+  /// or unshootable; RemoveDecor sets those flags back to true once no decor left there blocks.
   /// </summary>
   public void AddDecor(Decor decorItem, Vector3 pos, bool addToDecorTransform) {
     // Add to decorbytiles
@@ -357,13 +357,13 @@ public class Level {
 
     loadedDecorPile.Remove(decorItem);
 
-    // Resets the flag to true even if other decor still on the tile blocks it.
+    // Resets the flag to true unless other decor still on the tile blocks it.
     if (!decorItem.traversable) {
-      mapLayer[(int)position.y, (int)position.x].traversable = true;
+      mapLayer[(int)position.y, (int)position.x].traversable = loadedDecorPile.Decor().TrueForAll(d => d.traversable);
     }
     
     if (!decorItem.canShootThrough) {
-      mapLayer[(int)position.y, (int)position.x].canShootThrough = true;
+      mapLayer[(int)position.y, (int)position.x].canShootThrough = loadedDecorPile.Decor().TrueForAll(d => d.canShootThrough);
     }
 
     // Remove empty array
@@ -448,7 +448,7 @@ public class Level {
 
   /// <summary>
   /// Searches every pile by content, because the effect may have moved since it was added. The
-  /// empty pile, though, is removed by the effect's current position.
+  /// empty pile is removed by its own tile.
   /// </summary>
   public void RemoveEffect(Effect effect) {
     EffectPile loadedEffectPile = null;
@@ -467,7 +467,7 @@ public class Level {
     // Remove empty array
     if (loadedEffectPile.EffectCount() == 0) {
       effects.Remove(loadedEffectPile);
-      effectsByTile.Remove(effect.transform.position);
+      effectsByTile.Remove(new Vector3(loadedEffectPile.x, loadedEffectPile.y, 0));
     }
 
     if (effect.harmful) {
@@ -610,7 +610,8 @@ public class Level {
   /// <summary>
   /// Places as many items from the front of bunch as the tile has room for, and returns that count
   /// without removing them from bunch. Example: with SIZE 10, 7 already on the tile and 5 offered,
-  /// 3 are added and 3 is returned. Ticker listeners are not added here.
+  /// 3 are added and 3 is returned. Items with a Ticker start getting level turn events, as in
+  /// AddItem.
   /// </summary>
   public int AddItems(List<Item> bunch, Vector3 position) {
     int maxItems = Pile.SIZE;
@@ -630,6 +631,11 @@ public class Level {
       item.gameObject.layer = 0;
       item.transform.position = position;
       item.transform.SetParent(itemHolder, false);
+
+      Ticker loadedTicker = item.GetComponent<Ticker>();
+      if (loadedTicker != null) {
+        tickEvent.AddListener(loadedTicker.ProcessTurnLevel);
+      }
     }
 
     if (maxItems > 0) {

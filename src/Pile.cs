@@ -83,8 +83,7 @@ public class Pile
 	public void AddItem(Item item, int index) 
 	{
 		if (IsFull()) {
-			// Destroy gets the Item component, so the item's GameObject stays.
-			UnityEngine.Object.Destroy(item);
+			UnityEngine.Object.Destroy(item.gameObject);
 		} else {
 			// Indices past the end are clamped to append and logged.
 			if (index > items.Count) {
@@ -98,7 +97,7 @@ public class Pile
 	public int AddItem(Item item) 
 	{
 		if (IsFull()) {
-			UnityEngine.Object.Destroy(item);
+			UnityEngine.Object.Destroy(item.gameObject);
 		} else {
 			items.Add(item);
 		}

@@ -58,9 +58,9 @@ public static class SymmetricalShadowCast {
                                   float start,
                                   float end,
                                   OctantTransform txfrm) {
-        // start and end are slopes x/y bounding the still-lit wedge. An empty wedge stops this
-        // branch.
-        if(start >= end) {
+        // start and end are slopes x/y bounding the still-lit wedge. An empty wedge, or a row past
+        // the view distance (no tile in it can be lit), stops this branch.
+        if(start >= end || y > viewDistance) {
             return;
         }
 

@@ -50,7 +50,7 @@ public class Visibility : MonoBehaviour
         if (inFov)
         {
             spriteRenderer.enabled = puppetGraphicsVisible && inFov;
-            minimapSymbolSpriteRenderer.enabled = Visibility.omniscience || (puppetGraphicsVisible && inFov);
+            minimapSymbolSpriteRenderer.enabled = Visibility.omniscience || ((!puppetGraphicsVisible || !inFov) ? (Visibility.stairscience && actor.yokaiIndex == 5) : true);
             SendMessage("OnVisibilityChanged", unitGraphicsVisible && inFov, SendMessageOptions.DontRequireReceiver);
         }
     }

@@ -333,12 +333,12 @@ public class World : MonoBehaviour {
 			// This links each stair to its matching stair on the destination floor. Stairs heading
 			// toward a higher index share their index. Stairs heading back are offset by count,
 			// because the destination floor lists its own outgoing stairs first. When the
-			// destination is floor 0, that floor has no stairs back, so the offset shrinks by 2.
+			// destination is floor 0, that floor has no stairs back, so there is no offset.
 			// For example, with count 2 and destination 3, stair 1 maps to 3. With destination 0
 			// it maps to 1.
 			stairs.destinationStairs =  direction > 0 ? 
 				placedStairs : 
-				placedStairs + count - (destination == 0 ? 2 : 0);
+				placedStairs + count - (destination == 0 ? count : 0);
 
 			level.AddLift(stairs, new Vector3(cell.centerX, cell.centerY, 0));
 

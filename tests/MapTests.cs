@@ -204,6 +204,42 @@ public class MapTests
 	}
 
 	[Fact]
+	public void SightOverOpenGroundEndsAtItsDistanceAndALineFromACellToItselfIsEmpty()
+	{
+		Play.Start("LevelGeneration");
+		// Open ground with no wall before the map's edge.
+		var map = new TileMetaInfo[40, 40];
+		TileMetaInfo floor = Content.FloorTile.GetComponent<TileMetaInfo>();
+		for (int y = 0; y < 40; y++) for (int x = 0; x < 40; x++) map[y, x] = floor;
+		var fovMap = new int[40, 40];
+		SymmetricalShadowCast.ComputeVisibility(20, 20, 3, fovMap, 1, map);
+		Assert.Equal(1, fovMap[20, 23]);
+		Assert.Equal(0, fovMap[20, 24]);
+		Assert.Equal(0, fovMap[39, 20]);
+
+		Assert.Empty(Brezenham.MakeLine(new Vector3(5, 5), new Vector3(5, 5), true));
+	}
+
+	[Fact]
+	public void DecorLeftOnATileKeepsItBlockedWhenOtherDecorThereIsTakenAway()
+	{
+		Play.Start("InGameScene");
+		Level level = Play.Game().level;
+		Vector3 at = Play.FreeTileBesidePlayer();
+		TileMetaInfo tile = level.mapLayer[(int)at.y, (int)at.x];
+		Decor rock = DecorIndex.MakeDecor(3, at);
+		Decor urn = DecorIndex.MakeDecor(6, at);
+		level.AddDecor(rock);
+		level.AddDecor(urn);
+		level.RemoveDecor(urn);
+		Assert.False(tile.traversable);
+		Assert.False(tile.canShootThrough);
+		level.RemoveDecor(rock);
+		Assert.True(tile.traversable);
+		Assert.True(tile.canShootThrough);
+	}
+
+	[Fact]
 	public void TheDeveloperScenesDrawFloorsAndBlueprints()
 	{
 		Play.Start("LevelGeneration");
