@@ -53,11 +53,13 @@ using UnityEngine;
 			this.stats.sp.ChangeMax (level);
 
 			int totalDamage = 0;
-			// The sum is capped at the last table index, so levels past the table get no extra
-			// damage here, unlike LevelUp and KeepLevel.
-			int max = Mathf.Min(level, this.damage.Length - 1);
-			for (int i = 0; i <= max; i++) {
-				totalDamage += this.damage [i];
+			// The same per-level rule as LevelUp and KeepLevel: the table, then every third level
+			// beyond it.
+			for (int i = 0; i <= level; i++) {
+				if (i < this.damage.Length)
+					totalDamage += this.damage [i];
+				else if (i % 3 == 0)
+					totalDamage++;
 			}
 			this.stats.damage.shift += totalDamage;
 
@@ -114,7 +116,7 @@ using UnityEngine;
 					break;
 				}
 				int index = UnityEngine.Random.Range(0, abilities.Length);
-				if (abilities [index].level < 3 && this.level >= abilities [index].actorMinLevel [abilities [index].level + 1]) {
+				if (abilities [index].upgradable && abilities [index].level < 3 && this.level >= abilities [index].actorMinLevel [abilities [index].level + 1]) {
 					abilities [index].level++;
 					actions--;
 				}

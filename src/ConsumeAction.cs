@@ -54,7 +54,7 @@ public class ConsumeAction : Action {
 
         // Calories are added before the food effect and before the item is removed, so the effect
         // runs while the item still exists.
-        hunger.ModifyCalories( food.nutrition );
+        hunger.ModifyCalories( diet != null ? food.nutrition * diet.caloryFactor : food.nutrition );
         if ( actor.visibility.playerVisible && food.sound != null ) {
             EventManager.TriggerEventOneArg( "play sfx", food.sound );
         }

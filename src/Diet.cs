@@ -33,10 +33,8 @@ public class Diet : MonoBehaviour {
 		if (cannotEat)
 			return false;
 		if(ids.Contains(food.itemIndex)) {
-			Edible diet = food.GetComponent<Edible>();
-			// Multiplies the item's nutrition each time CanEat succeeds, so calling it twice on
-			// the same item applies the factor twice.
-			diet.nutrition *= caloryFactor;
+			// The caloric factor is applied by ConsumeAction when the food is eaten, so a check
+			// leaves the item's nutrition as it is.
 			return true;
 		} else {
 			return false;

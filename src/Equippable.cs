@@ -27,8 +27,7 @@ public class Equippable : MonoBehaviour {
 	
 	public void OnUnEquip(Actor actor)
 	{
-		// The unequip log checks equipMessage, not unequipMessage.
-		if (!actor.status.isDead && equipMessage != string.Empty) {
+		if (!actor.status.isDead && unequipMessage != string.Empty) {
 			Dictionary<string, object> blackboard = new Dictionary<string, object>();
 			blackboard.Add("message", unequipMessage + ".");
 			EventManager.TriggerEvent("log", blackboard);

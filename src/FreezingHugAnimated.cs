@@ -25,7 +25,7 @@ public class FreezingHugAnimated: AbilityAction, TargetingAction {
 	{
 		// The max-level check enables count scaling; every array must cover index MAX_LEVEL.
 		action = new FreezingHug(freezingEffect, damage[ability.level], slowdown[ability.level], count[ability.level], ability.level == Ability.MAX_LEVEL, FindActionDuration(CLIP_NAME));
-		if(args != null) {
+		if(args != null && args.Length > 0) {
 			// A given argument preselects the target by actor index.
 			targetingPart.SetAction(action, (int)args[0]);
 		} else {

@@ -15,7 +15,7 @@ public class HooDeath : MonoBehaviour {
         Actor actor = GetComponent<Actor>();
         Level level = actor.game.level;
 
-        // remove Hō
+        // remove the corpse Death has just dropped
         Pile pile = level.ItemsAt(this.transform.position);
         if (pile != null) {
             Item item = null;

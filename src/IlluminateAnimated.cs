@@ -20,8 +20,8 @@ public class IlluminateAnimated : AbilityAction, TargetingAction {
     override public void Init( params object[] args ) {
         action = new Illuminate( statusEffect, effectStrength[ability.level], effectDuration[ability.level], FindActionDuration( CLIP_NAME ) );
         // A first argument, when given, is an int handed to the targeting part together with the
-        // action; with null arguments the player chooses the target.
-        if ( args != null ) {
+        // action; with none the player chooses the target.
+        if ( args != null && args.Length > 0 ) {
             targetingPart.SetAction( action, (int)args[0] );
         } else {
             targetingPart.SetAction( action );

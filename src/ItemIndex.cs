@@ -88,7 +88,9 @@ public class ItemIndex : MonoBehaviour
 	}
 	
 	public static Item ProcureRandomItem(int categoryId, float minWeight, Vector3 position) {
-		return MakeItem(ProcureRandomItemCode(categoryId, minWeight), position);
+		// No item of the category weighs minWeight or more: like the roll above, nothing is made.
+		int code = ProcureRandomItemCode(categoryId, minWeight);
+		return code < 0 ? null : MakeItem(code, position);
 	}
 	
 	public static int ProcureRandomItemCode(int categoryId, float minWeight)

@@ -26,7 +26,7 @@ public class MitosisAnimated : AbilityAction, TargetingAction {
 		// kodamaCount is indexed by ability level, so the array needs an entry for every level up
 		// to the maximum.
 		action = new Mitosis(pileOfBonesIndex, kodama, summonedEffect, summonedEffectIndex, kodamaCount[ability.level], FindActionDuration(CLIP_NAME));
-		if (args != null) {
+		if (args != null && args.Length > 0) {
 			// The first argument, when present, is passed to the targeting part as an int.
 			targetingPart.SetAction(action, (int)args[0]);
 		} else {

@@ -9,14 +9,14 @@ public class WoodOmamori : Equippable {
 	protected override void OnEquipped(Actor actor) {
 		Hunger hunger = actor.GetComponent<Hunger>();
 		// Skips non-hunger actors; a zero rate stays zero, and a zero factor must not divide.
-		if (hunger.hungerFactor > 0) {
+		if (hunger != null && hunger.hungerFactor > 0) {
 			hunger.hungerFactor *= hungerFactorModifier;
 		}
 	}
 	
 	protected override void OnUnEquipped(Actor actor) {
 		Hunger hunger = actor.GetComponent<Hunger>();
-		if (hunger.hungerFactor > 0) {
+		if (hunger != null && hunger.hungerFactor > 0) {
 			hunger.hungerFactor /= hungerFactorModifier;
 		}
 	}
