@@ -15,7 +15,7 @@ public class BackKey : MonoBehaviour {
 
 	Button button;
 	static int incrementedId = 0;
-	static int idInFocus;
+	static int idInFocus = -1;
 
 	static List<int> idStack = new List<int>();
 
@@ -54,8 +54,8 @@ public class BackKey : MonoBehaviour {
 			idInFocus = id;
 			idStack.Add(id);
 		} else if (idStack.Count > 0) {
-		 	int lastIndex = idStack.Count - 1;
-			idStack.RemoveAt(lastIndex);
+			// This instance's own id leaves the stack, wherever it stands.
+			idStack.Remove(id);
 			if (idStack.Count > 0) {
 				idInFocus = idStack[idStack.Count - 1];
 			} else {

@@ -75,7 +75,7 @@ public class DebugConsole : MonoBehaviour {
 	IEnumerator MoveTo (Vector3 start, Vector3 end) {
         for (int step = 1; step <= steps; step ++) {
 			transform.position = Vector3.Lerp (start, end, curve.Evaluate((float)step / (float)steps));
-			yield return new WaitForSeconds (0.01f);
+			yield return new WaitForSeconds (stepTime);
 		}
 	}
 }

@@ -103,6 +103,7 @@ public class Game : MonoBehaviour {
 		EventManager.StopListening("resume", resumeListener);
 
 		EventManager.StopListeningOneArg("step game", StepGameListener);
+		EventManager.StopListening("step game", StepGameListener);
 
 		EventManager.StopListeningNoArgs("save & quit", SaveAndQuit);
 

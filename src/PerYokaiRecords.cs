@@ -155,6 +155,8 @@ public class PerYokaiRecords : MonoBehaviour
 					buttonImages[i].color = activeColour;
 					yokaiName.text = yokai.yokaiName;
 					emptyMessage.text = NOW_LOADING;
+					// A download still under way for the yokai shown before is dropped.
+					StopAllCoroutines();
 					// Appended to the all-time query, so the per-yokai list is all-time only.
 					StartCoroutine(GetRecords("&yid=" + yokai.yokaiIndex));
 				}

@@ -17,7 +17,7 @@ public class Vector2is
 }
 
 [System.Serializable]
-public class Vector3s : MonoBehaviour
+public class Vector3s
 {
     public float x;
     public float y;
@@ -95,9 +95,10 @@ public class Persistence
         if (File.Exists(filename))
         {
             var formatter = new BinaryFormatter();
-            FileStream file = File.Open(filename, FileMode.Open);
-            thing = formatter.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(filename, FileMode.Open))
+            {
+                thing = formatter.Deserialize(file);
+            }
         }
         return thing;
     }

@@ -62,7 +62,7 @@ public class TitleMenu : MonoBehaviour
     {
         // Set up buttons: Whether continue game or new game should be presented.
         // Game might get freed from load levels, no persistent variables here.
-        GameObject.Find("New Game").GetComponentInChildren<Text>().text = Persistence.IsYokaiInfoPresent() ? "CONTINUE" : "NEW GAME";
+        GameObject.Find("New Game").GetComponentInChildren<Text>().text = Persistence.IsCurrentGamePresent() ? "CONTINUE" : "NEW GAME";
     }
 
     IEnumerator Quit()

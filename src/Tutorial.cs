@@ -839,9 +839,9 @@ public class Tutorial : MonoBehaviour {
 		while (true) {
 			// Two taps 0.2 s apart, then a 0.7 s pause. The two taps come 0.4 s apart from press
 			// to press.
-			yield return StartCoroutine(Tap(x, y));
+			yield return Tap(x, y);
 			yield return new WaitForSeconds(0.2f);
-			yield return StartCoroutine(Tap(x, y));
+			yield return Tap(x, y);
 			yield return new WaitForSeconds(0.7f);
 		}
 	}
@@ -857,8 +857,8 @@ public class Tutorial : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);
 
 			// Move to finish
-			yield return StartCoroutine(animationHelper.MoveFromTo(touchIcon.rectTransform,
-				start, finish, flickAnimationTime, flickAnimationCurve));
+			yield return animationHelper.MoveFromTo(touchIcon.rectTransform,
+				start, finish, flickAnimationTime, flickAnimationCurve);
 			touchIcon.Release();
 			yield return new WaitForSeconds(flickAnimationRest);
 		}

@@ -9,9 +9,10 @@ public class Waves : MonoBehaviour {
 	void OnRenderImage (RenderTexture source, RenderTexture destination) {
 		Graphics.Blit (source, destination, material);
 		if (hit) {
+			// The flag is on for one frame, then off again, ready for the next hit.
 			material.SetInt ("Hit", processed ? 0 : 1);
-			processed = true;
 			hit = processed ? false : true;
+			processed = hit;
 		}
 	}	
 }

@@ -44,6 +44,11 @@ public class YokaiIndex : MonoBehaviour {
 			yield return null;
 		}
 
+		// Every entry is localized, also one that no saved snapshot restores below.
+		foreach (var entry in yokai) {
+			entry.Restore (new YokaiEntry.Snapshot (entry));
+		}
+
 		if (Persistence.IsYokaiInfoPresent ()) {
 			var snapshots = Persistence.LoadYokaiInfo ();
 			foreach (var yokai in yokai) {

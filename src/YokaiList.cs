@@ -133,8 +133,8 @@ public class YokaiList : MonoBehaviour {
         EventTrigger.Entry abilityEntry = new EventTrigger.Entry();
         abilityEntry.eventID = EventTriggerType.PointerExit;
         abilityEntry.callback.AddListener((eventData) => { Bar(); });
-        // Adds another PointerExit entry on every rebuild, so the restore runs once for each time
-        // the list has been made.
+        // The entry of an earlier rebuild is replaced, so the restore runs once per exit.
+        events.triggers.RemoveAll(e => e.eventID == EventTriggerType.PointerExit);
         events.triggers.Add(abilityEntry);
     }
 
@@ -242,7 +242,7 @@ public class YokaiList : MonoBehaviour {
     void Bar() {
         // Throws if no yokai is selected, since currentYokaiIndex can be -1.
         YokaiEntry entry = YokaiIndex.yokai[currentYokaiIndex];
-        yokaiName.text = entry.yokaiName;
+        yokaiName.text = entry.givenName;
         description.text = entry.description;
     }
 

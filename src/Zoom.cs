@@ -37,7 +37,8 @@ public class Zoom : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
         var mouseScroll = Input.GetAxis("Mouse ScrollWheel");
         // In any frame, the scroll wheel takes priority over the pinch.
         if(mouseScroll != 0) {
-            var to = Camera.main.orthographicSize + mouseScroll/1000f;
+            // The wheel gives about 0.1 a notch, so a notch changes the size by about one.
+            var to = Camera.main.orthographicSize + mouseScroll*10f;
             to = Math.Min(Math.Max(to, minZoom), maxZoom);
             Camera.main.orthographicSize = (float)Math.Round(to, 1);
         }

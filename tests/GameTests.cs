@@ -382,6 +382,7 @@ public class GameTests
 		Play.Do("tap Save and Quit");
 		Assert.Equal("TitleMenu", EngineHost.SceneName);
 		Assert.True(Persistence.IsCurrentGamePresent());
+		Assert.Contains("[New Game] CONTINUE", Play.Screen());
 
 		Play.Do("tap New Game");
 		Assert.Equal("InGameScene", EngineHost.SceneName);

@@ -64,4 +64,31 @@ public class RankingTests
 		server.Stop();
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public async Task AYokaisRecordsAreItsOwnAlsoWhenAnotherWasPickedJustBefore()
+	{
+		string address;
+		RankingServer server = Serve(out address);
+		foreach (string[] record in new[] { new[] { "0", "Oni", "300" }, new[] { "2", "Lantern", "50" } })
+		{
+			var form = new Dictionary<string, string> { { "yid", record[0] }, { "name", record[1] }, { "score", record[2] } };
+			await new HttpClient().PostAsync(address + "/add_record.php", new FormUrlEncodedContent(form));
+		}
+		string data = Play.Start("TitleMenu");
+		YokaiIndex.yokai[0].state = YokaiEntry.State.Unlocked;
+		YokaiIndex.yokai[2].state = YokaiEntry.State.Unlocked;
+		YokaiIndex.SaveYokaiInfo();
+		Play.Start("Mortuary", data);
+		Play.Do("tap Records Tab");
+		// The Chochin Obake, then the Oni before the first list has come.
+		Assert.Null(Program.Run("tap Yokai(Clone)#2"));
+		Assert.Null(Program.Run("tap Yokai(Clone)#1"));
+		EngineHost.Settle(20);
+		string screen = Play.Screen().Replace("\r", "");
+		Assert.Contains("1\nOni\n    300 points", screen);
+		Assert.DoesNotContain("Lantern", screen);
+		server.Stop();
+		Play.NoErrors();
+	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 public class TitleTests
 {
 	[Fact]
-	public void NewPlayerSeesNewGameAndReturningPlayerSeesContinue()
+	public void AReturningPlayerWithNoGameUnderWayIsOfferedANewGame()
 	{
 		string data = Play.Start("TitleMenu");
 		Assert.Contains("[New Game] NEW GAME", Play.Screen());
@@ -12,7 +12,7 @@ public class TitleTests
 
 		YokaiIndex.SaveYokaiInfo();
 		Play.Start("TitleMenu", data);
-		Assert.Contains("[New Game] CONTINUE", Play.Screen());
+		Assert.Contains("[New Game] NEW GAME", Play.Screen());
 		Play.NoErrors();
 	}
 
