@@ -20,6 +20,16 @@ public class RankingTests
 		return new RankingServer(address + "/");
 	}
 
+	/// <summary>Scores sent as a finished run sends them: yokai index, name, score.</summary>
+	static async Task Post(string address, params string[][] records)
+	{
+		foreach (string[] record in records)
+		{
+			var form = new Dictionary<string, string> { { "yid", record[0] }, { "name", record[1] }, { "score", record[2] } };
+			await new HttpClient().PostAsync(address + "/add_record.php", new FormUrlEncodedContent(form));
+		}
+	}
+
 	[Fact]
 	public void AnEndingsScoreComesBackInTheRankingsAndTheYokaisRecords()
 	{
@@ -53,11 +63,7 @@ public class RankingTests
 	{
 		string address;
 		RankingServer server = Serve(out address);
-		foreach (string[] record in new[] { new[] { "2", "Ry|", "40" }, new[] { "0", "Oni", "300" } })
-		{
-			var form = new Dictionary<string, string> { { "yid", record[0] }, { "name", record[1] }, { "score", record[2] } };
-			await new HttpClient().PostAsync(address + "/add_record.php", new FormUrlEncodedContent(form));
-		}
+		await Post(address, new[] { "2", "Ry|", "40" }, new[] { "0", "Oni", "300" });
 		Play.Start("Mortuary");
 		Play.Do("tap Ranking Tab");
 		Assert.Contains("1\nOni\n    300 points\n2\nRyō\n    40 points", Play.Screen().Replace("\r", ""));
@@ -70,11 +76,7 @@ public class RankingTests
 	{
 		string address;
 		RankingServer server = Serve(out address);
-		foreach (string[] record in new[] { new[] { "0", "Oni", "300" }, new[] { "2", "Lantern", "50" } })
-		{
-			var form = new Dictionary<string, string> { { "yid", record[0] }, { "name", record[1] }, { "score", record[2] } };
-			await new HttpClient().PostAsync(address + "/add_record.php", new FormUrlEncodedContent(form));
-		}
+		await Post(address, new[] { "0", "Oni", "300" }, new[] { "2", "Lantern", "50" });
 		string data = Play.Start("TitleMenu");
 		YokaiIndex.yokai[0].state = YokaiEntry.State.Unlocked;
 		YokaiIndex.yokai[2].state = YokaiEntry.State.Unlocked;
