@@ -428,6 +428,30 @@ public class GameTests
 		Play.NoErrors();
 	}
 
+	[Fact]
+	public void AWandererAtTheEndOfItsPathWithNowhereLeftToGoStaysPut()
+	{
+		Play.Start("InGameScene");
+		Game game = Play.Game();
+		Level level = game.level;
+		Vector3 at = Unseen(level, Play.Player());
+		// Rocks all round it.
+		foreach (Vector3 step in SquareGrid.DIRS)
+		{
+			Vector3 side = at + step;
+			if (level.mapLayer[(int)side.y, (int)side.x].traversable) level.AddDecor(DecorIndex.MakeDecor(3, side));
+		}
+		Actor wanderer = GameObject.Find("World").GetComponent<World>().PlaceMonsterDebug(game, level, 2, at);
+		EngineHost.RunFrame();
+		// As a save leaves it: its path walked to the end, here.
+		var wandering = new Wandering();
+		wandering.LoadFromDictionary(new Dictionary<string, object> { { "wandering_path", new float[,] { { at.x, at.y } } }, { "wandering_index", 1 } });
+		((MonsterBrain)wanderer.brain).SetFsmState(wandering, "wandering");
+		for (int i = 0; i < 3; i++) Play.Do("key Rest");
+		Assert.Equal(at, wanderer.transform.position);
+		Play.NoErrors();
+	}
+
 	/// <summary>A wall tile with no floor within four tiles of it.</summary>
 	static Vector3 DeepRock(Level level)
 	{
