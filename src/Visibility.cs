@@ -50,7 +50,8 @@ public class Visibility : MonoBehaviour
         if (inFov)
         {
             spriteRenderer.enabled = puppetGraphicsVisible && inFov;
-            minimapSymbolSpriteRenderer.enabled = Visibility.omniscience || ((!puppetGraphicsVisible || !inFov) ? (Visibility.stairscience && actor.yokaiIndex == 5) : true);
+            // As in OnFovUpdate, a hidden puppet's marker stays on under stairscience for yokai 5.
+            minimapSymbolSpriteRenderer.enabled = Visibility.omniscience || puppetGraphicsVisible || (Visibility.stairscience && actor.yokaiIndex == 5);
             SendMessage("OnVisibilityChanged", unitGraphicsVisible && inFov, SendMessageOptions.DontRequireReceiver);
         }
     }
