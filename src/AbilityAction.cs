@@ -14,7 +14,7 @@ public abstract class AbilityAction : AnimatedAction, TurnExecutor.ITurnListener
     bool activatedCooldown;
     Charging charging;
 
-    public int Priority { get { return 1002; } }
+    public int Priority { get { return Constants.ABILITY_REGEN_PRIORITY; } }
 
     void Awake()
     {

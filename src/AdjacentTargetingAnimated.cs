@@ -39,7 +39,7 @@ public abstract class AdjacentTargetingAnimated : AbilityAction, TargetingAction
 			{"shooter", new Vector2((int)position.x, (int)position.y)},
 			{"dir", targetingPart.DirectionToClosestTarget(actor)},
 			{"range", 1},
-			{"mode", 1},
+			{"mode", (int) TargetingEventArgs.Mode.DIRECTION},
 			{"level", actor.game.level}
 		};
 	}

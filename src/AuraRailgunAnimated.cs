@@ -38,7 +38,7 @@ public class AuraRailgunAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2((int)pos.x, (int)pos.y)},
 			{"dir", targetingPart.DirectionToClosestTarget(actor)},
 			{"range", range[ability.level]},
-			{"mode", 1},
+			{"mode", (int) TargetingEventArgs.Mode.DIRECTION},
 			{"level", actor.game.level},
 			{"shooting", true} // the beam stops at what cannot be shot through
 		};

@@ -38,7 +38,7 @@ public class BindingOfPeaceAnimated : AbilityAction, TargetingAction {
 		args.Add("dir", targetingPart.DirectionToClosestTarget(actor));
 		// Range 1 limits the pick to a neighbouring cell facing the closest target.
 		args.Add("range", 1);
-		args.Add("mode", 1);
+		args.Add("mode", (int) TargetingEventArgs.Mode.DIRECTION);
 		args.Add("level", actor.game.level);
 		return args;
 	}

@@ -38,7 +38,7 @@ public class BindingOfSilenceAnimated : AbilityAction, TargetingAction {
 		// The caster's field of view is passed, so targets are limited to what it can see.
 		args.Add("los", actor.fov);
 		args.Add("level", actor.game.level);
-		args.Add("mode", 3);
+		args.Add("mode", (int) TargetingEventArgs.Mode.SHOT);
 		return args;
 	}
 

@@ -45,7 +45,7 @@ public class BindingOfStasisAnimated : AbilityAction, TargetingAction, ActionExp
 		// The initial aim points toward the closest target, one cell away.
 		args.Add("dir", targetingPart.DirectionToClosestTarget(actor));
 		args.Add("range", 1);
-		args.Add("mode", 1);
+		args.Add("mode", (int) TargetingEventArgs.Mode.DIRECTION);
 		args.Add("level", actor.game.level);
 		return args;
 	}

@@ -65,7 +65,7 @@ public class BlindSpotAnimated : AbilityAction, TargetingAction {
 			{"shooter", shooter},
 			{"los", actor.fov},
 			{"range", range[ability.level]},
-			{"mode", 3},
+			{"mode", (int) TargetingEventArgs.Mode.SHOT},
 			{"cursor", cursor},
 			{"level", actor.game.level}
 		};

@@ -46,7 +46,7 @@ public class BreathFireAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2(actorX, actorY)},
 			{"dir", targetingPart.DirectionToClosestTarget(actor)},
 			{"range", fireLineLength[ability.level]},
-			{"mode", 1},
+			{"mode", (int) TargetingEventArgs.Mode.DIRECTION},
 			{"level", actor.game.level},
 			{"border", 1},
 			{"shooting", true} // shooting through walls is allowed

@@ -116,7 +116,7 @@ using UnityEngine;
 					break;
 				}
 				int index = UnityEngine.Random.Range(0, abilities.Length);
-				if (abilities [index].upgradable && abilities [index].level < 3 && this.level >= abilities [index].actorMinLevel [abilities [index].level + 1]) {
+				if (abilities [index].upgradable && abilities [index].level < Ability.MAX_LEVEL && this.level >= abilities [index].actorMinLevel [abilities [index].level + 1]) {
 					abilities [index].level++;
 					actions--;
 				}

@@ -12,11 +12,11 @@ public static class Constants {
 	/// Indexed by two team constants; the values match X, _ and O below.
 	/// </summary>
 	public static int[,] FACTIONS_RELATIONS = new int[,]{
-		{2, 0, 0, 2, 0},//0
-		{0, 2, 1, 1, 1},//1
-		{1, 1, 2, 1, 1},//2
-		{2, 1, 1, 2, 1},//3
-		{0, 2, 1, 1, 2}//4
+		{O, X, X, O, X},//0
+		{X, O, _, _, _},//1
+		{_, _, O, _, _},//2
+		{O, _, _, O, _},//3
+		{X, O, _, _, O}//4
 	};
 	
 	public const int X = 0;
@@ -50,9 +50,9 @@ public static class Constants {
 	public const int HUNGER_PRIORITY = 300;
 	public const int BRAIN_PRIORITY = 500;
 	
-	public const int HP_REGEN_PRIORIY = 1000;
-	public const int SP_REGEN_PRIORIY = 1001;
-	public const int ABILITY_REGEN_PRIORIY = 1002;
+	public const int HP_REGEN_PRIORITY = 1000;
+	public const int SP_REGEN_PRIORITY = 1001;
+	public const int ABILITY_REGEN_PRIORITY = 1002;
 	public const int INVENTORY_PRIORITY = 1003;
 	
 	/// <summary>

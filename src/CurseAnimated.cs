@@ -39,7 +39,7 @@ public class CurseAnimated : AbilityAction, TargetingAction {
 			{"cursor", cursor},
 			{"los", actor.fov},
 			{"level", actor.game.level},
-			{"mode", 3}
+			{"mode", (int) TargetingEventArgs.Mode.SHOT}
 		};
 	}
 

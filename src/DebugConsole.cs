@@ -34,7 +34,7 @@ public class DebugConsole : MonoBehaviour {
 		revealedPos = new Vector3 (0f, hiddenPos.y, hiddenPos.z);
 		// The console blocks the pad and drawer that Persistence.DPAD puts on screen, not both
 		// sides.
-		if (Persistence.DPAD == 1) {
+		if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 			directionalPad = directionalPadRight;
 			abilityDrawer = abilityDrawerLeft;
 		} else {

@@ -61,7 +61,7 @@ public class EnchantedThreadAnimated : AbilityAction, TargetingAction {
 		args.Add("shooter", new Vector2(x, y));
 		args.Add("dir", dir);
 		args.Add("range", 1);
-		args.Add("mode", 1);
+		args.Add("mode", (int) TargetingEventArgs.Mode.DIRECTION);
 		args.Add("level", actor.game.level);
 		return args;
 	}

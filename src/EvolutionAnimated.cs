@@ -81,7 +81,7 @@ public class EvolutionAnimated : AbilityAction, TargetingAction {
         dict.Add("additional shooters", additionalShooters);
         dict.Add("los", this.action.actor.fov);
         dict.Add("range", 1);
-        dict.Add("mode", 2);
+        dict.Add("mode", (int) TargetingEventArgs.Mode.AREA);
         dict.Add("level", actor.game.level);
         dict.Add("reflective", false);
 

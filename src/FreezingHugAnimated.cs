@@ -46,7 +46,7 @@ public class FreezingHugAnimated: AbilityAction, TargetingAction {
 		result.Add("dir", targetingPart.DirectionToClosestTarget(actor));
 		// Range 1 limits targeting to an adjacent tile.
 		result.Add("range", 1);
-		result.Add("mode", 1);
+		result.Add("mode", (int) TargetingEventArgs.Mode.DIRECTION);
 		result.Add("level", level);
 		return result;
 	}

@@ -537,9 +537,9 @@ public class Game : MonoBehaviour {
 		if (startingTheGame) {
 			startingTheGame = false;
 			if (playerMonster.yokaiIndex == 9) {
-				var itemIndex = ItemIndex.ProcureRandomItemCode(0, 0.5f);
+				var itemIndex = ItemIndex.ProcureRandomItemCode(ItemIndex.AMULETS_CATEGORY, 0.5f);
 				while (ItemIndex.instance.placedAmulets.Contains(itemIndex)) {
-					itemIndex = ItemIndex.ProcureRandomItemCode(0, 0.5f);
+					itemIndex = ItemIndex.ProcureRandomItemCode(ItemIndex.AMULETS_CATEGORY, 0.5f);
 				}
 				var item = ItemIndex.MakeItem(itemIndex, playerMonster.transform.position);
 				var inventory = playerMonster.GetComponent<Inventory>();

@@ -46,7 +46,7 @@ public class GlideAnimated : AbilityAction, TargetingAction {
 			{"shooter", shooter},
 			{"los", actor.fov},
 			{"range", range[ability.level]},
-			{"mode", 0},
+			{"mode", (int) TargetingEventArgs.Mode.LINE},
 			{"cursor", cursor},
 			{"targets", targets},
 			{"level", level},

@@ -34,7 +34,7 @@ public class GuardAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2(actorX, actorY)},
 			{"dir", targetingPart.DirectionToClosestTarget(actor)},
 			{"range", 1},
-			{"mode", 1},
+			{"mode", (int) TargetingEventArgs.Mode.DIRECTION},
 			{"level", actor.game.level}
 		};
 	}

@@ -26,11 +26,11 @@ public class HibikiBrain : MonsterBrain, IPersistent, TurnExecutor.ITurnListener
         this.damage = damage;
         this.lifetime = lifetime;
 
-        // The creator team is mapped to 3 when it is 0, otherwise to 4; the first assignment only
+        // The creator's team is mapped to the neutral team of its side; the first assignment only
         // feeds the mapping.
         team = creator.Team;
         creatorIndex = creator.actorIndex;
-        team = team == 0 ? 3 : 4;
+        team = team == Constants.PLAYER_TEAM ? Constants.PLAYER_NEUTRAL_TEAM : Constants.MONSTER_NEUTRAL_TEAM;
         actor.visibility.UpdateMinimapSymbolColor();
 
         count = 0;
@@ -68,10 +68,10 @@ public class HibikiBrain : MonsterBrain, IPersistent, TurnExecutor.ITurnListener
     }
 
     private void ChangedAllegianceListener(Dictionary<string, object> dict) {
-        // Follows its creator when that actor changes side, with the same 0→3, else→4 mapping.
+        // Follows its creator when that actor changes side, with the same mapping.
         if (creatorIndex == (int)dict["actorIndex"]) {
             team = (int)dict["newTeam"];
-            team = team == 0 ? 3 : 4;
+            team = team == Constants.PLAYER_TEAM ? Constants.PLAYER_NEUTRAL_TEAM : Constants.MONSTER_NEUTRAL_TEAM;
             actor.visibility.UpdateMinimapSymbolColor();
         }
     }
@@ -80,7 +80,7 @@ public class HibikiBrain : MonsterBrain, IPersistent, TurnExecutor.ITurnListener
         return team;
     }
 
-    public int Priority { get { return 500; } }
+    public int Priority { get { return Constants.BRAIN_PRIORITY; } }
 
     public override void SaveToDictionary(Dictionary<string, object> dictionary) {
         base.SaveToDictionary(dictionary);

@@ -20,7 +20,7 @@ public class HitodamaBrain : MonsterBrain {
     }
 
     public override int GetTeam() {
-        // Team 3 when it matches the player's monster kind, otherwise 2.
-        return actor.game.playerMonster.yokaiIndex == actor.yokaiIndex ? 3 : 2;
+        // The player's neutral team when it matches the player's monster kind, otherwise the exp team.
+        return actor.game.playerMonster.yokaiIndex == actor.yokaiIndex ? Constants.PLAYER_NEUTRAL_TEAM : Constants.EXP_TEAM;
     }
 }

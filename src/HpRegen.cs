@@ -34,7 +34,7 @@ public class HpRegen : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener {
     }
 
     public int Priority {
-        get { return 1000; }
+        get { return Constants.HP_REGEN_PRIORITY; }
     }
 
 	public void TurnAction () {

@@ -93,7 +93,7 @@ public class Hunger : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener {
 				return i - 1;
 			}
 		}
-		return 4;
+		return STARVING;
 	}
 	
 	public void ModifyCalories(int amount) {
@@ -180,7 +180,7 @@ public class Hunger : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener {
 	}
 
 	public int Priority {
-		get { return 300; }
+		get { return Constants.HUNGER_PRIORITY; }
 	}
 
 	public void SaveToDictionary(Dictionary<string, object> dictionary) {

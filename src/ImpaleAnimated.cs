@@ -47,7 +47,7 @@ public class ImpaleAnimated : AbilityAction, TargetingAction {
 			{"shooter", shooter},
 			{"los", action.actor.fov},
 			{"range", range[ability.level]},
-			{"mode", 0},
+			{"mode", (int) TargetingEventArgs.Mode.LINE},
 			{"cursor", cursor},
 			{"targets", targets},
 			{"level", action.actor.game.level},

@@ -35,7 +35,7 @@ public class Inventory : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener 
 
 	public int Priority {
 		get {
-			return 1003;
+			return Constants.INVENTORY_PRIORITY;
 		}
 	}
 	

@@ -40,7 +40,7 @@ public class KaitenAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2((int)position.x, (int)position.y)},
 			{"los", actor.fov},
 			{"range", 1},
-			{"mode", 2},
+			{"mode", (int) TargetingEventArgs.Mode.AREA},
 			{"level", actor.game.level}
 		};
 	}

@@ -48,7 +48,7 @@ public class KannushiBrain : MonsterBrain {
             // line[0] is taken as the first tile toward the target; a team 4 actor there makes it
             // hold position.
             Actor other = actor.game.level.ActorAt(line[0]);
-            if (other != null && other.Team == 4) {
+            if (other != null && other.Team == Constants.MONSTER_NEUTRAL_TEAM) {
                 return new RestAction();
             } else if (actor.status.canMove) {
                 Vector3 diff = pos - new Vector3(line[0].x, line[0].y, 0);
@@ -58,7 +58,7 @@ public class KannushiBrain : MonsterBrain {
                     diff.x /= diff.x == 0 ? 1 : Mathf.Abs(diff.x);
                     diff.y /= diff.y == 0 ? 1 : Mathf.Abs(diff.y);
                     other = actor.game.level.ActorAt(pos + diff);
-                    if (other != null && other.Team == 4) {
+                    if (other != null && other.Team == Constants.MONSTER_NEUTRAL_TEAM) {
                         return new WalkAction(diff);
                     }
                 }

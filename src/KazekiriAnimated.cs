@@ -52,7 +52,7 @@ public class KazekiriAnimated : AbilityAction, TargetingAction {
 			{"shooter", shooter},
 			{"los", actor.fov},
 			{"range", range[ability.level]},
-			{"mode", 0},
+			{"mode", (int) TargetingEventArgs.Mode.LINE},
 			{"cursor", cursor},
 			{"targets", targets},
 			{"level", actor.game.level},

@@ -42,7 +42,7 @@ public class KiEchoAnimated : AbilityAction, TargetingAction {
 			{"dir", EchoDirection(actor)},
 			// Range 1 keeps the echo on an adjacent tile.
 			{"range", 1},
-			{"mode", 1},
+			{"mode", (int) TargetingEventArgs.Mode.DIRECTION},
 			{"level", actor.game.level}
 		};
 	}

@@ -36,7 +36,7 @@ public class LifestealAnimated : AbilityAction, TargetingAction {
 		// The suggested direction points to the closest target; range 1 keeps it adjacent.
 		o.Add("dir", targetingPart.DirectionToClosestTarget(actor));
 		o.Add("range", 1);
-		o.Add("mode", 1);
+		o.Add("mode", (int) TargetingEventArgs.Mode.DIRECTION);
 		o.Add("level", actor.game.level);
 		return o;
 	}

@@ -51,7 +51,7 @@ public abstract class LineTargetingAnimated : AbilityAction, TargetingAction {
 			{"los", actor.fov},
 			// It flies as far as the shooter sees, the reach the brains check.
 			{"range", actor.fov.size},
-			{"mode", 0},
+			{"mode", (int) TargetingEventArgs.Mode.LINE},
 			{"cursor", cursor},
 			{"level", actor.game.level},
 			{"shooting", true} // the line stops at what cannot be shot through

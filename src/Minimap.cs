@@ -42,7 +42,7 @@ public class Minimap : MonoBehaviour {
     void UiChangeListener() {
         // DPAD set to 1 puts the small map on the right; any other value puts it on the left. The
         // unused side is hidden.
-        if (Persistence.DPAD == 1) { 
+        if (Persistence.DPAD == Persistence.DPAD_RIGHT) { 
             smallMinimap = smallMinimapRight;
             smallMinimapLeft.gameObject.SetActive(false);
             smallMapPos = smallMapPosRight;
@@ -80,7 +80,7 @@ public class Minimap : MonoBehaviour {
         // on the left.
         smallMapPosRight = new Vector2(-(104 - width)/2, -65.0f);
         smallMapPosLeft = new Vector2 (-smallMapPosRight.x, smallMapPosRight.y);
-        if (Persistence.DPAD == 1) smallMapPos = smallMapPosRight;
+        if (Persistence.DPAD == Persistence.DPAD_RIGHT) smallMapPos = smallMapPosRight;
         else smallMapPos = smallMapPosLeft;
         
         // smallMinimap is only assigned in UiChangeListener, so "ui change" has to fire before

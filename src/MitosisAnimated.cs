@@ -46,7 +46,7 @@ public class MitosisAnimated : AbilityAction, TargetingAction {
 		o.Add("dir", targetingPart.InDirectionOfAnItem(actor, pileOfBonesIndex));
 		// Range 1 limits targeting to an adjacent tile.
 		o.Add("range", 1);
-		o.Add("mode", 1);
+		o.Add("mode", (int) TargetingEventArgs.Mode.DIRECTION);
 		o.Add("level", actor.game.level);
 		return o;
 	}

@@ -62,7 +62,7 @@ public class MonsterBrain : MonoBehaviour, IBrain, IPersistent
         state = stateLookup[fsm.currentState]();
         regeneratePosition = Vector3.zero;
         updatePosition = false;
-        team = 1;
+        team = Constants.MONSTER_TEAM;
 
         // -1 means no master.
         masterIndex = -1;

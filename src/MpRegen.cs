@@ -48,7 +48,7 @@ public class MpRegen : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener {
 		get {
 			// Listeners run in ascending priority, so 1001 places regen after the lower-priority
 			// listeners.
-			return 1001;
+			return Constants.SP_REGEN_PRIORITY;
 		}
 	} 
 

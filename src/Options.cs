@@ -41,7 +41,7 @@ public class Options : MonoBehaviour
     void Start()
     {
         // DPAD 0 selects the left layout; any other value selects the right.
-        if (Persistence.DPAD == 0)
+        if (Persistence.DPAD == Persistence.DPAD_LEFT)
         {
             dpadLeft.SetUpToggled();
         }

@@ -87,7 +87,7 @@ public class PasswallAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2(actorX, actorY)},
 			{"dir", dir},
 			{"range", 1},
-			{"mode", 1},
+			{"mode", (int) TargetingEventArgs.Mode.DIRECTION},
 			{"level", actor.game.level}
 		};
 	}

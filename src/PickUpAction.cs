@@ -42,7 +42,7 @@ public class PickUpAction : Action {
 
 		EventManager.TriggerEventOneArg ("play sfx", item.GetComponent<Takable>().pickUpSfx);
 
-        if(ItemIndex.CategoryCode(item.itemIndex) == 0) {
+        if(ItemIndex.CategoryCode(item.itemIndex) == ItemIndex.AMULETS_CATEGORY) {
             // An amulet counts once: picking up the same index again adds no stat bump, save or
             // score.
             if(!game.collectedAmulets.Contains(item.itemIndex)) {

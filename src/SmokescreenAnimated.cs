@@ -41,7 +41,7 @@ public class SmokescreenAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2((int)position.x, (int)position.y)},
 			{"los", actor.fov},
 			{"range", radius[ability.level]},
-			{"mode", 2},
+			{"mode", (int) TargetingEventArgs.Mode.AREA},
 			{"level", actor.game.level}
 		};
 	}

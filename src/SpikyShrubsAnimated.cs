@@ -44,7 +44,7 @@ public class SpikyShrubsAnimated : AbilityAction, TargetingAction {
 			{"cursor", cursor},
 			{"los", actor.fov},
 			{"level", actor.game.level},
-			{"mode", 3}
+			{"mode", (int) TargetingEventArgs.Mode.SHOT}
 		};
 	}
 

@@ -88,7 +88,7 @@ public class SpinWebAnimated : AbilityAction, TargetingAction {
 			{"shooter", new Vector2((int)position.x, (int)position.y)},
 			{"los", actor.fov},
 			{"range", range[ability.level]},
-			{"mode", 3},
+			{"mode", (int) TargetingEventArgs.Mode.SHOT},
 			{"cursor", cursor},
 			{"level", actor.game.level}
 		};

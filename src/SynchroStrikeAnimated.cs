@@ -58,7 +58,7 @@ public class SynchroStrikeAnimated : AbilityAction, TargetingAction {
 		return new Dictionary<string, object> {
 			{"shooter", shooter},
 			{"los", actor.fov},
-			{"mode", 3},
+			{"mode", (int) TargetingEventArgs.Mode.SHOT},
 			{"cursor", cursor},
 			{"level", actor.game.level}
 		};

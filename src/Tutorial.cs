@@ -611,7 +611,7 @@ public class Tutorial : MonoBehaviour {
 
 				// With DPAD 1 the start and end x are swapped in sign (+60 to −10 instead of −60
 				// to +10), reversing the demo flick for the mirrored layout.
-				if (Persistence.DPAD == 1) {
+				if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 					start = new Vector3(rtInventory.anchoredPosition.x + 60, rtInventory.anchoredPosition.y);
 					finish = new Vector3(rtInventory.anchoredPosition.x - 10, rtInventory.anchoredPosition.y);
 				}
@@ -627,7 +627,7 @@ public class Tutorial : MonoBehaviour {
 					true, true, true, true);
 				// Only one RestrictFlicks argument is left false here, and which one depends on
 				// the side, so only the flick shown in the demo is accepted on the ground box.
-				if (Persistence.DPAD == 1) {
+				if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 					groundFlickSubscriber.RestrictFlicks(
 						false, true, true, true);
 				} else {
@@ -669,7 +669,7 @@ public class Tutorial : MonoBehaviour {
 			case DemoState.TAP_CANCEL:
 				// Tap demo on cancel button
 				float dx = -70;
-				if (Persistence.DPAD == 1) {
+				if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 					dx = 70;
 				}
 				// The cancel tap sits 70 units toward the screen centre, −70 on the right layout
@@ -689,7 +689,7 @@ public class Tutorial : MonoBehaviour {
 				// Sideways flick demo on items
 				start = new Vector3(rtInventory.anchoredPosition.x + 10, rtInventory.anchoredPosition.y + 32);
 				finish = new Vector3(rtInventory.anchoredPosition.x - 60, rtInventory.anchoredPosition.y + 32);
-				if (Persistence.DPAD == 1) {
+				if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 					start = new Vector3(rtInventory.anchoredPosition.x - 10, rtInventory.anchoredPosition.y + 32);
 					finish = new Vector3(rtInventory.anchoredPosition.x + 60, rtInventory.anchoredPosition.y + 32);
 				}
@@ -700,7 +700,7 @@ public class Tutorial : MonoBehaviour {
 				groundDrawer.SetAllButtonsInteractive(false);
 				groundFlickSubscriber.RestrictFlicks(
 					true, true, true, true);
-				if (Persistence.DPAD == 1) {
+				if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 					inventoryFlickSubscriber.RestrictFlicks(
 						true, true, false, true);
 				} else {
@@ -764,7 +764,7 @@ public class Tutorial : MonoBehaviour {
 		// so the components read here belong to the active layout.
 		yield return new WaitForEndOfFrame();
 		GameObject dpad;
-		if (Persistence.DPAD == 1) {
+		if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
 			dpad = directionalPadRight;
 			infoPanel = infoPanelLeft;
 			inventory = inventoryLeft;

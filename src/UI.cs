@@ -203,7 +203,7 @@ public class UI : MonoBehaviour {
         bool stationary = false;
         bool movingAround = false;
 
-        if (Persistence.DPAD == 1) {
+        if (Persistence.DPAD == Persistence.DPAD_RIGHT) {
             inventoryDrawer = inventoryDrawerLeft;
             interactionDrawer = interactionDrawerLeft;
             targetingDrawer = targetingDrawerLeft;

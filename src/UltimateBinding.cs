@@ -20,7 +20,7 @@ public class UltimateBinding : Action {
 			target = level.ActorAt(position);
 			// A relation value of 2 is skipped, so those targets are spared, and everyone else in
 			// the blast is bound.
-			if(target != null && Constants.FACTIONS_RELATIONS[actor.brain.GetTeam(), target.brain.GetTeam()] != 2) {
+			if(target != null && Constants.FACTIONS_RELATIONS[actor.brain.GetTeam(), target.brain.GetTeam()] != Constants.O) {
 				// Each struck target gets both pacified and silenced, each lasting count turns.
 				ActiveEffects effects = target.GetComponent<ActiveEffects>();
 				Pacified pacified = (Pacified)StatusEffectIndex.MakeStatusEffect(pacifiedEffect);

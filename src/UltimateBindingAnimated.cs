@@ -33,7 +33,7 @@ public class UltimateBindingAnimated : AbilityAction, TargetingAction {
 		args.Add("los", action.actor.fov);
 		// The blast radius depends on the level, so effectRadius needs an entry for every level.
 		args.Add("range", effectRadius[ability.level]);
-		args.Add("mode", 2);
+		args.Add("mode", (int) TargetingEventArgs.Mode.AREA);
 		args.Add("level", actor.game.level);
 		// The blast is built with reflective set to false.
 		args.Add("reflective", false);

@@ -62,13 +62,14 @@ public class Visibility : MonoBehaviour
     }
 
     /// <summary>
-    /// Team 0 is kept only for the player; any other team-0 creature uses colour slot 3.
+    /// The player's team colour is kept only for the player; any other creature of that team uses
+    /// the player's neutral colour.
     /// </summary>
     public void UpdateMinimapSymbolColor()
     {
         int teamId = actor.brain.GetTeam();
-        if (teamId == 0 && !actor.brain.IsPlayer())
-            teamId = 3;
+        if (teamId == Constants.PLAYER_TEAM && !actor.brain.IsPlayer())
+            teamId = Constants.PLAYER_NEUTRAL_TEAM;
         minimapSymbolSpriteRenderer.color = Constants.FACTIONS_MINIMAP_COLOURS[teamId];
     }
 }

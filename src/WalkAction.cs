@@ -33,7 +33,7 @@ public class WalkAction: Action {
 		if(other != null) {
 			// Relation value 2 from either side lets the two swap places, or just bump when the
 			// mover can't occupy the tile.
-			if(Constants.FACTIONS_RELATIONS[actor.Team, other.Team] == 2 || Constants.FACTIONS_RELATIONS[other.Team, actor.Team] == 2) {
+			if(Constants.FACTIONS_RELATIONS[actor.Team, other.Team] == Constants.O || Constants.FACTIONS_RELATIONS[other.Team, actor.Team] == Constants.O) {
 				if(canOccupy) {
 					return Alternate(new SwitchPlacesAction(actor, other));
 				} else {

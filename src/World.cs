@@ -761,7 +761,7 @@ public class World : MonoBehaviour {
 					Vector3 pos = InRoomPosition(level, tileCell.cell);
 					if (pos == Vector3.zero)
 						continue;
-					level.AddItem(ItemIndex.ProcureRandomItem(100, 0, pos));
+					level.AddItem(ItemIndex.ProcureRandomItem(ItemIndex.FOOD_CATEGORY, 0, pos));
 					if (++foodItemCount == this.maxFoodItemsPerFloor)
 						break;
 				}
