@@ -74,7 +74,7 @@ public class CollapsibleDrawer : MonoBehaviour {
 		bool isEmpty = items.Count == 0;
 		if (isEmpty) {
 			if (keepTopIcon) {
-				StackableButton buttonObject = Instantiate(button, Vector3.zero, Quaternion.identity) as StackableButton;
+				StackableButton buttonObject = Instantiate(button, Vector3.zero, Quaternion.identity);
 				buttonObject.transform.SetParent(transform, false);
 				buttonObject.icon.enabled = false;
 				buttonObject.button.image.sprite = topIcon;
@@ -85,7 +85,7 @@ public class CollapsibleDrawer : MonoBehaviour {
 			// items[0].
 			for (int i=items.Count-1 ; i>=0 ; i--) {
 				Thing thing = items[i];
-				StackableButton stackableButton = Instantiate(button, Vector3.zero, Quaternion.identity) as StackableButton;
+				StackableButton stackableButton = Instantiate(button, Vector3.zero, Quaternion.identity);
 				stackableButton.button.interactable = buttonsEnabled;
 				stackableButton.transform.SetParent(cachedTransform, false);
 				stackableButton.icon.sprite = thing.spriteRenderer.sprite;

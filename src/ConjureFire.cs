@@ -46,7 +46,7 @@ public class ConjureFire : Action {
 		// The projectile is animated only when the player can see the path; otherwise hits are
 		// worked out right away.
 		if (game.SeenByThePlayer(trajectory)) {
-			GameObject newFireball = (GameObject)Object.Instantiate(fireball, Vector3.zero, Quaternion.identity);
+			GameObject newFireball = Object.Instantiate(fireball, Vector3.zero, Quaternion.identity);
 			FollowContinousTrajectory followComponent = newFireball.GetComponent<FollowContinousTrajectory>();
 			float flyTime = trajectory.Length*FLYING_TIME;
 			followComponent.Init(trajectory, flyTime, (Actor obstacle, int trajectoryIndex) => {

@@ -23,7 +23,7 @@ public class DecorIndex : MonoBehaviour
 	/// </summary>
 	public static Decor MakeDecor(GameObject prefab, Vector3 position)
 	{
-		GameObject go = (GameObject)Instantiate(prefab, position, Quaternion.identity);
+		GameObject go = Instantiate(prefab, position, Quaternion.identity);
 		return go.GetComponent<Decor>();
 	}
 

@@ -29,7 +29,7 @@ public class EffectIndex : MonoBehaviour
 	/// </summary>
 	public static Effect MakeEffect(GameObject prefab, Vector3 position)
 	{
-		GameObject go = (GameObject)Instantiate(prefab, position, Quaternion.identity);
+		GameObject go = Instantiate(prefab, position, Quaternion.identity);
 		Effect effect = go.GetComponent<Effect>();
 		effect.index = GetIndex(prefab);
 		return effect;

@@ -62,7 +62,7 @@ public class EnchantedThread : Action {
 			// beside it.
 			effectPile.RemoveEffect(spiderWebEffectIndex);
 			// Add the new effect
-			Component effectObj = (Component)EffectIndex.MakeEffect(enchantedSpiderWeb, position);
+			Component effectObj = EffectIndex.MakeEffect(enchantedSpiderWeb, position);
 			EnchantedSpiderWeb enchanted = effectObj.GetComponent<EnchantedSpiderWeb>();
 			// The enchanted web keeps the stuckFor value of the web it replaced.
 			enchanted.Init(actor, stuckFor, damage, damageCount, charmDuration, durability, level);

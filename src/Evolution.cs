@@ -51,7 +51,7 @@ public class Evolution : Action {
         foreach (Effect effect in effects)
         {
             GameObject miniAobouzuObject = Object.Instantiate(this.miniMe,
-                effect.transform.position, Quaternion.identity) as GameObject;
+                effect.transform.position, Quaternion.identity);
             MiniAobouzu miniAobouzu = miniAobouzuObject.GetComponent<MiniAobouzu>();
             miniAobouzu.Init(this.actor, ((SlimyPool)effect).GetDamage(), level);
             // Each pool is finished once it becomes a minion, so it cannot evolve twice.

@@ -81,7 +81,7 @@ public class FOV : MonoBehaviour {
 					if (ncol < 0 || ncol >= ncols || nrow < 0 || nrow >= nrows)
 						continue;
 					if (this.fovMap[nrow, ncol] == this.id) {
-						this.debugSymbolArray[k++] = (GameObject) Instantiate(this.debugSymbol, new Vector3(ncol, nrow, 0), Quaternion.identity);
+						this.debugSymbolArray[k++] = Instantiate(this.debugSymbol, new Vector3(ncol, nrow, 0), Quaternion.identity);
 					}
 				}
 			}

@@ -76,7 +76,7 @@ public class GlobalRanking : MonoBehaviour
 					break;
 				}
 				string[] fields = record.Split(FIELD_SEPARATOR);
-				Record newRecord = (Instantiate(recordPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Record>();
+				Record newRecord = Instantiate(recordPrefab, Vector3.zero, Quaternion.identity).GetComponent<Record>();
 				newRecord.transform.SetParent(contentRoot, false);
 				newRecord.number.text = "" + number++;
 				// A field that is not an integer or an out-of-range index throws, ending this

@@ -140,7 +140,7 @@ public class Intro : MonoBehaviour {
         int x = (int) ((iconPanel.GetComponent<RectTransform>().rect.width - w) / 2);
         for (int s = 0; s < startingYokaiIndices.Count; s++) {
             YokaiEntry entry = YokaiIndex.yokai[startingYokaiIndices[s]];
-            GameObject gObject = (GameObject) Instantiate(yokaiIcon, Vector3.zero, Quaternion.identity);
+            GameObject gObject = Instantiate(yokaiIcon, Vector3.zero, Quaternion.identity);
             gObject.transform.SetParent(iconPanel.transform, false);
             Image image = gObject.GetComponent<Image>();
             image.sprite = entry.icon;

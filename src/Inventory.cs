@@ -100,7 +100,7 @@ public class Inventory : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener 
 	
 		Ticker ticker = item.GetComponent<Ticker>();
 		if(ticker != null) {
-			this.tickEvent.AddListener((UnityAction<Inventory>) ticker.ProcessTurnInventory);
+			this.tickEvent.AddListener(ticker.ProcessTurnInventory);
 		}
 		this.inventoryUpdated.Invoke(this.items);
 	}
@@ -122,7 +122,7 @@ public class Inventory : MonoBehaviour, IPersistent, TurnExecutor.ITurnListener 
 		
 		Ticker ticker = item.GetComponent<Ticker>();
 		if(ticker != null) {
-			this.tickEvent.RemoveListener((UnityAction<Inventory>) ticker.ProcessTurnInventory);
+			this.tickEvent.RemoveListener(ticker.ProcessTurnInventory);
 		}
 		
 		this.inventoryUpdated.Invoke(this.items);

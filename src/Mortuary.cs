@@ -78,7 +78,7 @@ public class Mortuary : MonoBehaviour
 		{
 			// One row per stored ending, in stored order; the shown number is the 1-based position
 			// in that list.
-			Ending newEnding = (Instantiate(endingPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Ending>();
+			Ending newEnding = Instantiate(endingPrefab, Vector3.zero, Quaternion.identity).GetComponent<Ending>();
 			newEnding.transform.SetParent(endingContentRoot, false);
 			newEnding.number.text = "" + endingNumber++;
 			// ending.yokaiIndex must be a valid index into YokaiIndex.yokai, or this throws and
@@ -127,7 +127,7 @@ public class Mortuary : MonoBehaviour
 			YokaiEntry yokai = YokaiIndex.yokai[creatures.x];
 			if (yokai.countsAsKill)
 			{
-				GridItem creatureVanquished = (Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GridItem>();
+				GridItem creatureVanquished = Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity).GetComponent<GridItem>();
 				creatureVanquished.transform.SetParent(creaturesVanquishedGrid.transform, false);
 				creatureVanquished.icon.sprite = yokai.icon;
 				// NumberToKs shortens large counts for the small grid cell.
@@ -142,7 +142,7 @@ public class Mortuary : MonoBehaviour
 		RemoveChildren(foodConsumedGrid.transform);
 		foreach (Vector2is food in stats.foodConsumed)
 		{
-			GridItem foodConsumed = (Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GridItem>();
+			GridItem foodConsumed = Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity).GetComponent<GridItem>();
 			foodConsumed.transform.SetParent(foodConsumedGrid.transform, false);
 			ItemEntry itemEntry = ItemIndex.GetEntry(food.x);
 			foodConsumed.icon.sprite = itemEntry.icon;
@@ -156,7 +156,7 @@ public class Mortuary : MonoBehaviour
 		RemoveChildren(corpsesConsumedGrid.transform);
 		foreach (Vector2is corpses in stats.corpsesConsumed)
 		{
-			GridItem corpseConsumed = (Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GridItem>();
+			GridItem corpseConsumed = Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity).GetComponent<GridItem>();
 			corpseConsumed.transform.SetParent(corpsesConsumedGrid.transform, false);
 			ItemEntry itemEntry = ItemIndex.GetEntry(corpses.x);
 			corpseConsumed.icon.sprite = itemEntry.icon;
@@ -172,7 +172,7 @@ public class Mortuary : MonoBehaviour
 		RemoveChildren(powdersConsumedGrid.transform);
 		foreach (Vector2is powders in stats.powdersConsumed)
 		{
-			GridItem powderConsumed = (Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GridItem>();
+			GridItem powderConsumed = Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity).GetComponent<GridItem>();
 			powderConsumed.transform.SetParent(powdersConsumedGrid.transform, false);
 			ItemEntry itemEntry = ItemIndex.GetEntry(powders.x);
 			powderConsumed.icon.sprite = itemEntry.icon;
@@ -188,7 +188,7 @@ public class Mortuary : MonoBehaviour
 		RemoveChildren(amuletsCollectedGrid.transform);
 		foreach (Vector2is amulets in stats.amuletsCollected)
 		{
-			GridItem amuletCollected = (Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GridItem>();
+			GridItem amuletCollected = Instantiate(gridItemPrefab, Vector3.zero, Quaternion.identity).GetComponent<GridItem>();
 			amuletCollected.transform.SetParent(amuletsCollectedGrid.transform, false);
 			ItemEntry itemEntry = ItemIndex.GetEntry(amulets.x);
 			amuletCollected.icon.sprite = itemEntry.icon;

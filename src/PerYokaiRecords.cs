@@ -208,7 +208,7 @@ public class PerYokaiRecords : MonoBehaviour
 					break;
 				}
 				string[] fields = record.Split(GlobalRanking.FIELD_SEPARATOR);
-				Record newRecord = (Instantiate(recordPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Record>();
+				Record newRecord = Instantiate(recordPrefab, Vector3.zero, Quaternion.identity).GetComponent<Record>();
 				newRecord.transform.SetParent(recordsRoot, false);
 				newRecord.number.text = "" + number++;
 				newRecord.comment.text = fields[1].Replace("|", "ō") + "\n";

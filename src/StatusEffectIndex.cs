@@ -29,7 +29,7 @@ public class StatusEffectIndex : MonoBehaviour
 	/// </summary>
 	public static StatusEffect MakeStatusEffect(GameObject prefab)
 	{
-		GameObject go = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+		GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 		StatusEffect statusEffect = go.GetComponent<StatusEffect>();
 		statusEffect.statusEffectIndex = GetIndex(prefab);
 		return statusEffect;

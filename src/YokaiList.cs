@@ -95,7 +95,7 @@ public class YokaiList : MonoBehaviour {
             if (!entry.playable) {
                 continue;
             }
-            GameObject gObject = (GameObject) Instantiate(listItem, Vector3.zero, Quaternion.identity);
+            GameObject gObject = Instantiate(listItem, Vector3.zero, Quaternion.identity);
             gObject.transform.SetParent(transform, false);
             Image image = gObject.GetComponent<Image>();
             image.sprite = entry.icon;
@@ -215,13 +215,13 @@ public class YokaiList : MonoBehaviour {
 
         // Starts at 1, so the first action is never listed as an ability.
         for (int k = 1; k < actions.Length; k++) {
-            AnimatedAction aa = (AnimatedAction) Instantiate(actions[k], Vector3.zero, Quaternion.identity);
+            AnimatedAction aa = Instantiate(actions[k], Vector3.zero, Quaternion.identity);
             // The clone is kept inactive and only serves as the source of the icon sprite and
             // Ability data.
             aa.gameObject.SetActive(false);
             aa.transform.SetParent(abilityList, false);
 
-            GameObject gObject = (GameObject) Instantiate(abilityButton, Vector3.zero, Quaternion.identity);
+            GameObject gObject = Instantiate(abilityButton, Vector3.zero, Quaternion.identity);
             gObject.transform.SetParent(abilityList, false);
             Image image = gObject.GetComponent<Image>();
             image.sprite = aa.GetComponent<SpriteRenderer>().sprite;
