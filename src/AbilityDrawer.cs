@@ -123,7 +123,6 @@ public class AbilityDrawer : MonoBehaviour {
 			Ability abilityOriginal = abilities[index - 1];
 			int level = abilityOriginal.level;
 			ab.longPress.onLongPress.AddListener(delegate {
-				string eventCode = "explain thing";
 				Dictionary<string, object> message = new Dictionary<string, object>();
 				message.Add("icon", ab.icon.sprite);
 				message.Add("title", abilityOriginal.abilityName);
@@ -133,7 +132,7 @@ public class AbilityDrawer : MonoBehaviour {
 					abilityOriginal.hpCost[level],
 					abilityOriginal.cost[level],
 					abilityOriginal.cooldown[level]});
-				EventManager.TriggerEvent(eventCode, message);
+				EventManager.TriggerEvent("explain thing", message);
 			});
 			// Both leaving and releasing hide the explanation, so it never stays on screen after a
 			// long press.

@@ -98,21 +98,19 @@ public class CollapsibleDrawer : MonoBehaviour {
 					flickLeft.AddListener(stackableButton.flickSubscriber.InvokeFlickLeft);
 				}
 				stackableButton.longPress.onClick.AddListener(delegate {
-					string eventCode2 = "show info";
 					Dictionary<string, object> dictionary = new Dictionary<string, object>();
 					dictionary.Add("thing", thing);
 					// Transfer is offered only while the other side still has room.
 					dictionary.Add("is transfer possible", stackableButton.transfer.transferable && otherTransferManager.transferAvailable);
 					dictionary.Add("transfer action", stackableButton.transfer.action);
-					EventManager.TriggerEvent(eventCode2, dictionary);
+					EventManager.TriggerEvent("show info", dictionary);
 				});
 				stackableButton.longPress.onLongPress.AddListener(delegate {
-					string eventCode = "explain thing";
 					Dictionary<string, object> message = new Dictionary<string, object>();
 					message.Add("icon", stackableButton.icon.sprite);
 					message.Add("title", thing.title);
 					message.Add("description", thing.description);
-					EventManager.TriggerEvent(eventCode, message);
+					EventManager.TriggerEvent("explain thing", message);
 				});
 				stackableButton.longPress.onExit.AddListener(delegate {
 					EventManager.TriggerEventNoArgs("explain zilch");

@@ -27,7 +27,6 @@ public class DreamFuelAnimated : AbilityAction {
 
     public override string FillInTheBlanks(string description, int index)
     {
-        string blanksFillerIn = string.Format(description, this.sleepExtension[index]);
-        return blanksFillerIn;
+        return string.Format(description, this.sleepExtension[index]);
     }
 }

@@ -17,7 +17,6 @@ public class EmesisAnimated : AbilityAction {
     public override string FillInTheBlanks(string description, int index)
     {
         // Placeholder {0} is the pool count and {1} the damage.
-        string blanksFillerIn = string.Format(description, count[index], damage[index].AsString());
-        return blanksFillerIn;
+        return string.Format(description, count[index], damage[index].AsString());
     }
 }

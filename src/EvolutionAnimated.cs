@@ -113,7 +113,6 @@ public class EvolutionAnimated : AbilityAction, TargetingAction {
 
     public override string FillInTheBlanks(string description, int index)
     {
-        string blanksFillerIn = string.Format(description, damage[index].AsString());
-        return blanksFillerIn;
+        return string.Format(description, damage[index].AsString());
     }
 }

@@ -21,13 +21,11 @@ public class FadeAnimated : AbilityAction {
         // {1}; higher levels add the multiplier as {2}.
         if(index > 0)
         {
-            string blanksFillerIn = string.Format(description, turns[index], evasionBonus[index], damageMultiplier[index]);
-            return blanksFillerIn;
+            return string.Format(description, turns[index], evasionBonus[index], damageMultiplier[index]);
         }
         else
         {
-            string blanksFillerIn = string.Format(description, turns[index], evasionBonus[index]);
-            return blanksFillerIn;
+            return string.Format(description, turns[index], evasionBonus[index]);
         }
     }
 }

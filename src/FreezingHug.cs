@@ -29,8 +29,7 @@ public class FreezingHug: Action {
 		// At max level the count grows by the scaling number; because it adds to the field,
 		// performing the same instance twice adds it twice.
 		if(scales) {
-			int scaling = actor.characterProgression.AbilityScalingNumber();
-			count += scaling;
+			count += actor.characterProgression.AbilityScalingNumber();
 		}
 		Level level = actor.game.level;
 		Actor target = level.ActorAt(placement);

@@ -51,13 +51,12 @@ public class HibikiBrain : MonsterBrain, IPersistent, TurnExecutor.ITurnListener
 
         // A dead killer or the creator itself takes no retaliation damage.
         if (killer != null && !killer.status.isDead && creator != killer) {
-            const string eventStr = "log";
             var messageDict = new Dictionary<string, object>();
             messageDict.Add("message", "_subject _verb _damage damage from destroying " + GetName() + ".");
             messageDict.Add("_subject", killer.GetName());
             messageDict.Add("_verb", "take|takes");
             messageDict.Add("_damage", damage.ToString());
-            EventManager.TriggerEvent(eventStr, messageDict);
+            EventManager.TriggerEvent("log", messageDict);
 
             // The damage is credited to the creator as the source.
             killer.TakeDamage(null, creator, damage, Attack.DamageType.Other);

@@ -17,7 +17,6 @@ public class HiruneAnimated : AbilityAction {
     public override string FillInTheBlanks(string description, int index)
     {
         // Placeholder {0} is turns and {1} is hp.
-        string blanksFillerIn = string.Format(description, turns[index], hp[index]);
-        return blanksFillerIn;
+        return string.Format(description, turns[index], hp[index]);
     }
 }

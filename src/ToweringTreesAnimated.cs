@@ -17,8 +17,7 @@ public class ToweringTreesAnimated : AbilityAction {
 
 	protected override bool OnCanPerform (bool isPlayer, Actor actor) {
 		Level level = actor.game.level;
-		Vector3 v = actor.transform.position;
-		EffectPile steppedOn = level.EffectsAt(v);
+		EffectPile steppedOn = level.EffectsAt(actor.transform.position);
 		// Casting is refused on a tile that already has vegetation, so forests never stack.
 		if (steppedOn != null && steppedOn.ContainsType(EffectType.VEGETATION)) {
 			// The log message is shown only to the player; other actors fail silently.

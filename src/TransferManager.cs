@@ -37,14 +37,13 @@ public abstract class TransferManager : MonoBehaviour {
         // must be unique or several grants fire.
         string code = (string)arg;
         if (code.Equals(this.code)) {
-            string eventName = "item transfer granted";
             Dictionary<string, object> argDict = new Dictionary<string, object>();
             // Sent even when blocked, so the requester always gets a reply and reads "granted" to
             // decide.
             argDict.Add("granted", transferAvailable);
             argDict.Add("position", this.collapser.NextItemPosition());
             argDict.Add("container", this.rectTransform.anchoredPosition);
-            EventManager.TriggerEvent(eventName, argDict);
+            EventManager.TriggerEvent("item transfer granted", argDict);
         }
     }
 

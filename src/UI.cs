@@ -119,14 +119,13 @@ public class UI : MonoBehaviour {
                 }
             case "give up": {
                     this.menu.SetActive(false);
-                    string eventName = "last comment";
                     Dictionary<string, object> arg = new Dictionary<string, object>();
                     arg.Add("comment", "gave up");
                     // Empty level and game over values are passed on as they are to "last comment"
                     // listeners.
                     arg.Add("level", string.Empty);
                     arg.Add("game over", string.Empty);
-                    EventManager.TriggerEvent(eventName, arg);
+                    EventManager.TriggerEvent("last comment", arg);
                     break;
                 }
         }
