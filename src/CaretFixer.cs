@@ -15,12 +15,12 @@ public class CaretFixer : MonoBehaviour {
 
 	void Update() {
 		if (needsFixing) {
-			Transform well = transform.FindChild(name + " Input Caret");
+			Transform caret = transform.FindChild(name + " Input Caret");
 			// Keep polling every frame until the caret child exists, then stop.
-			if (well == null) {
+			if (caret == null) {
 				return;
 			}
-			well.GetComponent<RectTransform>().pivot = new Vector2(fixX, fixY);
+			caret.GetComponent<RectTransform>().pivot = new Vector2(fixX, fixY);
 			needsFixing = false;
 		}
 	}

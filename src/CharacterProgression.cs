@@ -107,9 +107,9 @@ using UnityEngine;
 			}
 			// A full reassignment spends one point per level and an incremental one spends a
 			// single point, both capped by the count of tiers the level has unlocked.
-			int actions = Mathf.Min(incremental ? 1 : this.level, unlocked);
+			int points = Mathf.Min(incremental ? 1 : this.level, unlocked);
 			int iterations = 0;
-			while (actions > 0) {
+			while (points > 0) {
 				// this should never happen - unless all abilities are at level three, in which case this method shouldn't be called
 				if (++iterations > 100) {
 					Debug.LogWarning ("could not allocate ability points");
@@ -118,7 +118,7 @@ using UnityEngine;
 				int index = UnityEngine.Random.Range(0, abilities.Length);
 				if (abilities [index].upgradable && abilities [index].level < Ability.MAX_LEVEL && this.level >= abilities [index].actorMinLevel [abilities [index].level + 1]) {
 					abilities [index].level++;
-					actions--;
+					points--;
 				}
 			}
 		}

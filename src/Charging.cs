@@ -88,13 +88,13 @@ public class Charging : MonoBehaviour, IPersistent {
         if ( ability == null ) {
             ability = GetComponent<Ability>();
         }
-        object value;
-        if ( dictionary.TryGetValue( ability.abilityName + KEY_READY, out value ) ) {
-            isReady = (bool)value;
+        object readyValue;
+        if ( dictionary.TryGetValue( ability.abilityName + KEY_READY, out readyValue ) ) {
+            isReady = (bool)readyValue;
         }
-        object value2;
-        if ( dictionary.TryGetValue( ability.abilityName + KEY_INDEX, out value2 ) ) {
-            actionIndex = (int)value2;
+        object indexValue;
+        if ( dictionary.TryGetValue( ability.abilityName + KEY_INDEX, out indexValue ) ) {
+            actionIndex = (int)indexValue;
         }
         // A save taken with a ready charge re-queues the stored action on load, because the queued
         // action itself is not saved.

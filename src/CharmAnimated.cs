@@ -40,9 +40,9 @@ public class CharmAnimated : AbilityAction, TargetingAction {
 	}
 
 	public bool OnTargetSelected(Dictionary<string, object> args) {
-		object output = null;
-		if(args != null && args.TryGetValue("trajectory", out output)) {
-			targetingPart.trajectory = (Vector2[])output;
+		object trajectory = null;
+		if(args != null && args.TryGetValue("trajectory", out trajectory)) {
+			targetingPart.trajectory = (Vector2[])trajectory;
 			Vector2 position = targetingPart.trajectory[0];
 			Actor target = action.actor.game.level.ActorAt(position);
 			// Selection is refused on an empty cell, so Charm.OnPerform always finds an actor.

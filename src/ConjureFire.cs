@@ -34,11 +34,11 @@ public class ConjureFire : Action {
 		// At max level the same scaling number raises both the fireball damage shift and the burn
 		// duration in turns.
 		if (scales) {
-			int percent = actor.characterProgression.AbilityScalingNumber();
+			int scalingNumber = actor.characterProgression.AbilityScalingNumber();
 			// The dice are copied so the shift does not change the shared level dice.
 			fireballDamage = new Dice(fireballDamage);
-			fireballDamage.shift += percent;
-			onFireTurns += percent;
+			fireballDamage.shift += scalingNumber;
+			onFireTurns += scalingNumber;
 		}
 		// The total to-hit is stored in a field so both the animated callback and the instant path
 		// use the same value.

@@ -23,7 +23,7 @@ public class EnchantedThread : Action {
 		Ability[] abilities = actor.actionPool.GetAbilities();
 		// Determine the intensity of the poison damage
 		Dice damage = null;
-		int damageCount = 0;
+		int poisonDuration = 0;
 		// These ability and action slots are hard-coded; reordering the action pool would break
 		// the casts below.
 		Ability poisonKiss = abilities[1];
@@ -33,7 +33,7 @@ public class EnchantedThread : Action {
 			PoisonKissAnimated poisonKissAction = (PoisonKissAnimated)actor.actionPool.actions[2];
 			damage = poisonKissAction.damage[poisonKiss.level];
 			// The extension adds to the poison's turn count, for example 3 + 2 = 5.
-			damageCount = poisonKissAction.count[poisonKiss.level] + extension;
+			poisonDuration = poisonKissAction.count[poisonKiss.level] + extension;
 		}
 		// Determine the length of the charm
 		int charmDuration = 0;
@@ -48,7 +48,7 @@ public class EnchantedThread : Action {
 		if(actor.visibility.playerVisible) {
 			GameObject effectObj = Object.Instantiate(webEnchantingEffect, position, Quaternion.identity);
 			WebBeingEnchanted webEnchantedEffect = effectObj.GetComponent<WebBeingEnchanted>();
-			webEnchantedEffect.Init(actor, spiderWebEffectIndex, durability, stuckFor, damage, damageCount, charmDuration, level);
+			webEnchantedEffect.Init(actor, spiderWebEffectIndex, durability, stuckFor, damage, poisonDuration, charmDuration, level);
 			// The sprite is shown only if the player can see that cell.
 			webEnchantedEffect.spriteRenderer.enabled = level.IsPlayerVisible(position);
 		}
@@ -65,7 +65,7 @@ public class EnchantedThread : Action {
 			Component effectObj = EffectIndex.MakeEffect(enchantedSpiderWeb, position);
 			EnchantedSpiderWeb enchanted = effectObj.GetComponent<EnchantedSpiderWeb>();
 			// The enchanted web keeps the stuckFor value of the web it replaced.
-			enchanted.Init(actor, stuckFor, damage, damageCount, charmDuration, durability, level);
+			enchanted.Init(actor, stuckFor, damage, poisonDuration, charmDuration, durability, level);
 			level.AddEffect(enchanted);
 		}
 		return Succeed();

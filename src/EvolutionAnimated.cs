@@ -90,10 +90,10 @@ public class EvolutionAnimated : AbilityAction, TargetingAction {
 
     public bool OnTargetSelected(Dictionary<string, object> args)
     {
-        object tempObj = null;
-        if (args != null && args.TryGetValue("trajectory", out tempObj))
+        object trajectoryObject = null;
+        if (args != null && args.TryGetValue("trajectory", out trajectoryObject))
         {
-            this.targetingPart.trajectory = (Vector2[])tempObj;
+            this.targetingPart.trajectory = (Vector2[])trajectoryObject;
             ((Evolution)this.action).effects = this.pools;
             return true;
         }

@@ -53,9 +53,9 @@ public class FreezingHugAnimated: AbilityAction, TargetingAction {
 
 	public bool OnTargetSelected(Dictionary<string, object> args)
 	{
-		object obj = null;
-		if(args != null && args.TryGetValue("trajectory", out obj)) {
-			targetingPart.trajectory = (Vector2[])obj;
+		object trajectory = null;
+		if(args != null && args.TryGetValue("trajectory", out trajectory)) {
+			targetingPart.trajectory = (Vector2[])trajectory;
 			((FreezingHug)action).placement = targetingPart.trajectory[0];
 			return true;
 		} else {

@@ -248,7 +248,7 @@ public class Game : MonoBehaviour {
 				var x = squareBorder[j, 0];
 				var y = squareBorder[j, 1];
 
-				var po = new Vector3(x, y);
+				var tilePos = new Vector3(x, y);
 
 				if (x < 0 || x >= level.width || y < 0 || y >= level.height || level.mapLayer[y, x] == null) {
 					continue;
@@ -257,31 +257,31 @@ public class Game : MonoBehaviour {
 				tileCircle.Add(level.mapLayer[y, x].transform);
 
 				Stairs tileStairs;
-				if (level.stairsByTile.TryGetValue(po, out tileStairs)) {
+				if (level.stairsByTile.TryGetValue(tilePos, out tileStairs)) {
 					tileCircle.Add(tileStairs.transform);
 				}
 
 				Door door;
-				if (level.doorsByTile.TryGetValue(po, out door)) {
+				if (level.doorsByTile.TryGetValue(tilePos, out door)) {
 					tileCircle.Add(door.transform);
 				}
 
 				// fovMap holds the id of the last FOV pass that saw each cell, so a match means
 				// the cell is visible now.
 				if (playerMonster.fov.fovMap[y, x] == playerMonster.fov.id) {
-					var actor = level.ActorAt(po);
+					var actor = level.ActorAt(tilePos);
 					if (actor != null) {
 						tileCircle.Add(actor.transform);
 					}
 
-					var items = level.ItemsAt(po);
+					var items = level.ItemsAt(tilePos);
 					if (items != null) {
 						foreach (Item item in items.GetItems()) {
 							tileCircle.Add(item.transform);
 						}
 					}
 
-					var effects = level.EffectsAt(po);
+					var effects = level.EffectsAt(tilePos);
 					if (effects != null) {
 						foreach (Effect effect in effects.GetEffects()) {
 							tileCircle.Add(effect.transform);
@@ -289,7 +289,7 @@ public class Game : MonoBehaviour {
 					}
 
 					DecorPile decorPile;
-					if (level.decorByTile.TryGetValue(po, out decorPile)) {
+					if (level.decorByTile.TryGetValue(tilePos, out decorPile)) {
 						foreach (Decor decor in decorPile.Decor()) {
 							if (decor != null) {
 								tileCircle.Add(decor.transform);
@@ -642,9 +642,9 @@ public class Game : MonoBehaviour {
 			// Side effects can post new delays while we wait, so keep looping until none are left;
 			// each wait uses the largest delay seen since the last one.
 			while (sideEffectsBlockingTime != 0f) {
-				var temp = sideEffectsBlockingTime;
+				var delay = sideEffectsBlockingTime;
 				sideEffectsBlockingTime = 0f;
-				yield return new WaitForSeconds(temp);
+				yield return new WaitForSeconds(delay);
 			}
 
 			// Pause/resume toggle infiniteBlock, freezing the step loop while the game is paused.

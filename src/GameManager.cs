@@ -67,14 +67,14 @@ public class GameManager : MonoBehaviour
 		DeviceChange.OnResolutionChange += AdjustResolution;
 	}
 	
-	public void AdjustResolution(Vector2 resolition)
+	public void AdjustResolution(Vector2 resolution)
 	{
 		if (showDebugInfo)
-			Debug.Log("AdjustResolution " + resolition);
+			Debug.Log("AdjustResolution " + resolution);
 
 		// Widths narrower than 5:3 grow the vertical size so the full width stays visible.
 		// Example: 4:3 gives 15 * (1.667 / 1.333) / 2 = 9.375.
-		float aspectRatio = resolition.x / resolition.y;
+		float aspectRatio = resolution.x / resolution.y;
 
 		if (Mathf.Abs(aspectRatio - (5f/3f)) > Mathf.Epsilon && aspectRatio < 5f/3f) {
 			Camera.main.orthographicSize = 15f * ((5f/3f) / aspectRatio) / 2f; 

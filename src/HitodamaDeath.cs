@@ -32,11 +32,11 @@ public class HitodamaDeath : MonoBehaviour {
 		npc.energy.energy = Energy.ACTION_COST;
 		npc.InitOnLevel (actor.game, level, actor.transform.position);
 		
-		PlayerBrain lhs = (PlayerBrain) npc.brain;
-		lhs.OnPositionChanged (Vector3.zero);
-        lhs.Sync((PlayerBrain) actor.brain);
+		PlayerBrain newBrain = (PlayerBrain) npc.brain;
+		newBrain.OnPositionChanged (Vector3.zero);
+        newBrain.Sync((PlayerBrain) actor.brain);
         // The new body starts at its first level, with no points to spend.
-        lhs.points = 0;
+        newBrain.points = 0;
         EventManager.TriggerEventOneArg("ability points", 0);
 	}
 }

@@ -83,9 +83,9 @@ public class HooDeath : MonoBehaviour {
         npc.InitOnLevel(actor.game, level, actor.transform.position);
 
         // sync positions
-        PlayerBrain lhs = (PlayerBrain)npc.brain;
-        lhs.OnPositionChanged(Vector3.zero);
-        lhs.Sync((PlayerBrain)actor.brain);
+        PlayerBrain newBrain = (PlayerBrain)npc.brain;
+        newBrain.OnPositionChanged(Vector3.zero);
+        newBrain.Sync((PlayerBrain)actor.brain);
         npc.visibility.inFov = true;
 
         // message

@@ -104,9 +104,9 @@ public class Impale : Action {
 			int damage = info.damage;
 
 			if (damage > 0 && bleedingTurns > 0) {
-				Bleeding smMove = (Bleeding)StatusEffectIndex.MakeStatusEffect(bleedingEffect);
-				smMove.Init(actor, 1, 2, bleedingTurns);
-				target.GetComponent<ActiveEffects>().AddStatusEffect(smMove);
+				Bleeding bleeding = (Bleeding)StatusEffectIndex.MakeStatusEffect(bleedingEffect);
+				bleeding.Init(actor, 1, 2, bleedingTurns);
+				target.GetComponent<ActiveEffects>().AddStatusEffect(bleeding);
 			}
 
 			if (actor.visibility.inFov || target.visibility.inFov) {

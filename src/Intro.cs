@@ -95,9 +95,9 @@ public class Intro : MonoBehaviour {
         // iconVectors holds pairs: index 2j is the start position and 2j+1 is the grid target of
         // icon j. The icon order follows startingYokaiIndices, so both must have the same count.
         for (int j = 0; j < children; j++) {
-            Transform transform = iconPanel.transform.GetChild(j);
-            iconTransforms.Add(transform);
-            iconVectors.Add(transform.position);
+            Transform iconTransform = iconPanel.transform.GetChild(j);
+            iconTransforms.Add(iconTransform);
+            iconVectors.Add(iconTransform.position);
             iconVectors.Add(yokaiList.GetIconPosition(startingYokaiIndices[j]));
         }
 

@@ -38,8 +38,8 @@ public class ItemIndex : MonoBehaviour
 		int categoryCode = CategoryCode(code);
 		// The offset within the block indexes the category's items array, matching Awake's code +
 		// i.
-		int itemCode = code - categoryCode;
-		return MakeItem(categories[categoryCode].items[itemCode].prefab, position);
+		int indexInCategory = code - categoryCode;
+		return MakeItem(categories[categoryCode].items[indexInCategory].prefab, position);
 	}
 	
 	public static int CategoryCode(int itemCode) {
@@ -137,7 +137,7 @@ public class ItemIndex : MonoBehaviour
 	{
 		// Same split as CategoryCode.
 		int categoryCode = (code / codeBase) * codeBase;
-		int itemCode = code - categoryCode;
-		return categories[categoryCode].items[itemCode];
+		int indexInCategory = code - categoryCode;
+		return categories[categoryCode].items[indexInCategory];
 	}
 }

@@ -12,13 +12,13 @@ public class IttanMomenBrain : MonsterBrain {
         float dist = Vector3.Distance(actor.transform.position, target.transform.position);
 
         var abilities = actionPool.GetAbilities();
-        var pentaLock = abilities[3];
+        var ultimateBindingAbility = abilities[3];
 
         // One-Strike Seal
         var ultimateBinding = (UltimateBindingAnimated)actionPool.GetAction(4);
-        // Range of the strong seal comes from the level of ability slot 3, not its own slot; it is
-        // used only on a target that can still melee and use specials.
-        if (ultimateBinding.CanPerform(actor) && dist <= ultimateBinding.effectRadius[pentaLock.level]
+        // Range of the strong seal comes from its level; it is used only on a target that can still
+        // melee and use specials.
+        if (ultimateBinding.CanPerform(actor) && dist <= ultimateBinding.effectRadius[ultimateBindingAbility.level]
             && target.status.canMelee && target.status.canSpecial) {
             ultimateBinding.Init(TargetingPart.NOT_NEEDED);
             return ultimateBinding;

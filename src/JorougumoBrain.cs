@@ -71,8 +71,8 @@ public class JorougumoBrain : MonsterBrain {
             }
         }
 
-        var enchatedThread = (EnchantedThreadAnimated)actionPool.GetAction(4);
-        if (enchatedThread.CanPerform(actor)) {
+        var enchantedThread = (EnchantedThreadAnimated)actionPool.GetAction(4);
+        if (enchantedThread.CanPerform(actor)) {
             // Enchanted thread is used only when a web effect lies in the returned direction, one
             // tile from the actor.
             Vector2 dir2D = (Vector2)targetingPart.InDirectionOfAnEffect(actor, spiderWebIndex);
@@ -80,8 +80,8 @@ public class JorougumoBrain : MonsterBrain {
             EffectPile piles = actor.game.level.EffectsAt(dest);
             // A tile with no effects returns a null pile.
             if (piles != null && piles.Contains(spiderWebIndex)) {
-                enchatedThread.Init(TargetingPart.NOT_NEEDED);
-                return enchatedThread;
+                enchantedThread.Init(TargetingPart.NOT_NEEDED);
+                return enchantedThread;
             }
         }
 

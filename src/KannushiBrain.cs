@@ -23,9 +23,7 @@ public class KannushiBrain : MonsterBrain {
     public override IAction GetInFightAction(Actor target) {
         int actorSp = actor.stats.sp.currentValue;
         Vector3 pos = actor.transform.position;
-        // Despite its name, this is true whenever health is below maximum, not only after a change
-        // last turn.
-        bool prevTurnHpChanged = actor.stats.hp.currentValue != actor.stats.hp.maximumValue;
+        bool isHurt = actor.stats.hp.currentValue != actor.stats.hp.maximumValue;
         float dist = Vector3.Distance(actor.transform.position, target.transform.position);
 
         Ability[] abilities = actionPool.GetAbilities();
@@ -43,7 +41,7 @@ public class KannushiBrain : MonsterBrain {
         }
 
         // If Kannushi is afraid to approach the enemy between its HP is full
-        if (prevTurnHpChanged) {
+        if (isHurt) {
             Vector2[] line = Brezenham.MakeLine(pos, target.transform.position, true);
             // line[0] is taken as the first tile toward the target; a team 4 actor there makes it
             // hold position.
@@ -68,7 +66,7 @@ public class KannushiBrain : MonsterBrain {
         // Ki Echo
         var kiEcho = (KiEchoAnimated)actionPool.GetAction(2);
         // Ki Echo between 1 and 2 tiles, or at any range once hurt.
-        if ((dist > 1f && dist <= 2f) || prevTurnHpChanged) {
+        if ((dist > 1f && dist <= 2f) || isHurt) {
             if (kiEcho.CanPerform(actor)) {
                 kiEcho.Init(TargetingPart.NOT_NEEDED);
                 return kiEcho;
@@ -119,10 +117,10 @@ public class KannushiBrain : MonsterBrain {
         }
 
         if (Random.value < 0.05f) {
-            // Uses ability slot 2 for the cost and cooldown check but casts action 3.
-            var massExorcisemAbility = actionPool.GetAbilities()[2];
-            if (massExorcisemAbility.level >= 0 && massExorcisemAbility.cost[massExorcisemAbility.level] <= actor.stats.sp.currentValue &&
-                massExorcisemAbility.activeCooldown == 0) {
+            // Ability slot 2 is the power of action 3, Ki Stance, for the cost and cooldown check.
+            var meditationAbility = actionPool.GetAbilities()[2];
+            if (meditationAbility.level >= 0 && meditationAbility.cost[meditationAbility.level] <= actor.stats.sp.currentValue &&
+                meditationAbility.activeCooldown == 0) {
                 var meditation = actionPool.GetAction(3);
                 meditation.Init(null);
                 return meditation;

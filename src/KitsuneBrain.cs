@@ -28,7 +28,7 @@ public class KitsuneBrain : MonsterBrain
         Vector3 directionToTarget = actor.transform.position - target.transform.position;
         // True when the offset has a zero x or y, so the target shares a row or column; the
         // railgun only fires along those lines.
-        bool isOrthogonallyAdjacent = (directionToTarget.x == 0 || directionToTarget.y == 0);
+        bool isOrthogonallyAligned = (directionToTarget.x == 0 || directionToTarget.y == 0);
 
         Ability[] abilities = actionPool.GetAbilities();
 
@@ -59,7 +59,7 @@ public class KitsuneBrain : MonsterBrain
             // 4, ability 0 with action 1, and so on.
             Ability railgun = abilities[3];
             AuraRailgunAnimated a_railgun = (AuraRailgunAnimated) actionPool.GetAction(4);
-            if (a_railgun.CanPerform(actor) && isOrthogonallyAdjacent && distanceToTarget <= a_railgun.range[railgun.level]) {
+            if (a_railgun.CanPerform(actor) && isOrthogonallyAligned && distanceToTarget <= a_railgun.range[railgun.level]) {
                 a_railgun.Init(TargetingPart.NOT_NEEDED);
                 return a_railgun;
             }
@@ -83,9 +83,9 @@ public class KitsuneBrain : MonsterBrain
                 return a_recharge;
             }
 
-            Ability bubbe = abilities[1];
+            Ability bubble = abilities[1];
             AuraBubbleAnimated a_bubble = (AuraBubbleAnimated) actionPool.GetAction(2);
-            if (bubbe.level >= 0 && bubbe.cost[bubbe.level] <= currentSp) {
+            if (bubble.level >= 0 && bubble.cost[bubble.level] <= currentSp) {
                 // The bubble is defensive: it is raised only when below half HP or on a harmful
                 // tile.
                 if (actor.stats.hp.currentValue < (actor.stats.hp.maximumValue / 2) || inDanger) {

@@ -32,15 +32,15 @@ public class KodamaShrub : Effect {
         if (who != null && who.yokaiIndex != kodamaIndex) {
             // Armour is subtracted from the roll, floored at zero; a roll of 2 against armour 3
             // deals 0.
-            int restoredHP = Mathf.Max(0, damage.Roll() - who.stats.Armour());
+            int dealtDamage = Mathf.Max(0, damage.Roll() - who.stats.Armour());
             string message = "_subject _verb mauled by a living shrub for _damage damage.";
-            if (restoredHP == 0) {
+            if (dealtDamage == 0) {
                 // A zero-damage result switches to a message that says no damage was taken.
                 message = "_subject _verb mauled by a living shrub, but _verb2 no damage.";
             } 
             // Damage is dealt even at zero and even when unseen; only the sound and log need the
             // player to see it.
-            who.TakeDamage(null, creator, restoredHP);
+            who.TakeDamage(null, creator, dealtDamage);
             if (who.visibility.playerVisible) {
                 EventManager.TriggerEventOneArg("play sfx", sfx);
                 EventManager.TriggerEvent("log", new Dictionary<string, object>() {
@@ -48,7 +48,7 @@ public class KodamaShrub : Effect {
                 { "_subject", who.GetName() },
                 { "_verb", "are|is" },
                 { "_verb2", "take|takes" },
-                { "_damage", restoredHP.ToString() }
+                { "_damage", dealtDamage.ToString() }
             });
             }
         }

@@ -168,8 +168,8 @@ public class Level {
       }
 
       pileSnapshots = new List<Pile.Snapshot>();
-      foreach(Pile i in level.items) {
-        pileSnapshots.Add(i.TakeSnapshot());
+      foreach(Pile pile in level.items) {
+        pileSnapshots.Add(pile.TakeSnapshot());
       }
 
       // Door states are saved by position in the doors list only. Restore pairs them by order, so
@@ -246,8 +246,8 @@ public class Level {
     }
 
     // Items
-    foreach (Pile.Snapshot item in snapshot.pileSnapshots) {
-      Pile pile = new Pile(item, this);
+    foreach (Pile.Snapshot pileSnapshot in snapshot.pileSnapshots) {
+      Pile pile = new Pile(pileSnapshot, this);
       items.Add(pile);
       itemsByTile[new Vector3(pile.x, pile.y)] = pile;
 
@@ -497,9 +497,9 @@ public class Level {
   }
 
   public EffectPile EffectsAt(Vector3 pos) {
-    EffectPile loadedEffectPiles = null;
-    effectsByTile.TryGetValue(pos, out loadedEffectPiles);
-    return loadedEffectPiles;
+    EffectPile loadedEffectPile = null;
+    effectsByTile.TryGetValue(pos, out loadedEffectPile);
+    return loadedEffectPile;
   }
 
   public bool IsHarmful(Vector3 position) {
@@ -654,9 +654,9 @@ public class Level {
   /// </summary>
   public Vector3 RemoveItem(Item item) {
     Pile loadedPile = null;
-    foreach(Pile i in items) {
-      if (i.Contains(item)) {
-        loadedPile = i;
+    foreach(Pile pile in items) {
+      if (pile.Contains(item)) {
+        loadedPile = pile;
         break;
       }
     }
@@ -877,8 +877,8 @@ public class Level {
 
   public List<Vector3> ValidPositions(int[,] positions) {
     List<Vector3> coords = new List<Vector3>();
-    int num = positions.GetLength(0);
-    for (int i = 0; i < num; i++) {
+    int count = positions.GetLength(0);
+    for (int i = 0; i < count; i++) {
       int x = positions[i, 0];
       int y = positions[i, 1];
       // Skips pairs that are out of bounds or have no tile. positions is expected to be an N×2
@@ -960,10 +960,10 @@ public class Level {
       door.tileMetaInfo.SetVisible(fov.fovMap[(int)door.tileMetaInfo.transform.position.y, (int)door.tileMetaInfo.transform.position.x] == id);
     }
 
-    Pile i;
+    Pile pile;
     for (int j = 0; j < items.Count; j++) {
-      i = items[j];
-      i.SetVisible(fov.fovMap[i.y, i.x] == id);
+      pile = items[j];
+      pile.SetVisible(fov.fovMap[pile.y, pile.x] == id);
     }
 
     for (int j = 0; j < decor.Count; j++) {

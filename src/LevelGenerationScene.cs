@@ -46,10 +46,10 @@ public class LevelGenerationScene : MonoBehaviour {
       freshBlueprints.Add(bp);
     }
 
-    List<int> levelIndices = new List<int>();
+    List<int> room2blueprint = new List<int>();
     for (int i = 0; i < count; ++i) {
       selectedBlueprints.Clear();
-      levelIndices.Clear();
+      room2blueprint.Clear();
       // The minimum with the pool size keeps the while loop from running once blueprints run out.
       int bpCount = Mathf.Min(Random.Range(1, 3), freshBlueprints.Count);
       while (selectedBlueprints.Count < bpCount) {
@@ -58,7 +58,7 @@ public class LevelGenerationScene : MonoBehaviour {
         selectedBlueprints.Add(bp);
       }
 
-      levelGenerator.MakeLevel(levelIndex, world.biomes[0], selectedBlueprints, levelIndices);
+      levelGenerator.MakeLevel(levelIndex, world.biomes[0], selectedBlueprints, room2blueprint);
       levelIndex += 1;
     }
   }

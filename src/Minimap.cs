@@ -169,13 +169,13 @@ public class Minimap : MonoBehaviour {
         // stepTime divides by minimapTransitionSteps; zero steps gives an infinite step time and a
         // loop that never runs.
         float stepTime = minimapTransitionTime/minimapTransitionSteps;
-        float time;
+        float progress;
         int step = 1;
         while (step <= minimapTransitionSteps) {
             // The first step is at step/steps and not zero, so the first frame is already part of
             // the way through the curve.
-            time = curve.Evaluate((float)step / (float)minimapTransitionSteps);
-            Vector2 currentSize = Vector2.Lerp(oldSize, newSize, time);
+            progress = curve.Evaluate((float)step / (float)minimapTransitionSteps);
+            Vector2 currentSize = Vector2.Lerp(oldSize, newSize, progress);
             rawImage.rectTransform.sizeDelta = currentSize;
             // Trimming the UV height along with the rect crops the render from the top instead of
             // squashing it; 30 of 120 gives uv y 0.75, height 0.25.

@@ -56,13 +56,13 @@ public class Mitosis : Action {
 		}
 
 		// remove the pile of bones
-		Pile actorsFeet = level.ItemsAt(placement);
+		Pile targetPile = level.ItemsAt(placement);
 		// Without an item pile at the target nothing is created, though the surplus summons have
 		// already been removed.
-		if (actorsFeet == null) {
+		if (targetPile == null) {
 			return Succeed();
 		}
-		foreach (Item item in actorsFeet.GetItems()) {
+		foreach (Item item in targetPile.GetItems()) {
 			if (item.itemIndex == pileOfBonesIndex) {
 				level.RemoveItem(item);
 				Object.Destroy(item.gameObject);

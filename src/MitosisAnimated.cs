@@ -57,11 +57,11 @@ public class MitosisAnimated : AbilityAction, TargetingAction {
 			targetingPart.trajectory = (Vector2[])trajectory;
 			// Only the first trajectory tile is used as the spawn point.
 			Vector2 placement = targetingPart.trajectory[0];
-			Pile actorsFeet = action.actor.game.level.ItemsAt(placement);
+			Pile targetPile = action.actor.game.level.ItemsAt(placement);
 			// The target is rejected unless it has a pile of bones and no actor standing on it, so
 			// the summon never overlaps another creature.
-			if (actorsFeet != null
-			    && actorsFeet.Contains(pileOfBonesIndex)
+			if (targetPile != null
+			    && targetPile.Contains(pileOfBonesIndex)
 			    && action.actor.game.level.ActorAt(placement) == null) {
 				((Mitosis)action).placement = placement;
 				return true;

@@ -15,7 +15,7 @@ public class MonsterBrain : MonoBehaviour, IBrain, IPersistent
     protected static string BRAIN_KEY = "brain";
 
     private static string STATE_CODE_KEY = "_state_code";
-    private static string TEAM_CODE = "_team";
+    private static string TEAM_KEY = "_team";
     private static string MASTER_KEY = "_master";
 
     protected Actor actor;
@@ -205,7 +205,7 @@ public class MonsterBrain : MonoBehaviour, IBrain, IPersistent
             dictionary.Add(BRAIN_KEY + STATE_CODE_KEY, fsm.currentState);
         }
 
-        dictionary.Add(BRAIN_KEY + TEAM_CODE, team);
+        dictionary.Add(BRAIN_KEY + TEAM_KEY, team);
         dictionary.Add(BRAIN_KEY + MASTER_KEY, masterIndex);
     }
 
@@ -224,7 +224,7 @@ public class MonsterBrain : MonoBehaviour, IBrain, IPersistent
             ((IPersistent) state).LoadFromDictionary(dictionary);
         }
 
-        if (dictionary.TryGetValue(BRAIN_KEY + TEAM_CODE, out o)) {
+        if (dictionary.TryGetValue(BRAIN_KEY + TEAM_KEY, out o)) {
             team = (int) o;
         }
     }

@@ -32,8 +32,8 @@ public class Objectified : StatusEffect {
 		}
 
 		// Adding a fake form for the actor
-		newFormNameInstance = DecorIndex.MakeDecor(newForm, transform.position);
-		actor.game.level.AddDecor(newFormNameInstance);
+		newFormInstance = DecorIndex.MakeDecor(newForm, transform.position);
+		actor.game.level.AddDecor(newFormInstance);
 
 		// Giving the player a way to undo this
 		if (actor.brain.IsPlayer()) {
@@ -92,10 +92,10 @@ public class Objectified : StatusEffect {
 		actor.visibility.SetVisibility(true, true, true);
 
 		// Removing the fake form
-		actor.game.level.RemoveDecor(newFormNameInstance);
+		actor.game.level.RemoveDecor(newFormInstance);
 		// The decor must be removed from the level before its object is destroyed so the level
 		// holds no dead reference.
-		Destroy(newFormNameInstance.gameObject);
+		Destroy(newFormInstance.gameObject);
 
 		// Ending stationary mode for the player
 		if (actor.brain.IsPlayer()) {
@@ -131,7 +131,7 @@ public class Objectified : StatusEffect {
 	}
 
 	private int hpRestoreTime, caloriesPerTurn;
-	private Decor newFormNameInstance;
+	private Decor newFormInstance;
 	private int timePile;
 	private Hunger actorHunger;
 	private float hungerFactor;

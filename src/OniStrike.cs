@@ -107,9 +107,9 @@ public class OniStrike : Action {
 		actor.game.level.MoveActor(initialPosition, target.transform.position, true);
 		// Paralysis is applied only when the target is pushed more than one tile.
 		if (path.Length > 1) {
-			Paralyzed smMove = (Paralyzed)StatusEffectIndex.MakeStatusEffect(paralyzedEffect);
-			smMove.Init(null, count);
-			target.GetComponent<ActiveEffects>().AddStatusEffect(smMove);
+			Paralyzed paralyzed = (Paralyzed)StatusEffectIndex.MakeStatusEffect(paralyzedEffect);
+			paralyzed.Init(null, count);
+			target.GetComponent<ActiveEffects>().AddStatusEffect(paralyzed);
 		}
 	}
 }

@@ -181,9 +181,9 @@ public class PerYokaiRecords : MonoBehaviour
 		}
 	}
 
-	IEnumerator GetRecords(string yid)
+	IEnumerator GetRecords(string yokaiQuery)
 	{
-		UnityWebRequest www = UnityWebRequest.Get(GlobalRanking.GET_RECORDS_URI + GlobalRanking.ALL_TIME_SCORES_PARAM + yid);
+		UnityWebRequest www = UnityWebRequest.Get(GlobalRanking.GET_RECORDS_URI + GlobalRanking.ALL_TIME_SCORES_PARAM + yokaiQuery);
 		yield return www.Send();
 
 		// The scrollbar stays hidden while loading so an empty list cannot be scrolled.

@@ -49,10 +49,10 @@ public class EyePowder : Powder
 		base.TakeEffect(actor);
 		
 		// Makes the actor invisible to foes for a set time with the configured multipliers.
-		Invisible enemyVision = (Invisible)StatusEffectIndex.MakeStatusEffect(invisible);
-		enemyVision.Init(damageMultiplier, evasionBonus, duration);
+		Invisible invisibleEffect = (Invisible)StatusEffectIndex.MakeStatusEffect(invisible);
+		invisibleEffect.Init(damageMultiplier, evasionBonus, duration);
 		
-		actor.GetComponent<ActiveEffects>().AddStatusEffect(enemyVision);
+		actor.GetComponent<ActiveEffects>().AddStatusEffect(invisibleEffect);
 	}
 }
 

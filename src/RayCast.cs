@@ -22,7 +22,7 @@ public static class RayCast {
         int maxY = fovMap.GetLength(0)-1;
         int maxX = fovMap.GetLength(1)-1;
 
-        int b, a;
+        int rayY, rayX;
         for(int i = 0, l = points.GetLength(0); i < l; i++) {
             amountOfPointsPerLine = Brezenham.MakeLineAlt(
                                              posX,
@@ -31,27 +31,27 @@ public static class RayCast {
                                              points[i ,1],
                                              result);
             for(int j = 0; j < amountOfPointsPerLine; j++) {
-                b = result[j, 1];
-                a = result[j, 0];
+                rayY = result[j, 1];
+                rayX = result[j, 0];
 
                 // A ray stops at the map edge or at a null tile.
-                if(a < 0 || a > maxX ||
-                        b < 0 || b > maxY ||
-                        map[b, a] == null) {
+                if(rayX < 0 || rayX > maxX ||
+                        rayY < 0 || rayY > maxY ||
+                        map[rayY, rayX] == null) {
                     break;
                 }
 
-                fovMap[b, a] = fovId;
+                fovMap[rayY, rayX] = fovId;
                 // An opaque cell is marked seen and then ends the ray. j > 0 keeps the origin from
                 // blocking even when it is opaque.
-                if(j > 0 && !map[b, a].transparent) {
+                if(j > 0 && !map[rayY, rayX].transparent) {
                     break;
                 }
             }
         }
 
-        int maxY2 = map.GetLength(0);
-        int maxX2 = map.GetLength(1);
+        int mapHeight = map.GetLength(0);
+        int mapWidth = map.GetLength(1);
 
         // Second pass over the square. An unseen wall cell (opaque and not traversable) becomes
         // seen when any of its 8 neighbours is seen and transparent. This fills wall corners that
@@ -60,8 +60,8 @@ public static class RayCast {
             for(int x = -size; x <= size; x++) {
                 int mapX = x + posX;
                 int mapY = y + posY;
-                if(mapX < 0 || mapX >= maxX2 ||
-                        mapY < 0 || mapY >= maxY2 ||
+                if(mapX < 0 || mapX >= mapWidth ||
+                        mapY < 0 || mapY >= mapHeight ||
                         fovMap[mapY, mapX] == fovId ||
                         map[mapY, mapX] == null ||
                         map[mapY, mapX].transparent ||
@@ -77,8 +77,8 @@ public static class RayCast {
                         }
                         int checkX = mapX + y2;
                         int checkY = mapY + x2;
-                        if(checkX >= 0 && checkX < maxX2 &&
-                                checkY >= 0 && checkY < maxY2 &&
+                        if(checkX >= 0 && checkX < mapWidth &&
+                                checkY >= 0 && checkY < mapHeight &&
                                 fovMap[checkY, checkX] == fovId && map[checkY, checkX].transparent) {
                             valid = true;
                             break;

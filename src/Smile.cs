@@ -27,10 +27,10 @@ public class Smile : Action {
 		Vector3 position = actor.transform.position;
 
 		// The corpse may have been taken while the animation played; then nothing rises.
-		Pile actorsFeet = level.ItemsAt(position);
+		Pile targetPile = level.ItemsAt(position);
 		Item corpse = null;
-		if (actorsFeet != null) {
-			foreach (Item item in actorsFeet.GetItems()) {
+		if (targetPile != null) {
+			foreach (Item item in targetPile.GetItems()) {
 				if (item.itemIndex == corpseIndex) {
 					corpse = item;
 					break;

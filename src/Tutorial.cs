@@ -235,22 +235,22 @@ public class Tutorial : MonoBehaviour {
 		hook.hook.AddListener(ExplainMinimap);
 
 		Vector3 endRoomTrigger = new Vector3(15, 38, 0);
-        ScriptHook hook1 = (ScriptHook) EffectIndex.MakeEffect(14, endRoomTrigger);
-        hook1.Init(null, game.level);
-        game.level.AddEffect(hook1);
-        hook1.hook.AddListener(SeenNopperabou);
+        ScriptHook endRoomHook = (ScriptHook) EffectIndex.MakeEffect(14, endRoomTrigger);
+        endRoomHook.Init(null, game.level);
+        game.level.AddEffect(endRoomHook);
+        endRoomHook.hook.AddListener(SeenNopperabou);
 
         var classItemTriggerPos = new Vector3(23, 38);
-        ScriptHook hook2 = (ScriptHook)EffectIndex.MakeEffect(14, classItemTriggerPos);
-        hook2.Init(null, game.level);
-        game.level.AddEffect(hook2);
-        hook2.hook.AddListener(PastNopperabou);
+        ScriptHook pastNopperabouHook = (ScriptHook)EffectIndex.MakeEffect(14, classItemTriggerPos);
+        pastNopperabouHook.Init(null, game.level);
+        game.level.AddEffect(pastNopperabouHook);
+        pastNopperabouHook.hook.AddListener(PastNopperabou);
 
         var amuletPos = new Vector3(35, 33);
-        ScriptHook hook3 = (ScriptHook) EffectIndex.MakeEffect(14, amuletPos);
-        hook3.Init(null, game.level);
-        game.level.AddEffect(hook3);
-        hook3.hook.AddListener(Amulet);
+        ScriptHook amuletHook = (ScriptHook) EffectIndex.MakeEffect(14, amuletPos);
+        amuletHook.Init(null, game.level);
+        game.level.AddEffect(amuletHook);
+        amuletHook.hook.AddListener(Amulet);
         var amulet = ItemIndex.MakeItem(tutorialOmamori, amuletPos);
         game.level.AddItem(amulet);
 

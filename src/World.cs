@@ -195,15 +195,15 @@ public class World : MonoBehaviour {
 		// The first floor has no stairs leading further up the index chain, and the last floor
 		// gets no stairs onward unless the mode is endless. Tutorial floors never get onward
 		// stairs.
-		int downStairs = index == 0 ? 0 : this.stairsPerLevel;
-		int upStairs = index == depth - 1 ? 0 : this.stairsPerLevel;
+		int upStairs = index == 0 ? 0 : this.stairsPerLevel;
+		int downStairs = index == depth - 1 ? 0 : this.stairsPerLevel;
 		if (gameMode.mode == GameMode.ENDLESS)
-			upStairs = this.stairsPerLevel;
+			downStairs = this.stairsPerLevel;
 		else if (gameMode.mode == GameMode.TUTORIAL)
-			upStairs = 0;
+			downStairs = 0;
 
-		PlaceStairs(l, -1, index - 1, this.levelGenerator.stairsUp, downStairs, roomsWithStairs);
-		PlaceStairs(l, +1, index + 1, this.levelGenerator.stairsDown, upStairs, roomsWithStairs);
+		PlaceStairs(l, -1, index - 1, this.levelGenerator.stairsUp, upStairs, roomsWithStairs);
+		PlaceStairs(l, +1, index + 1, this.levelGenerator.stairsDown, downStairs, roomsWithStairs);
 		// Pools skip rooms holding stairs and blueprint rooms. Hallways are always candidates.
 		PlacePools(l, StairlessCells(l, roomsWithStairs), new_level);
 
@@ -287,12 +287,12 @@ public class World : MonoBehaviour {
 
 	void PlaceStairs (Level level, int direction, int destination, GameObject prefab, int count, int[] roomsWithStairs) {
 		int placedStairs = 0;
-		int maxIter = 0;
+		int attempts = 0;
 		int MAXITER = 101;
 		while (placedStairs < count) {
 			// Rerolls are capped at 100 attempts. A floor with too few non-blueprint rooms for the
 			// requested stairs throws instead of looping forever.
-			if ((++maxIter) >= MAXITER)
+			if ((++attempts) >= MAXITER)
 				throw new InvalidOperationException("Failed to place stairs. Room count: " + level.rooms.Count);
 			
 			int rand = UnityEngine.Random.Range (0, level.rooms.Count);

@@ -71,14 +71,14 @@ public class YokaiList : MonoBehaviour {
         // to keep them out of the childCount and layout used below.
         transform.DetachChildren();
 
-        int l = YokaiIndex.yokai.Length;
+        int yokaiCount = YokaiIndex.yokai.Length;
 
         buttonImages = new List<Image>();
         buttonAnimators = new List<Animator>();
         buttonIndices = new List<int>();
 
         int currentYokai = -1; 
-        for (int index = 0; index < l; index++) {
+        for (int index = 0; index < yokaiCount; index++) {
             YokaiEntry entry = YokaiIndex.yokai[index];
             if (entry.playedPreviously && entry.playable && entry.state == YokaiEntry.State.Unlocked) {
                 currentYokai = index;
@@ -87,7 +87,7 @@ public class YokaiList : MonoBehaviour {
         }
 
         int unityIndex = 0;
-        for (int yokaiIndex = 0; yokaiIndex < l; yokaiIndex++) {
+        for (int yokaiIndex = 0; yokaiIndex < yokaiCount; yokaiIndex++) {
             YokaiEntry entry = YokaiIndex.yokai[yokaiIndex];
             // Recorded before the playable check so buttonIndices stays aligned with the yokai
             // list.
@@ -132,7 +132,7 @@ public class YokaiList : MonoBehaviour {
         EventTrigger events = abilityList.GetComponent<EventTrigger>();
         EventTrigger.Entry abilityEntry = new EventTrigger.Entry();
         abilityEntry.eventID = EventTriggerType.PointerExit;
-        abilityEntry.callback.AddListener((eventData) => { Bar(); });
+        abilityEntry.callback.AddListener((eventData) => { RestoreYokaiInfo(); });
         // The entry of an earlier rebuild is replaced, so the restore runs once per exit.
         events.triggers.RemoveAll(e => e.eventID == EventTriggerType.PointerExit);
         events.triggers.Add(abilityEntry);
@@ -215,31 +215,31 @@ public class YokaiList : MonoBehaviour {
 
         // Starts at 1, so the first action is never listed as an ability.
         for (int k = 1; k < actions.Length; k++) {
-            AnimatedAction aa = Instantiate(actions[k], Vector3.zero, Quaternion.identity);
+            AnimatedAction actionCopy = Instantiate(actions[k], Vector3.zero, Quaternion.identity);
             // The clone is kept inactive and only serves as the source of the icon sprite and
             // Ability data.
-            aa.gameObject.SetActive(false);
-            aa.transform.SetParent(abilityList, false);
+            actionCopy.gameObject.SetActive(false);
+            actionCopy.transform.SetParent(abilityList, false);
 
             GameObject gObject = Instantiate(abilityButton, Vector3.zero, Quaternion.identity);
             gObject.transform.SetParent(abilityList, false);
             Image image = gObject.GetComponent<Image>();
-            image.sprite = aa.GetComponent<SpriteRenderer>().sprite;
-            Ability ability = aa.GetComponent<Ability>();
+            image.sprite = actionCopy.GetComponent<SpriteRenderer>().sprite;
+            Ability ability = actionCopy.GetComponent<Ability>();
             EventTrigger events = gObject.GetComponent<EventTrigger>();
             EventTrigger.Entry abilityEntry = new EventTrigger.Entry();
             abilityEntry.eventID = EventTriggerType.PointerEnter;
-            abilityEntry.callback.AddListener((eventData) => { Foo(ability.abilityName, ability.description); });
+            abilityEntry.callback.AddListener((eventData) => { ShowAbilityInfo(ability.abilityName, ability.description); });
             events.triggers.Add(abilityEntry);
         }
     }
 
-    void Foo(string abilityName, string abilityDescription) {
+    void ShowAbilityInfo(string abilityName, string abilityDescription) {
         yokaiName.text = abilityName;
         description.text = abilityDescription;
     }
 
-    void Bar() {
+    void RestoreYokaiInfo() {
         // Throws if no yokai is selected, since currentYokaiIndex can be -1.
         YokaiEntry entry = YokaiIndex.yokai[currentYokaiIndex];
         yokaiName.text = entry.givenName;

@@ -60,32 +60,31 @@ namespace UnityEngine.UI {
             // units.
             var letterSpacing = this.spacing * text.fontSize / 100;
 
-            // Despite the name, this is the horizontal alignment fraction: 0 left, 0.5 centre, 1
-            // right.
-            var verticalOffset = 0f;
+            // The horizontal alignment fraction: 0 left, 0.5 centre, 1 right.
+            var alignmentFactor = 0f;
             // we only determine horizontal alignment, since vertical will do down like we'd expect
             switch (text.alignment) {
                 case TextAnchor.LowerLeft:
                 case TextAnchor.MiddleLeft:
                 case TextAnchor.UpperLeft:
-                    verticalOffset = 0f; break;
+                    alignmentFactor = 0f; break;
                 case TextAnchor.LowerCenter:
                 case TextAnchor.MiddleCenter:
                 case TextAnchor.UpperCenter:
-                    verticalOffset = 0.5f; break;
+                    alignmentFactor = 0.5f; break;
                 case TextAnchor.LowerRight:
                 case TextAnchor.MiddleRight:
                 case TextAnchor.UpperRight:
-                    verticalOffset = 1f; break;
+                    alignmentFactor = 1f; break;
             }
 
             var i = 0;
             for (var l = 0; l < lines.Length; l++) {
-                var linee = lines[l];
+                var line = lines[l];
                 // Recentres the line: 5 letters, spacing 2, centred, shifts back by 4 * 2 * 0.5 =
                 // 4.
-                var horizontalOffset = (linee.Length - 1) * letterSpacing * verticalOffset;
-                for (var c = 0; c < linee.Length; c++) {
+                var horizontalOffset = (line.Length - 1) * letterSpacing * alignmentFactor;
+                for (var c = 0; c < line.Length; c++) {
                     // Glyph i owns vertices 6i to 6i+5, its two triangles.
                     var a = (i * 6);
                     var b = (i * 6) + 1;
