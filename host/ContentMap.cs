@@ -22,7 +22,8 @@ public static partial class Content
 
 	static TileMetaInfo Tile(string name, char glyph, bool open, bool wall)
 	{
-		GameObject prefab = Sprited(name, glyph, 0);
+		// Below 0, where the laid items begin (Level.AddItem orders them by their place in the pile).
+		GameObject prefab = Sprited(name, glyph, -4);
 		var tile = prefab.AddComponent<TileMetaInfo>();
 		tile.traversable = open;
 		tile.transparent = open;
@@ -37,7 +38,7 @@ public static partial class Content
 
 	static void AddDecor(string name, char glyph, bool traversable, bool canShootThrough)
 	{
-		GameObject prefab = Sprited(name, glyph, 2);
+		GameObject prefab = Sprited(name, glyph, -2);
 		var d = prefab.AddComponent<Decor>();
 		d.traversable = traversable;
 		d.canShootThrough = canShootThrough;
@@ -46,7 +47,7 @@ public static partial class Content
 
 	static T AddEffect<T>(string name, char glyph, EffectType type, bool harmful) where T : Effect
 	{
-		GameObject prefab = Sprited(name, glyph, 3);
+		GameObject prefab = Sprited(name, glyph, -1);
 		T effect = prefab.AddComponent<T>();
 		effect.type = type;
 		effect.harmful = harmful;
@@ -68,8 +69,8 @@ public static partial class Content
 		stairsUp.AddComponent<Stairs>();
 		stairsDown = Tile("Stairs Down", '>', true, false).gameObject;
 		stairsDown.AddComponent<Stairs>();
-		stairsUp.GetComponent<SpriteRenderer>().sortingOrder = 1;
-		stairsDown.GetComponent<SpriteRenderer>().sortingOrder = 1;
+		stairsUp.GetComponent<SpriteRenderer>().sortingOrder = -3;
+		stairsDown.GetComponent<SpriteRenderer>().sortingOrder = -3;
 
 		// Decor, in registry order (the tutorial and blueprints name 3, 7, 11, 12).
 		AddDecor("Deep Water", '~', false, true);

@@ -240,6 +240,23 @@ public class MapTests
 	}
 
 	[Fact]
+	public void AnItemLyingOnDirtInSightPrintsAboveIt()
+	{
+		Play.Start("InGameScene");
+		Level level = Play.Game().level;
+		Vector3 player = Play.Player().transform.position;
+		Vector3 beside = Play.FreeTileBesidePlayer();
+		level.AddDecor(DecorIndex.MakeDecor(Content.Decor("Dirt"), beside));
+		level.AddItem(ItemIndex.MakeItem(ItemIndex.CORPSES_CATEGORY, beside));
+		Play.Do("key Rest");
+		string[] rows = Play.Screen().Split('\n');
+		int row = System.Array.FindIndex(rows, line => line.Contains("@"));
+		int column = rows[row].IndexOf('@') + (int)(beside.x - player.x);
+		Assert.Equal('!', rows[row - (int)(beside.y - player.y)][column]);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void TheDeveloperScenesDrawFloorsAndBlueprints()
 	{
 		Play.Start("LevelGeneration");
