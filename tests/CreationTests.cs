@@ -94,8 +94,7 @@ public class CreationTests
 		Play.Start("TitleMenu");
 		Manager().playerIndex = 16;
 		Manager().gameMode = new GameMode(GameMode.ENDLESS, 0);
-		EngineHost.LoadScene("InGameScene");
-		GameObject.Find("World").GetComponent<World>().specifiedSeed = 20261213;
+		Play.Load("InGameScene");
 		EngineHost.Settle(20);
 		Actor nekomata = Play.Player();
 		Assert.Equal(16, nekomata.yokaiIndex);

@@ -20,12 +20,18 @@ public static class Play
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		EngineHost.Reset();
 		Scenes.Register();
-		EngineHost.LoadScene(scene);
-		GameObject world = GameObject.Find("World");
-		if (world != null) world.GetComponent<World>().specifiedSeed = 20261213;
+		Load(scene);
 		if (mode != null) GameObject.Find("GameManager").GetComponent<GameManager>().gameMode = mode;
 		EngineHost.Settle(20);
 		return dataDir;
+	}
+
+	/// <summary>Loads a scene in the running program; the first floor it makes comes from the fixed seed.</summary>
+	public static void Load(string scene)
+	{
+		EngineHost.LoadScene(scene);
+		GameObject world = GameObject.Find("World");
+		if (world != null) world.GetComponent<World>().specifiedSeed = 20261213;
 	}
 
 	/// <summary>A typed command, as the host reads it, then the frames it takes.</summary>

@@ -64,8 +64,7 @@ public class PowersTests
 		var manager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		manager.playerIndex = 10;
 		manager.gameMode = new GameMode(GameMode.ENDLESS, 0);
-		EngineHost.LoadScene("InGameScene");
-		GameObject.Find("World").GetComponent<World>().specifiedSeed = 20261213;
+		Play.Load("InGameScene");
 		EngineHost.Settle(20);
 		Actor baku = Play.Player();
 		Play.Do("type Console abi 0 1");
